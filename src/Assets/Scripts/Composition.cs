@@ -1,0 +1,682 @@
+using System;
+
+[Serializable]
+public class GunHandler : UnityEngine.MonoBehaviour {
+  public UnityEngine.Transform[] arrows;
+  public UnityEngine.Transform loadedArrowSprite;
+  public string normalArrowSprite;
+  public string multiArrowSprite;
+  public string fireArrowSprite;
+  public string metalArrowSprite;
+  public string heavyArrowSprite;
+  public string normalUpgrArrowSprite;
+  public string multiUpgrArrowSprite;
+  public string fireUpgrArrowSprite;
+  public string metalUpgrArrowSprite;
+  public string heavyUpgrArrowSprite;
+  public tk2dBaseSprite laserGuide;
+  private UnityEngine.Vector3 mouseDownPos;
+  private UnityEngine.Vector3 touchEndPos;
+  private bool isMouseDown;
+  private UnityEngine.Vector3 savedRotation;
+  private UnityEngine.Transform gun;
+  private GameManager Manager;
+  private Spawn Spawner;
+  private RadioGroup radioGroupScript;
+  private float rotateRatio;
+  private float reloadRate;
+  private float reTurnDelay;
+  private float nextFireTime;
+  private float reTurnTime;
+  private bool readyToFire;
+  private tk2dBaseSprite loadedArrowSpriteBase;
+  private int normalId;
+  private int doubleId;
+  private int fireId;
+  private int metalId;
+  private int heavyId;
+  private int normalUpgrId;
+  private int doubleUpgrId;
+  private int fireUpgrId;
+  private int metalUpgrId;
+  private int heavyUpgrId;
+  private Holoville.HOTween.Tweener laserTween;
+  private int fingerId;
+  private UnityEngine.Touch touch;
+  private bool practiceHandDestroyed;
+  public GunHandler() {
+    this.reloadRate = 0.5f;
+    this.reTurnDelay = 2f;
+    this.readyToFire = true;
+  }
+  public virtual void Start() {
+    this.gun = ((UnityEngine.Component)this).gameObject.transform.parent;
+    this.Manager = GameManager.GetInstance();
+    this.Spawner = Spawn.GetInstance();
+    this.radioGroupScript = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
+    this.loadedArrowSpriteBase = ((tk2dBaseSprite)((this.loadedArrowSprite).GetComponent(typeof(tk2dBaseSprite))));
+    this.normalId = ((this.normalArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.normalArrowSprite));
+    this.doubleId = ((this.multiArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.multiArrowSprite));
+    this.fireId = ((this.fireArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.fireArrowSprite));
+    this.metalId = ((this.metalArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.metalArrowSprite));
+    this.heavyId = ((this.heavyArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.heavyArrowSprite));
+    this.normalUpgrId = ((this.normalUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.normalUpgrArrowSprite));
+    this.doubleUpgrId = ((this.multiUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.multiUpgrArrowSprite));
+    this.fireUpgrId = ((this.fireUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.fireUpgrArrowSprite));
+    this.metalUpgrId = ((this.metalUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.metalUpgrArrowSprite));
+    this.heavyUpgrId = ((this.heavyUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.heavyUpgrArrowSprite));
+    float a = 0;
+    UnityEngine.Color b = this.laserGuide.color;
+    float g;
+    b.a = g = a;
+    UnityEngine.Color d;
+    this.laserGuide.color = d = b;
+    this.SetControlMode(this.Manager.GetControl());
+    this.fingerId = -1;
+    this.LoadNewArrow();
+    this.practiceHandDestroyed = false;
+  }
+  public virtual void OnDestroy() {
+    TouchManager.GetInstance().UnregisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name);
+    if ((this.fingerId != -1)) {
+      TouchManager.GetInstance().StopTracking(this.fingerId);
+    }
+    
+  }
+  public virtual void SetControlMode(int mode) {
+    if ((mode != 0)) {
+      TouchManager.GetInstance().UnregisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name);
+    }
+    else {
+      TouchManager.GetInstance().RegisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name, ((UnityEngine.Component)(this)).collider, ((Boo.Lang.ICallable)(new TouchCallable(this.StartTouchTracking))));
+    }
+    
+  }
+  public virtual void StartTouchTracking(UnityEngine.Touch touch) {
+    if ((((this.fingerId == -1) && !this.isMouseDown) && (this.Manager.State != GameManager.GameState.PAUSED) && (this.Manager.State != GameManager.GameState.PAUSED) && (GameManager.GetInstance().State != GameManager.GameState.TRANSITION))) {
+      this.fingerId = touch.fingerId;
+    }
+    
+  }
+  public virtual void Update() {
+    if ((this.Spawner.currentPlayState == PlayState.PAUSED)) {
+      return;
+    }
+    
+    if (((!this.readyToFire && !(this.nextFireTime >= UnityEngine.Time.time)))) {
+      this.readyToFire = true;
+      this.LoadNewArrow();
+    }
+    
+    UnityEngine.Ray k;
+    if ((UnityEngine.Input.touchCount > 0)) {
+      if ((((this.fingerId == -1) && !this.isMouseDown) && (this.Manager.State != GameManager.GameState.PAUSED) && (this.Manager.GetControl() != 0))) {
+        this.fingerId = TouchManager.GetInstance().GetGlobalFingerId();
+      }
+      
+      if ((((this.fingerId != -1) && !this.isMouseDown))) {
+        TouchManager.GetInstance().SetCallbackForTracker(this.fingerId, ((Boo.Lang.ICallable)(new TouchCallable(this.UpHandlerTouch))));
+        this.DownHandlerTouch(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId));
+      }
+      
+      if ((((this.fingerId != -1) && this.isMouseDown))) {
+        k = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position)));
+        this.touchEndPos = k.origin;
+      }
+      
+    }
+    
+    if (this.isMouseDown) {
+      UnityEngine.Vector3 a, f, j;
+      a = default(UnityEngine.Vector3);
+      f = default(UnityEngine.Vector3);
+      j = default(UnityEngine.Vector3);
+      if ((this.Manager.GetControl() != 0)) {
+        f = this.gun.position;
+      }
+      else {
+        f = this.mouseDownPos;
+      }
+      
+      j = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
+      if ((this.fingerId != -1)) {
+        j = this.touchEndPos;
+      }
+      
+      j.z = 0;
+      f.z = 0;
+      this.mouseDownPos.z = 0;
+      a = (j - f);
+      float q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))), a);
+      if ((this.Manager.GetControl() != 0)) {
+        a = -a;
+        UnityEngine.Vector3 s = j - this.mouseDownPos;
+        q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))), s);
+      }
+      
+      if ((!(q <= 10))) {
+        q = ((q <= 250.0f) ? (q) : (250.0f));
+        this.rotateRatio = (q / 250);
+        a = (UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), -this.savedRotation.z) * a);
+        this.gun.eulerAngles = (new UnityEngine.Vector3(((float)(0)), ((float)(0)), UnityEngine.Mathf.Atan2(a.y, a.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
+        float gv;
+        UnityEngine.Vector3 gw;
+        if ((!(this.gun.eulerAngles.z < 0))) {
+          if ((!(this.gun.eulerAngles.z >= 180))) {
+            if ((!(this.gun.eulerAngles.z <= 5))) {
+              int o = 5;
+              UnityEngine.Vector3 n = this.gun.eulerAngles;
+              n.z = gv = o;
+              this.gun.eulerAngles = gw = n;
+            }
+            
+          }
+          
+        }
+        
+        float ht;
+        UnityEngine.Vector3 hu;
+        if ((!(this.gun.eulerAngles.z >= 360))) {
+          if ((!(this.gun.eulerAngles.z <= 180))) {
+            if ((!(this.gun.eulerAngles.z >= 285))) {
+              int r = 285;
+              UnityEngine.Vector3 p = this.gun.eulerAngles;
+              p.z = ht = r;
+              this.gun.eulerAngles = hu = p;
+            }
+            
+          }
+          
+        }
+        
+        float u = (q / 2);
+        UnityEngine.Vector3 t = ((UnityEngine.Component)(this)).transform.localPosition;
+        float hv;
+        t.x = hv = u;
+        UnityEngine.Vector3 hw;
+        ((UnityEngine.Component)(this)).transform.localPosition = hw = t;
+      }
+      
+    }
+    else {
+      if ((!(this.gun.eulerAngles.z == 0) && !(this.reTurnTime >= UnityEngine.Time.time))) {
+        float e = this.gun.eulerAngles.z;
+        if ((!(e <= 180))) {
+          e = (e + (360 - e) / 10);
+        }
+        else {
+          e = (e / 1.1f);
+        }
+        
+        if (((UnityEngine.Mathf.Abs(e) < 0.1f) || !(UnityEngine.Mathf.Abs(e) <= 359.9f))) {
+          e = 0;
+        }
+        
+        this.gun.eulerAngles = new UnityEngine.Vector3(((float)(0)), ((float)(0)), e);
+      }
+      
+    }
+    
+  }
+  public virtual void OnMouseDown() {
+  }
+  public virtual void OnMouseUp() {
+  }
+  public virtual void DownHandlerTouch(UnityEngine.Touch touch) {
+    UnityEngine.Ray r = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(touch.position)));
+    this.DownHandler(r.origin);
+  }
+  public virtual void UpHandlerTouch(UnityEngine.Touch touch) {
+    this.isMouseDown = false;
+    this.fingerId = -1;
+    if (((touch.phase == UnityEngine.TouchPhase.Canceled) || (GameManager.GetInstance().State == GameManager.GameState.PAUSED) || (GameManager.GetInstance().State == GameManager.GameState.TRANSITION))) {
+      return;
+    }
+    
+    UnityEngine.Ray q = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(touch.position)));
+    this.UpHandler(q.origin);
+  }
+  public virtual void DownHandler(UnityEngine.Vector3 pos) {
+    if ((GameManager.GetInstance().State == GameManager.GameState.PAUSED)) {
+      return;
+    }
+    
+    this.mouseDownPos = pos;
+    this.isMouseDown = true;
+    this.savedRotation = this.gun.eulerAngles;
+    GameAudioManager.GetInstance().PlaySound("GUN_PULL", false);
+  }
+  public virtual void UpHandler(UnityEngine.Vector3 pos) {
+    this.isMouseDown = false;
+    int a = 0;
+    UnityEngine.Vector3 b = ((UnityEngine.Component)(this)).gameObject.transform.localPosition;
+    float g;
+    b.x = g = a;
+    UnityEngine.Vector3 c;
+    ((UnityEngine.Component)(this)).gameObject.transform.localPosition = c = b;
+    if (this.readyToFire) {
+      this.FireArrow(pos);
+      this.readyToFire = false;
+      this.nextFireTime = (UnityEngine.Time.time + this.reloadRate);
+      this.reTurnTime = (UnityEngine.Time.time + this.reTurnDelay);
+    }
+    
+  }
+  public virtual void FireArrow(UnityEngine.Vector3 endPos) {
+    if ((this.Manager.GetAllAmmoAmount() == 0)) {
+      GameAudioManager.GetInstance().PlaySound("EMPTY_GUN", false);
+      this.loadedArrowSprite.localPosition = new UnityEngine.Vector3(-8f, 64f, 10f);
+    }
+    else {
+      if ((!this.practiceHandDestroyed && (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN))) {
+        UnityEngine.GameObject l = UnityEngine.GameObject.FindGameObjectWithTag("mightyhand");
+        if (((UnityEngine.Object)(l) != (UnityEngine.Object)(null))) {
+          UnityEngine.Object.Destroy(((UnityEngine.Object)(l)));
+          this.practiceHandDestroyed = true;
+          AlertDisplay.GetInstance().DisplayCombo((Boo.Lang.Runtime.RuntimeServices.op_Addition("^0", Localization.ins.GetLabel("PRACTICE_THATSIT"))), new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))));
+        }
+        
+      }
+      
+      endPos.z = 0;
+      UnityEngine.Vector3 m = (endPos - this.mouseDownPos);
+      ArrowTypes v;
+      v = this.Manager.currentArrowType;
+      if ((((this.Manager.ammunition[((int)v)] > 0) && !(UnityEngine.Vector3.Distance(endPos, this.mouseDownPos) <= 50)) && ((this.Spawner.currentPlayState == PlayState.PLAYING) || (this.Spawner.currentPlayState == PlayState.BOSS) || (this.Spawner.currentPlayState == PlayState.FINAL_BOSS) || (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN) || (this.Spawner.currentPlayState == PlayState.PRACTICE_FLUFFY)))) {
+        UnityEngine.Vector3 i = (UnityEngine.Quaternion.Euler(this.gun.eulerAngles) * UnityEngine.Vector3.right).normalized;
+        float q;
+        UnityEngine.Vector3 s;
+        bool k = false;
+        UnityEngine.Transform t = null;
+        UnityEngine.Transform u = null;
+        int e = 1;
+        ArrowTypes y;
+        y = v;
+        switch (y) {
+        case ArrowTypes.normal :
+        
+        case ArrowTypes.fire :
+        
+        case ArrowTypes.metal :
+        
+        case ArrowTypes.heavy :
+            {
+              if ((this.Manager.arrowUpgradeStatus[((int)v)] == 0)) {
+                this.LaunchArrow(this.arrows[((int)v)], i, ((UnityEngine.Component)(this)).transform.position, this.gun.eulerAngles.z);
+              }
+              else {
+                this.LaunchArrow(this.arrows[(5 + (int)v)], i, ((UnityEngine.Component)(this)).transform.position, this.gun.eulerAngles.z);
+              }
+              
+            }
+            break;
+        
+        default:
+            {
+              if ((y == ArrowTypes.multi)) {
+                int n = 0;
+                k = true;
+                t = null;
+                if ((this.Manager.arrowUpgradeStatus[((int)v)] == 0)) {
+                  q = -2.5f;
+                  n = ((this.Manager.ammunition[((int)v)] < 2) ? (1) : (2));
+                }
+                else {
+                  q = -5;
+                  n = ((this.Manager.ammunition[((int)v)] < 3) ? (this.Manager.ammunition[((int)v)]) : (3));
+                }
+                
+                int r = 0;
+                for (; r < n; r++) {
+                  s = (UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), q) * i);
+                  u = LaunchArrow(this.arrows[((int)v)], s, ((UnityEngine.Component)(this)).transform.position, (this.gun.eulerAngles.z + q));
+                  if (k) {
+                    t = u;
+                    k = false;
+                  }
+                  else {
+                    ((Arrow)((t).GetComponent(typeof(Arrow)))).AddChild();
+                    ((Arrow)((u).GetComponent(typeof(Arrow)))).reportToParent = ((Arrow)((t).GetComponent(typeof(Arrow)))).ChildFinished;
+                  }
+                  
+                  q += 5;
+                }
+                
+                e = n;
+              }
+              
+            }
+            break;
+        
+        }
+        
+        if ((Spawn.GetInstance().currentPlayState != PlayState.PRACTICE_GUN) && (Spawn.GetInstance().currentPlayState != PlayState.PRACTICE_FLUFFY)) {
+          this.Manager.ammunition[((int)v)] = (this.Manager.ammunition[((int)v)] - e);
+        }
+        else {
+          AchievementManager.GetInstance().PracticeFireArrow();
+        }
+        
+        if ((this.Manager.ammunition[((int)v)] <= 0)) {
+          this.Manager.ammunition[((int)v)] = 0;
+          int g = -1;
+          int j = ((int)v);
+          for (; j >= 0; j--) {
+            if ((this.Manager.ammunition[j] > 0)) {
+              g = j;
+              j = -1;
+            }
+            
+          }
+          
+          if ((g != -1)) {
+            RadioGroup a = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
+            if (((UnityEngine.Object)(a) != (UnityEngine.Object)(null))) {
+              a.Clicked(g);
+            }
+            
+          }
+          else {
+            GameManager.GetInstance().SetCurrentArrow(true);
+          }
+          
+        }
+        
+        this.radioGroupScript.UpdateRadioLabel(((int)v));
+      }
+      
+      this.loadedArrowSprite.localPosition = new UnityEngine.Vector3(-8f, 64f, 10f);
+      if ((this.Manager.GetAllAmmoAmount() == 0)) {
+        UnityEngine.GameObject gy = UnityEngine.GameObject.Find("ArrowShop");
+        if (((UnityEngine.Object)(gy) != (UnityEngine.Object)(null))) {
+          if ((gy.transform.childCount == 0)) {
+            PanelManager.GetInstance().InitHand("ArrowShop", HandDirections.TR, new UnityEngine.Vector3(((float)(0)), ((float)(0)), -10), ((float)(0)));
+          }
+          
+        }
+        
+      }
+      
+    }
+    
+  }
+  public virtual UnityEngine.Transform LaunchArrow(UnityEngine.Transform prefab, UnityEngine.Vector3 force, UnityEngine.Vector3 pos, float rotation) {
+    UnityEngine.Transform b = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(((UnityEngine.Object)(prefab)), new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
+    b.eulerAngles = new UnityEngine.Vector3(((float)(0)), ((float)(0)), rotation);
+    ((UnityEngine.Component)(b)).rigidbody.velocity = ((-force) * ((Arrow)((b).GetComponent(typeof(Arrow)))).ArrowSpeed);
+    GameAudioManager.GetInstance().PlaySound(((Arrow)((b).GetComponent(typeof(Arrow)))).clipId, false);
+    return b;
+  }
+  public virtual void SetLoadedArrow() {
+    ArrowTypes i;
+    i = this.Manager.currentArrowType;
+    switch (i) {
+    case ArrowTypes.normal :
+        if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
+          this.loadedArrowSpriteBase.spriteId = this.normalUpgrId;
+        }
+        else {
+          this.loadedArrowSpriteBase.spriteId = this.normalId;
+        }
+        
+        break;
+    
+    case ArrowTypes.multi :
+        if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
+          this.loadedArrowSpriteBase.spriteId = this.doubleUpgrId;
+        }
+        else {
+          this.loadedArrowSpriteBase.spriteId = this.doubleId;
+        }
+        
+        break;
+    
+    case ArrowTypes.fire :
+        if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
+          this.loadedArrowSpriteBase.spriteId = this.fireUpgrId;
+        }
+        else {
+          this.loadedArrowSpriteBase.spriteId = this.fireId;
+        }
+        
+        break;
+    
+    case ArrowTypes.metal :
+        if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
+          this.loadedArrowSpriteBase.spriteId = this.metalUpgrId;
+        }
+        else {
+          this.loadedArrowSpriteBase.spriteId = this.metalId;
+        }
+        
+        break;
+    
+    case ArrowTypes.heavy :
+        if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
+          this.loadedArrowSpriteBase.spriteId = this.heavyUpgrId;
+        }
+        else {
+          this.loadedArrowSpriteBase.spriteId = this.heavyId;
+        }
+        
+        break;
+    }
+    
+    this.LoadNewArrow();
+  }
+  public virtual void LoadNewArrow() {
+    if ((this.Manager.ammunition[((int)this.Manager.currentArrowType)] > 0)) {
+      Holoville.HOTween.HOTween.To(((object)(this.loadedArrowSprite)), 0.5f, new Holoville.HOTween.TweenParms().Prop("localPosition", ((object)(new UnityEngine.Vector3(((float)(-102)), ((float)(64)), ((float)(10)))))));
+    }
+    
+    this.readyToFire = true;
+  }
+  public virtual void ShowLaserGuide(float duration) {
+    if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((object)(this.laserTween)), null))) {
+      this.laserGuide.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
+      this.laserTween = Holoville.HOTween.HOTween.To(((object)(this.laserGuide)), duration, new Holoville.HOTween.TweenParms().Prop("color", ((object)(new UnityEngine.Color(1f, 1f, ((float)(0)), ((float)(0)))))).OnComplete(this.OnLaserTweenComplete).Ease(Holoville.HOTween.EaseType.EaseInQuint));
+    }
+    else {
+      this.laserTween.Restart();
+    }
+    
+  }
+  private void OnLaserTweenComplete() {
+    this.laserTween = null;
+  }
+  private class TouchCallable : Boo.Lang.ICallable {
+    private Action<UnityEngine.Touch> handler;
+    public TouchCallable(Action<UnityEngine.Touch> handler) {
+      this.handler = handler;
+    }
+    public object Call(object[] args) {
+      this.handler((UnityEngine.Touch)args[0]);
+      return null;
+    }
+  }
+}
+[Serializable]
+public class Monetization : UnityEngine.MonoBehaviour {
+  private bool spentSomeRealMoney;
+  private System.Collections.Generic.Dictionary<string, int> coinPacks;
+  [NonSerialized]
+  private static Monetization Instance;
+  private bool purchaseInProgress;
+  private GameManager Manager;
+  public Monetization() {
+    this.coinPacks = new System.Collections.Generic.Dictionary<string, int>();
+  }
+  public static Monetization GetInstance() {
+    return Monetization.Instance;
+  }
+  public virtual void Awake() {
+    UnityEngine.Object.DontDestroyOnLoad(((UnityEngine.Object)(this)));
+    Monetization.Instance = this;
+    this.coinPacks.Add("001", 50000);
+    this.coinPacks.Add("002", 100000);
+    this.coinPacks.Add("003", 400000);
+    this.coinPacks.Add("004", 1000000);
+    this.coinPacks.Add("005", 2000000);
+    this.coinPacks.Add("006", 3000000);
+    this.purchaseInProgress = false;
+    this.spentSomeRealMoney = false;
+    this.Manager = GameManager.GetInstance();
+  }
+  public virtual void Start() {
+    this.InitPlugins();
+    if ((((UnityEngine.Object)(this.Manager) == (UnityEngine.Object)(null)))) {
+      this.Manager = GameManager.GetInstance();
+    }
+    
+  }
+  public virtual void InitPlugins() {
+    try {
+      FlurryAndroid.onStartSession("YOUR_FLURRY_API_KEY", false, false);
+    }
+    catch (System.Exception k) {
+      UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("init flurry failed: ", k.Message));
+    }
+    
+  }
+  public virtual bool IsPurchaseInProgress() {
+    return this.purchaseInProgress;
+  }
+  public virtual void BuyCoins(string productID) {
+    if (this.IsPurchaseInProgress()) {
+      return;
+    }
+    
+    UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("[Monetization].{BuyCoins}: PRODUCT ID: ", productID));
+    if (((UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android) && !CmBillingAndroid.Instance.GetActivateFlag(productID) && this.coinPacks.ContainsKey(productID))) {
+      this.purchaseInProgress = true;
+      CmBillingAndroid.Instance.DoBilling(true, false, productID, string.Empty, "Monetization", "OnBillingResult");
+    }
+    
+  }
+  public virtual void OnBillingResult(string result) {
+    UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("BillingResult=", result));
+    string[] m = result.Split(new char[] {'|'});
+    string n = m[0];
+    if (("1" == m[1])) {
+      System.Collections.Generic.Dictionary<string, string> c, l;
+      string o;
+      System.Collections.Generic.Dictionary<string, string> q;
+      if (this.coinPacks.ContainsKey(n)) {
+        this.spentSomeRealMoney = true;
+        int g = this.Manager.boughtCoins;
+        this.Manager.boughtCoins = (g + this.coinPacks[n]);
+        this.Manager.AddCoins(this.coinPacks[n]);
+        UnityEngine.GameObject d = UnityEngine.GameObject.FindGameObjectWithTag("arrowshop");
+        if (((UnityEngine.Object)(d) != (UnityEngine.Object)(null))) {
+          ((NewShopPanel)((d).GetComponent(typeof(NewShopPanel)))).UpdateCoinsLabel();
+        }
+        
+      }
+      
+      c = new System.Collections.Generic.Dictionary<string, string>();
+      c.Add("Coin pack", n);
+      c.Add("Nap: ", ((GameManager.GetInstance().dayCount + 1)).ToString());
+      FlurryAndroid.logEvent("coin_purchase", c, false);
+      o = Boo.Lang.Runtime.RuntimeServices.op_Addition("coin_purchase_", n);
+      q = new System.Collections.Generic.Dictionary<string, string>();
+      q.Add("Nap: ", ((GameManager.GetInstance().dayCount + 1)).ToString());
+      q.Add("Coins: ", GameManager.GetInstance().amountOfCoins.ToString());
+      FlurryAndroid.logEvent(o, q, false);
+      this.purchaseInProgress = false;
+    }
+    else {
+      UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("PURCHASE FAILDE. Result Code: ", m[1]));
+      this.purchaseInProgress = false;
+    }
+    
+  }
+  public virtual void InApp_FailLoadProductInfo(string error) {
+  }
+  public virtual void InApp_CancelTransaction(string productID) {
+  }
+  public virtual void InApp_TransactionError(string productID) {
+  }
+  public virtual void InApp_TransactionFinish(string productID) {
+  }
+  public virtual void OnApplicationPause(bool pause) {
+    this.Manager = GameManager.GetInstance();
+    if (pause) {
+      UnityEngine.Debug.Log("[Monetization].{OnApplicationPause}: APP PAUSED");
+      if (!this.purchaseInProgress) {
+        FlurryAndroid.onEndSession();
+        UnityEngine.Debug.Log("*********************************************** FLURRY SESSION CLOSED");
+      }
+      
+    }
+    else {
+      FlurryAndroid.onStartSession("YOUR_FLURRY_API_KEY", false, false);
+      FlurryAndroid.logEvent("app_resume", false);
+    }
+    
+  }
+  public virtual void OnEnable() {
+  }
+  public virtual void OnDisable() {
+  }
+  public virtual void OnApplicationQuit() {
+    UnityEngine.Debug.Log("OnApplicationQuit *********************************************** Ending Flurry Session....");
+    FlurryAndroid.onEndSession();
+  }
+}
+[Serializable]
+public class ParticleEffect {
+  public string id;
+  public UnityEngine.GameObject pfx;
+  public ParticleEffect() {
+  }
+}
+[Serializable]
+public class ParticleFX : UnityEngine.MonoBehaviour {
+  public ParticleEffect[] particleEffects;
+  private System.Collections.Generic.Dictionary<string, int> myParticleEffects;
+  [NonSerialized]
+  private static ParticleFX Instance;
+  public ParticleFX() {
+    this.myParticleEffects = new System.Collections.Generic.Dictionary<string, int>();
+  }
+  public static ParticleFX GetInstance() {
+    return ParticleFX.Instance;
+  }
+  public virtual void Awake() {
+    ParticleFX.Instance = this;
+    int a = 0;
+    for (; (a < this.particleEffects.Length); a++) {
+      this.myParticleEffects.Add(this.particleEffects[a].id, a);
+    }
+    
+  }
+  public virtual UnityEngine.GameObject PlayParticleEffect(string id, UnityEngine.Vector3 pos, float rot, UnityEngine.Transform parentGo) {
+    UnityEngine.GameObject g;
+    g = null;
+    if (this.myParticleEffects.ContainsKey(id)) {
+      g = CFX_SpawnSystem.GetNextObject(this.particleEffects[this.myParticleEffects[id]].pfx, true);
+      if (((UnityEngine.Object)(g) != (UnityEngine.Object)(null))) {
+        g.SetActive(true);
+        g.transform.position = pos;
+        g.tag = "particle";
+        float b = rot;
+        UnityEngine.Vector3 f = g.transform.eulerAngles;
+        float h;
+        f.x = h = b;
+        UnityEngine.Vector3 i;
+        g.transform.eulerAngles = i = f;
+        if (((UnityEngine.Object)(parentGo) != (UnityEngine.Object)(null))) {
+          g.transform.parent = parentGo;
+        }
+        
+        ((UnityEngine.ParticleSystem)((g).GetComponent(typeof(UnityEngine.ParticleSystem)))).Play();
+      }
+      else {
+        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Can´t instantiate the particle system ´", ((object)(this.myParticleEffects[id]))), "´."));
+      }
+      
+    }
+    
+    return g;
+  }
+}

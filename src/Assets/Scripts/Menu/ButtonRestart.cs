@@ -1,0 +1,50 @@
+using System;
+using ASL;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class ButtonRestart : BasicButton
+{
+	public ButtonRestart()
+	{
+	}
+
+	public override void OnButtonPress ()
+	{
+		if (PanelManager.GetInstance().IsConfirmPanelActive() == false) {
+			buttonEnabled = false;
+
+			GameManager.GetInstance().RemoveGarbage();
+			StartCoroutine(ActionWithConfirm());
+		}
+	}
+
+	public override IEnumerator ActionWithConfirm()
+	{
+		PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel", Localization.ins.GetLabel("PAUSE_RESTART"), 240f);
+
+		while (PanelManager.GetInstance().GetConfirmStatus() == -1)
+			yield return null;
+
+		if (PanelManager.GetInstance().GetConfirmStatus() == 1)
+		{
+			// User answered yes
+			GameManager.GetInstance().RestartDay(true);
+
+			Dictionary<string, string> dict = new Dictionary<string, string>();
+			dict.Add("Nap", (GameManager.GetInstance().dayCount + 1).ToString());
+			dict.Add("Honnan?", "Pause menu");
+			FlurryAndroid.logEvent("restart_level", dict, false);
+
+			GameManager.GetInstance().dailyRestarts++;
+			PanelManager.GetInstance().RemovePanel(GameManager.GetInstance().StartTheDay, true);
+		}
+		else
+		{
+			// User answered no
+			buttonEnabled = true;
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+using ASL;
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class ButtonRestartGameOver : BasicButton
+{
+	public ButtonRestartGameOver()
+	{
+	}
+
+	public override void OnButtonPress ()
+	{
+		if (PanelManager.GetInstance().IsConfirmPanelActive() == false) {
+			buttonEnabled = false;
+
+			GameManager.GetInstance().RestartDay(true);
+
+			Dictionary<string, string> dict = new Dictionary<string, string>();
+			dict.Add("Nap", (GameManager.GetInstance().dayCount + 1).ToString());
+			dict.Add("Honnan?", "GameOver panel");
+			FlurryAndroid.logEvent("restart_level", dict, false);
+
+			GameManager.GetInstance().dailyRestarts++;
+			PanelManager.GetInstance().RemovePanel(GameManager.GetInstance().StartTheDay, true);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using ASL;
+using System;
+
+[Serializable]
+public class ButtonSelectArrowShop : BasicButton
+{
+
+	public ButtonSelectArrowShop()
+	{
+	}
+
+	public override void OnButtonPress ()
+	{
+		PanelManager.GetInstance().RemovePanel();
+	}
+}

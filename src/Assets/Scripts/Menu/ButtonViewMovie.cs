@@ -1,0 +1,18 @@
+using ASL;
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ButtonViewMovie : BasicButton
+{
+	public ButtonViewMovie()
+	{
+	}
+
+	public override void OnButtonPress ()
+	{
+		GameAudioManager.GetInstance().RemoveSource("MENUMUSIC", 0.8f);
+
+		GameManager.GetInstance().LoadLevel("_cartoon");
+	}
+}

@@ -1,0 +1,14 @@
+using ASL;
+using System;
+
+[Serializable]
+public class FireWithFluffy : BasicButton
+{
+	public FireWithFluffy()
+	{
+	}
+
+	public override void OnButtonPress ()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum NewShopItemType
+{
+	arrow,
+	upgrade,
+	dragon,
+	treasure,
+	coin,
+	separator,
+}

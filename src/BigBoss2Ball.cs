@@ -1,0 +1,62 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BigBoss2Ball : BaseComplex {
+
+    public Transform BigBalloon1;
+    public Transform BigBalloon2;
+    public Transform Ship;
+
+    public Transform jBigBalloon1;
+    public Transform jBigBalloon2;
+    public Transform jPole1;
+    public Transform jPole2;
+
+    public override void Awake() {
+        base.Awake();
+
+        JoinBodies(jBigBalloon1, jPole1);
+        JoinBodies(jBigBalloon2, jPole2);
+
+        CreatePassenger(Ship.position.x+85, Ship.position.y+105);
+
+    }
+
+    public virtual void Start () {
+        Physics.IgnoreCollision(jBigBalloon1.collider, BigBalloon1.collider);
+        Physics.IgnoreCollision(jBigBalloon2.collider, BigBalloon2.collider);
+        Physics.IgnoreCollision(jPole1.collider, Ship.collider);
+        Physics.IgnoreCollision(jPole2.collider, Ship.collider);
+        Physics.IgnoreCollision(Ship.collider, BigBalloon1.collider);
+        Physics.IgnoreCollision(Ship.collider, BigBalloon2.collider);
+        GameObject[] allShields = GameObject.FindGameObjectsWithTag("shield");
+        foreach (GameObject i in allShields) Physics.IgnoreCollision(i.collider, BigBalloon2.collider);
+    }
+
+    public virtual void FixedUpdate() {
+        if (Ship.localPosition.y > 2000) {
+            GameManager.GetInstance().StealAllTreasures();
+            GameObject pTransform = this.gameObject;
+            while (pTransform.transform.parent)
+                pTransform = pTransform.transform.parent.gameObject;
+
+            Destroy(pTransform);
+        }
+    }
+
+    public override Transform CreatePassenger(float posX, float posY) {
+        int baseX = 3;
+        int baseY = 3;
+
+        posX -= 30;
+        posY -= 45;
+        for (int i = 0; i < baseX; i++) {
+            for (int j = 0; j < baseY; j++) {
+                Transform t = (Transform)Instantiate(pig, new Vector3(posX + (j * 170) - ((baseX - i) *(85)), posY + (i * 100), 0), Quaternion.identity);
+            }
+            baseY--;
+        }
+
+        return null;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Collections;[System.Serializable]
+public class ButtonAchievements : BasicButton
+{
+public override void OnButtonPress (){
+if(GameManager.GetInstance().State != GameManager.GameState.PAUSED)
+PanelManager.GetInstance().ShowPanel("AchievementsPanel");
+}
+}

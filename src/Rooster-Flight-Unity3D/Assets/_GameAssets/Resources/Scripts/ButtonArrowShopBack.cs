@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections;[System.Serializable]
+public class ButtonArrowShopBack : BasicButton
+{
+public override void OnButtonPress (){
+if(!PanelManager.GetInstance().IsConfirmPanelActive()){
+GameObject  overlayPanel = GameObject.FindGameObjectWithTag("arrowshop");
+if(overlayPanel != null){
+NewShopPanel  newShop = ((NewShopPanel)(overlayPanel.GetComponent(typeof(NewShopPanel))));
+newShop.CheckArrowAmounts();
+}
+PanelManager.GetInstance().RemovePanel();
+}
+}
+public override void DisableButton (){
+buttonEnabled = false;
+Color  color = ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color;
+float back;
+color.a = (back = 0.4f);
+Color sp; ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color = (sp = color);
+}
+public override void EnableButton (){
+buttonEnabled = true;
+Color  color = ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color;
+float back;
+color.a = (back = 1.0f);
+Color tksp; ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color = (tksp = color);
+}
+}

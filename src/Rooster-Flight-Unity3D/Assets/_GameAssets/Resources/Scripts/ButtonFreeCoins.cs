@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;[System.Serializable]
+public class ButtonFreeCoins : BasicButton
+{
+public override void OnButtonPress (){
+}
+}

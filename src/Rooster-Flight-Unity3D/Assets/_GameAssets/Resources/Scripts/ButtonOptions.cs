@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Collections;[System.Serializable]
+public class ButtonOptions : BasicButton
+{
+public override void OnButtonPress (){
+if(!PanelManager.GetInstance().IsConfirmPanelActive())
+PanelManager.GetInstance().ShowPanel("OptionsPanel");
+}
+}

@@ -1,0 +1,93 @@
+using System;
+using UnityEngine;
+using Holoville.HOTween;
+using Holoville.HOTween.Core;
+
+[System.Serializable]
+public class BackgroundBase : MonoBehaviour {
+	
+	public Transform theSun;
+	public Vector3 sunStartPos;
+	public Vector3 sunDestPost;
+	public tk2dSprite[] spritesToBeTinted;
+	
+	public Color destinationColor;
+	
+	private Tweener sunTween = null;
+	private Tweener duskTween = null;
+	private tk2dSprite sunSprite;
+	
+	public Color currentColor;
+
+	public virtual void Awake () {
+		currentColor = new Color (1f,1f,1f,1f);
+		duskTween = null;
+		sunTween = null;
+		
+		sunSprite = (tk2dSprite)theSun.GetComponent(typeof(tk2dSprite));
+		theSun.localPosition = sunStartPos;
+		
+		if(!GameManager.GetInstance().IsHqEnabled())
+		{
+			Transform extraFX = ((Transform)transform.FindChild("ExtraFX"));
+			if(extraFX != null)
+				Destroy(extraFX.gameObject);
+		}
+		
+	}
+	
+	public virtual void StartTweening () {
+		if (sunTween == null) {
+			sunTween = HOTween.To( theSun, GameManager.GetInstance().GetDayLength(), new TweenParms().Prop("localPosition", sunDestPost).Ease(EaseType.Linear));
+			sunTween.autoKillOnComplete = false;
+		} else {
+			theSun.localPosition = sunStartPos;
+			sunTween.Restart();
+		}
+
+		if (duskTween == null) {
+			duskTween = HOTween.To( this, GameManager.GetInstance().GetDayLength(), new TweenParms().Prop("currentColor", destinationColor).OnUpdate( (TweenDelegate.TweenCallback)delegate {
+				for(int i = 0; i < spritesToBeTinted.Length; i++) {
+					var newRed = currentColor.r;
+					var realcolor = spritesToBeTinted[i].color;
+					realcolor.r = newRed;
+					spritesToBeTinted[i].color = realcolor;
+
+					var newGreen = currentColor.g;
+					realcolor = spritesToBeTinted[i].color;
+					realcolor.g = newGreen;
+					spritesToBeTinted[i].color = realcolor;
+
+					var newBlue = currentColor.b;
+					realcolor = spritesToBeTinted[i].color;
+					realcolor.b = newBlue;
+					spritesToBeTinted[i].color = realcolor;
+				}
+
+			}).Ease(EaseType.EaseInQuint));
+			duskTween.autoKillOnComplete = false;
+		} else {
+			currentColor = new Color(1f, 1f, 1f, 1f);
+			duskTween.Restart();
+		}
+	}
+	
+	public virtual void ResetColors() {
+		for(int i = 0; i < spritesToBeTinted.Length; i++) {
+			var newRed = 1f;
+			Color realColor = spritesToBeTinted[i].color;
+			realColor.r = newRed;
+			spritesToBeTinted[i].color = realColor;
+			
+			var newGreen = 1f;
+			realColor = spritesToBeTinted[i].color;
+			realColor.g = newGreen;
+			spritesToBeTinted[i].color = realColor;
+			
+			var newBlue = 1f;
+			realColor = spritesToBeTinted[i].color;
+			realColor.b = newBlue;
+			spritesToBeTinted[i].color = realColor;
+		}
+	}
+}

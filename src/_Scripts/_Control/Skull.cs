@@ -1,0 +1,140 @@
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class Skull :
+	MonoBehaviour
+{
+	public Transform endParticle;
+
+	private Transform targetPig;
+
+	private GameObject[] allPigs;
+
+	private Vector3 statPos;
+
+	private float distance;
+
+	private float startTime;
+
+	private float birthTime;
+
+	private float speed = 1000f;
+
+	private bool eating;
+
+	private float eatingFinished;
+
+	private float jumpAnimTimer;
+
+	public Skull() :
+		base()
+	{
+		return;
+	}
+
+	public virtual void Awake()
+	{
+		this.GetClosestPig();
+		this.birthTime = Time.fixedTime;
+		return;
+	}
+
+	public virtual void FixedUpdate()
+	{
+		if (this.targetPig != null)
+		{
+			float num1 = (Time.fixedTime - this.startTime) * this.speed;
+			float num2 = num1 / this.distance;
+			Vector3 position = Vector3.Lerp(this.statPos, this.targetPig.position, num2);
+			position.z = -20;
+			base.transform.position = position;
+			if (Vector3.Distance(base.transform.position, this.targetPig.position) < 25)
+			{
+				if (!this.eating)
+				{
+					this.eating = true;
+					this.eatingFinished = Time.fixedTime + 1.5f;
+					((Pig) this.targetPig.GetComponent(typeof(Pig))).KillIt(true);
+					GameAudioManager.GetInstance().PlaySound("SKULL_CHEWING", false);
+				}
+				else
+				{
+					if (Time.fixedTime > this.eatingFinished)
+					{
+						this.targetPig = null;
+						UnityEngine.Object.Instantiate(this.endParticle, base.transform.position, Quaternion.identity);
+						UnityEngine.Object.Destroy(base.gameObject);
+					}
+					if (Time.fixedTime > this.jumpAnimTimer)
+					{
+						this.jumpAnimTimer = Time.fixedTime + 0.1f;
+						float y = base.transform.position.y + 15;
+						Vector3 vector2 = base.transform.position;
+						vector2.y = y;
+						base.transform.position = vector2;
+					}
+				}
+			}
+		}
+		else
+		{
+			if (!this.GetClosestPig())
+			{
+				UnityEngine.Object.Instantiate(this.endParticle, base.transform.position, Quaternion.identity);
+				UnityEngine.Object.Destroy(base.gameObject);
+			}
+			if (base.transform.position.x < 2200)
+			{
+				if (base.transform.position.y < 1600)
+				{
+					float x = base.transform.position.x + 10f;
+					Vector3 vector3 = base.transform.position;
+					vector3.x = x;
+					base.transform.position = vector3;
+					float y = base.transform.position.y + 5f;
+					Vector3 vector4 = base.transform.position;
+					vector4.y = y;
+					base.transform.position = vector4;
+				}
+			}
+		}
+		return;
+	}
+
+	public virtual bool GetClosestPig()
+	{
+		if (Time.fixedTime > this.birthTime + 10f)
+		{
+			return false;
+		}
+		this.allPigs = UnityEngine.GameObject.FindGameObjectsWithTag("pig");
+		this.targetPig = null;
+		this.eating = false;
+		this.eatingFinished = 0;
+		if (this.allPigs.Length > 0)
+		{
+			float closest = 100000;
+			for (int i = 0; i < this.allPigs.Length; i++)
+			{
+				float num = Vector3.Distance(base.transform.position, this.allPigs[i].transform.position);
+				if (num < closest && !((Pig) this.allPigs[i].GetComponent(typeof(Pig))).isDying)
+				{
+					closest = num;
+					this.targetPig = this.allPigs[i].transform;
+				}
+			}
+			if (this.targetPig != null)
+			{
+				this.statPos = base.transform.position;
+				this.distance = Vector3.Distance(base.transform.position, this.targetPig.position);
+				this.startTime = Time.fixedTime;
+				((Pig) this.targetPig.GetComponent(typeof(Pig))).isDying = true;
+			}
+		}
+		return true;
+	}
+}
