@@ -34,7 +34,7 @@ public class IntroScript : MonoBehaviour {
     }
     public virtual void Start() {
         GameManager.GetInstance().HideBlackMask(new BooCallable(()=>{
-            return GameManager.GetInstance().State = GameManager.GameState.PLAY;
+            return GameManager.GetInstance().State = GameManager.GameState.PLAYING;
         }));
         if (GameManager.GetInstance().isFirstRun == -1) {
             FlurryAndroid.logEvent("app_launch");

@@ -23,7 +23,7 @@ public class FinalBoss : BaseComplex {
 	public Transform[] treasures;
 	public bool isDefeated;
 	
-	public override void Start() {
+	public virtual void Start() {
 		
 		SetNewPosition();
 		state = FinalBossState.ACTIVE;
@@ -33,11 +33,11 @@ public class FinalBoss : BaseComplex {
 		GameAudioManager.GetInstance().PlaySound("ROTOR_LOOP", true);
 	}
 	
-	public override void SetNewPosition() {
+	public virtual void SetNewPosition() {
 		SetNewPosition( new Vector3(minX + Random.value * (maxX-minX), minY + Random.value * (maxY-minY), 100), true, 200);
 	}
 	
-	public override void SetNewPosition(Vector3 newPos, bool loop, float speed) {
+	public virtual void SetNewPosition(Vector3 newPos, bool loop, float speed) {
 		
 		float dist = Mathf.Abs(Vector3.Distance(this.transform.position,newPos));
 		
@@ -48,7 +48,7 @@ public class FinalBoss : BaseComplex {
 		
 	}
 
-	public override void RestartBoss() {
+	public virtual void RestartBoss() {
 		if(state != FinalBossState.ACTIVE) {
 			state = FinalBossState.ACTIVE;
 			
@@ -62,7 +62,7 @@ public class FinalBoss : BaseComplex {
 		}
 	}
 	
-	public override void OneBalloonDestroyed() {
+	public virtual void OneBalloonDestroyed() {
 		if(balloonCount > 0) {
 			destroyedBalls++;
 			if(destroyedBalls == 2 && state == FinalBossState.ACTIVE) {
@@ -115,7 +115,7 @@ public class FinalBoss : BaseComplex {
 		}
 	}
 	
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 		
 		if(escaping && balloonCount == 0) {
 			elapsedTime += Time.deltaTime;
@@ -142,7 +142,7 @@ public class FinalBoss : BaseComplex {
 		}
 	}
 	
-	public override void YouAreTheWinner() {
+	public virtual void YouAreTheWinner() {
 		escaping = false;
 		
 		//submit score
@@ -162,7 +162,7 @@ public class FinalBoss : BaseComplex {
 	
 	
 	//for battering
-	public override void FinalEscape() {
+	public virtual void FinalEscape() {
 		if(theTween != null) {
 			theTween.Kill();
 			theTween = null;

@@ -52,7 +52,7 @@ public class AlertDisplay : MonoBehaviour
 	
 	public virtual void FlashMessage (string message, Color textColor, Vector3 pos)
 	{
-		alerts.Add(new Alert(_FlashMessage, message, textColor, pos));
+		alerts.Add(new Alert(new DelegateCallable((args) => _FlashMessage((string)args[0], (Color)args[1], (Vector3)args[2])), message, textColor, pos));
 		
 		if (!isPlaying)
 			PlayNext();
@@ -60,7 +60,7 @@ public class AlertDisplay : MonoBehaviour
 
 	public virtual void DisplayCombo (string message, Vector3 pos)
 	{
-		alerts.Add(new Alert(_DisplayCombo, message, new Color(1,1,1,1), pos));
+		alerts.Add(new Alert(new DelegateCallable((args) => _DisplayCombo((string)args[0], (Color)args[1], (Vector3)args[2])), message, new Color(1,1,1,1), pos));
 		
 		if (!isPlaying)
 		{
@@ -76,7 +76,7 @@ public class AlertDisplay : MonoBehaviour
 	
 	public virtual void DisplayAchievementBadge (string content)
 	{
-		achievements.Add(new Alert(_DisplayAchievementBadge, content, new Color(1,1,1,1), new Vector3(0,0,0)));
+		achievements.Add(new Alert(new DelegateCallable((args) => _DisplayAchievementBadge((string)args[0], (Color)args[1], (Vector3)args[2])), content, new Color(1,1,1,1), new Vector3(0,0,0)));
 		
 		if (!isAchievementPlaying)
 			PlayNextAchievement();

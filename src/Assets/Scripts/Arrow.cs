@@ -103,7 +103,7 @@ public class Arrow : MonoBehaviour
 						//Apply AutoDamage for Fire
 						if (type == ArrowTypes.fire)
 						{
-							((Balloon)collision.gameObject.GetComponent(typeof(Balloon))).AddToAutoDamage(HpPerSec, FireArrowCallback);
+							((Balloon)collision.gameObject.GetComponent(typeof(Balloon))).AddToAutoDamage(HpPerSec, new BooCallable(FireArrowCallback));
 							isCallbacActive = true;
 							
 						}

@@ -21,7 +21,7 @@ public class ButtonBuyCoinsNew : BasicButton
 		amountLabelMesh.text = amount.ToString("N0");
 		amountLabelMesh.Commit();
 		
-		base.SetCallback(Monetization.GetInstance().BuyCoins);
+		base.SetCallback(new DelegateCallable((args) => Monetization.GetInstance().BuyCoins((string)args[0])));
 		
 	}
 	

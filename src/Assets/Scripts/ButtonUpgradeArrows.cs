@@ -32,7 +32,7 @@ public class ButtonUpgradeArrows : BasicSwitch
 		
 		ArrowShopPanel panel = (ArrowShopPanel)FindObjectOfType(typeof(ArrowShopPanel));
 		
-		base.SetCallback(panel.UpgradeArrow);
+		base.SetCallback(new BooCallable(() => (object)panel.UpgradeArrow(type, price)));
 	}
 
 	public override void OnButtonPress()

@@ -19,7 +19,7 @@ public class ButtonUpgradeArrowsNew : BasicButton
 		
 		NewShopPanel panel = (NewShopPanel)FindObjectOfType(typeof(NewShopPanel));
 		
-		base.SetCallback(panel.UpgradeArrow);
+		base.SetCallback(new BooCallable(() => (object)panel.UpgradeArrow(type, price)));
 	}
 
 	public override void Start()

@@ -336,7 +336,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
                   }
                   else {
                     ((Arrow)((t).GetComponent(typeof(Arrow)))).AddChild();
-                    ((Arrow)((u).GetComponent(typeof(Arrow)))).reportToParent = ((Arrow)((t).GetComponent(typeof(Arrow)))).ChildFinished;
+                    ((Arrow)((u).GetComponent(typeof(Arrow)))).reportToParent = new DelegateCallable((args) => ((Arrow)((t).GetComponent(typeof(Arrow)))).ChildFinished((int)args[0], (int)args[1]));
                   }
                   
                   q += 5;
@@ -650,6 +650,7 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
     }
     
   }
+  public virtual UnityEngine.GameObject PlayParticleEffect(string id, UnityEngine.Vector3 pos) { return this.PlayParticleEffect(id, pos, 0f, null); }
   public virtual UnityEngine.GameObject PlayParticleEffect(string id, UnityEngine.Vector3 pos, float rot, UnityEngine.Transform parentGo) {
     UnityEngine.GameObject g;
     g = null;

@@ -15,7 +15,7 @@ public class ArrowMetalUpgraded : Arrow {
 	}
 	
 	// Update is called once per frame
-	public override void Update () {
+	public virtual void Update () {
 		if (GameManager.GetInstance().State == GameManager.GameState.PAUSED) return;
 		if(isTapped) return; //can only do once
 		if (!isActive) return;
@@ -32,7 +32,7 @@ public class ArrowMetalUpgraded : Arrow {
 		
 	}
 
-	public override void SpawnChildren() {
+	public virtual void SpawnChildren() {
 		isTapped = true;
 		GameAudioManager.GetInstance().PlaySound("ARROW_SHURIKEN", false);
 
@@ -42,7 +42,7 @@ public class ArrowMetalUpgraded : Arrow {
 			newArrow.rigidbody.velocity = direction * (((Arrow)newArrow.GetComponent(typeof(Arrow))).ArrowSpeed - UnityEngine.Random.value * 500);
 			newArrow.rigidbody.angularVelocity = new Vector3(0, 0, UnityEngine.Random.value * 1000);
 			AddChild();
-			((Arrow)newArrow.GetComponent(typeof(Arrow))).reportToParent = ChildFinished;
+			((Arrow)newArrow.GetComponent(typeof(Arrow))).reportToParent = new DelegateCallable((args) => ChildFinished((int)args[0], (int)args[1]));
 		}
 		
 	}

@@ -21,7 +21,7 @@ public class ArrowWithBomb : Arrow {
 	}
 	
 	// Update is called once per frame
-	public override void Update () {
+	public virtual void Update () {
 		if (Time.timeSinceLevelLoad > explosionTime) ExplodeThatBastards();
 		if (GameManager.GetInstance().State == GameManager.GameState.PAUSED) return;
 		if(isExploded) return; //can only do once
@@ -39,7 +39,7 @@ public class ArrowWithBomb : Arrow {
 		
 	}
 	
-	public override void ExplodeThatBastards() {
+	public virtual void ExplodeThatBastards() {
 		isExploded = true;
 		ParticleFX.GetInstance().PlayParticleEffect("BOMB_EXPLOSION", transform.position);
 		GameAudioManager.GetInstance().PlaySound("BALLOONEXPL6", false);
@@ -96,7 +96,7 @@ public class ArrowWithBomb : Arrow {
 		
 	}
 	
-	public override List<GameObject> FindGameObjectsWithTags (String[] tags) {
+	public virtual List<GameObject> FindGameObjectsWithTags (String[] tags) {
 		List<GameObject> gameObjects = new List<GameObject>();
 		for (var i = 0; i < tags.Length; i++) {
 			GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag(tags[i]);

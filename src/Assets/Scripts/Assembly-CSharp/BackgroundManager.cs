@@ -117,7 +117,7 @@ public class BackgroundManager : MonoBehaviour
 				flyOMeterGO.transform.localPosition = laPos;
 			}
 		}
-		GameManager.GetInstance().HideBlackMask(ShowHelpScreen);
+		GameManager.GetInstance().HideBlackMask(new BooCallable(ShowHelpScreen));
 	}
 
 	public virtual void ShowHelpScreen()

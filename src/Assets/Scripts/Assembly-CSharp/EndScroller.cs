@@ -19,7 +19,7 @@ public class EndScroller : MonoBehaviour
 		transform.localPosition = new Vector3(transform.localPosition.x, -768f, transform.localPosition.z);
 		_timeAtCurrentFrame = Time.realtimeSinceStartup;
 		_timeAtLastFrame = _timeAtCurrentFrame;
-		GameManager.GetInstance().HideBlackMask(MaskRemoved);
+		GameManager.GetInstance().HideBlackMask(new BooCallable(MaskRemoved));
 		GameAudioManager.GetInstance().PlaySound("AMBIENT_CRICKETS", true);
 	}
 

@@ -5,6 +5,13 @@ using UnityEngine;
 
 using Holoville.HOTween;
 
+public enum AudioGroup
+{
+	SFX,
+	MUSIC,
+	AMBIENT
+}
+
 [Serializable]
 public class Clip
 {

@@ -21,7 +21,7 @@ public class ButtonRestart : BasicButton
 		}
 	}
 
-	public override IEnumerator ActionWithConfirm()
+	public virtual IEnumerator ActionWithConfirm()
 	{
 		PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel", Localization.ins.GetLabel("PAUSE_RESTART"), 240f);
 
@@ -39,7 +39,7 @@ public class ButtonRestart : BasicButton
 			FlurryAndroid.logEvent("restart_level", dict, false);
 
 			GameManager.GetInstance().dailyRestarts++;
-			PanelManager.GetInstance().RemovePanel(GameManager.GetInstance().StartTheDay, true);
+			PanelManager.GetInstance().RemovePanel(new BooCallable(GameManager.GetInstance().StartTheDay), true);
 		}
 		else
 		{

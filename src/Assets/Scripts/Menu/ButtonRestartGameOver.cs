@@ -23,7 +23,7 @@ public class ButtonRestartGameOver : BasicButton
 			FlurryAndroid.logEvent("restart_level", dict, false);
 
 			GameManager.GetInstance().dailyRestarts++;
-			PanelManager.GetInstance().RemovePanel(GameManager.GetInstance().StartTheDay, true);
+			PanelManager.GetInstance().RemovePanel(new BooCallable(GameManager.GetInstance().StartTheDay), true);
 		}
 	}
 }

@@ -19,7 +19,7 @@ public class ButtonRestartNextDay : BasicButton
 		}
 	}
 
-	public override IEnumerator ActionWithAd()
+	public virtual IEnumerator ActionWithAd()
 	{
 		PanelManager.GetInstance().HideTopWindow();
 		PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel", Localization.ins.GetLabel("PAUSE_RESTART"));
@@ -37,7 +37,7 @@ public class ButtonRestartNextDay : BasicButton
 			dict.Add("Honnan?", "Next day panel");
 			FlurryAndroid.logEvent("restart_level", dict, false);
 
-			PanelManager.GetInstance().RemovePanel(GameManager.GetInstance().StartTheDay, true);
+			PanelManager.GetInstance().RemovePanel(new BooCallable(GameManager.GetInstance().StartTheDay), true);
 		}
 		else
 		{

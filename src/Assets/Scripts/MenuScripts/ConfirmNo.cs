@@ -15,7 +15,7 @@ public class ConfirmNo : BasicButton
 		PanelManager.GetInstance().HideConfirmPanel(0);
 	}
 
-	public override void Update ()
+	public virtual void Update ()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{

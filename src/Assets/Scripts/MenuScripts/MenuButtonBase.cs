@@ -47,7 +47,7 @@ public class MenuButtonBase : BasicButton
 	/// <summary>
 	/// Animation when the button will appear on the screen.
 	/// </summary>
-	public override void ShowButton()
+	public virtual void ShowButton()
 	{
 		// don't allow button presses
 		buttonEnabled = false;
@@ -69,7 +69,7 @@ public class MenuButtonBase : BasicButton
 	/// <summary>
 	/// Animation when the button will be removed from the screen.
 	/// </summary>
-	public override void HideButton()
+	public virtual void HideButton()
 	{
 		// don't allow button presses
 		buttonEnabled = false;
@@ -86,7 +86,7 @@ public class MenuButtonBase : BasicButton
 	/// <summary>
 	/// Called when the Hide animation is finished (if any).
 	/// </summary>
-	public override void HideFinished()
+	public virtual void HideFinished()
 	{
 		buttonEnabled = false;
 	}
@@ -94,7 +94,7 @@ public class MenuButtonBase : BasicButton
 	/// <summary>
 	/// Called when the Show animation is finished (if any).
 	/// </summary>
-	public override void ShowFinished()
+	public virtual void ShowFinished()
 	{
 		if (inactive == false)
 			buttonEnabled = true;
@@ -106,7 +106,7 @@ public class MenuButtonBase : BasicButton
 	/// <param name='tag'>
 	/// Children tag name. All the children has to have the same Tag as the tag parameter.
 	/// </param>
-	public override void ShowChildren(string tag)
+	public virtual void ShowChildren(string tag)
 	{
 		GameObject[] buttons = GameObject.FindGameObjectsWithTag(tag);
 		
@@ -125,7 +125,7 @@ public class MenuButtonBase : BasicButton
 	/// <param name='tag'>
 	/// Children tag name. All the children has to have the same Tag as the tag parameter.
 	/// </param>
-	public override void HideChildren(string tag)
+	public virtual void HideChildren(string tag)
 	{
 		GameObject[] buttons = GameObject.FindGameObjectsWithTag(tag);
 		

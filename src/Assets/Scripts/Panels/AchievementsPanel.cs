@@ -62,7 +62,7 @@ public class AchievementsPanel	:	PanelsBase	{
 		button2.localPosition = backButtonLocalPos2;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		achievements = new Achievement[AchievementManager.GetInstance().achievements.Length];
 		achievements = AchievementManager.GetInstance().GetAchievements();
@@ -88,7 +88,7 @@ public class AchievementsPanel	:	PanelsBase	{
 		fadeAreaBottom = fadeAreaTop - (itemHeight + itemGap);
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		_timeAtCurrentFrame = Time.realtimeSinceStartup;
 		deltaTime = _timeAtCurrentFrame - _timeAtLastFrame;
@@ -185,12 +185,12 @@ public class AchievementsPanel	:	PanelsBase	{
 			(button2.GetComponent(typeof(BasicButton)) as BasicButton).OnButtonPress();
 	}
 	
-	public override void OnMouseDown()
+	public virtual void OnMouseDown()
 	{
 
 	}
 	
-	public override void OnMouseUp()
+	public virtual void OnMouseUp()
 	{
 		
 	}

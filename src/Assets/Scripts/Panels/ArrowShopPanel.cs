@@ -26,7 +26,7 @@ public class ArrowShopPanel	:	PanelsBase
 		scaleToHidden = new Vector3(0.1f, 0.1f, 0.1f);
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		if (GameManager.GetInstance().dayCount == 1 && GameManager.GetInstance().GetHelpPanelStatus("ArrowShopOnDay2") == 0)
  		{
@@ -49,7 +49,7 @@ public class ArrowShopPanel	:	PanelsBase
 		base.ShowPanel(zPos);
 	}
 	
-	public override void BuySomeArrows(int amount, ArrowTypes type, int price)
+	public virtual void BuySomeArrows(int amount, ArrowTypes type, int price)
 	{
 		if (amount != 0)
 		{				
@@ -90,7 +90,7 @@ public class ArrowShopPanel	:	PanelsBase
 		}
 	}
 	
-	public override void UpdateLabels()
+	public virtual void UpdateLabels()
 	{
 		GameManager _GM = GameManager.GetInstance();
 		
@@ -132,7 +132,7 @@ public class ArrowShopPanel	:	PanelsBase
 		}		
 	}
 	
-	public override bool UpgradeArrow(ArrowTypes type, int price)
+	public virtual bool UpgradeArrow(ArrowTypes type, int price)
 	{
 		int imprArrow = (int)type;
 		FlurryAndroid.logEvent("buy_upgrade" + (imprArrow+1) + "_click", false);
@@ -161,7 +161,7 @@ public class ArrowShopPanel	:	PanelsBase
 		return false;
 	}
 	
-	public override void AddLife(int price)
+	public virtual void AddLife(int price)
 	{
 		FlurryAndroid.logEvent("buy_life_click", false);
 		
@@ -179,7 +179,7 @@ public class ArrowShopPanel	:	PanelsBase
 		}
 	}
 	
-	public override void AddSomeFlies(int price)
+	public virtual void AddSomeFlies(int price)
 	{
 		FlurryAndroid.logEvent("buy_fluffy_click", false);
 		
@@ -199,7 +199,7 @@ public class ArrowShopPanel	:	PanelsBase
 		}
 	}
 
-	public override void UpdateCoinsLabel()
+	public virtual void UpdateCoinsLabel()
 	{
 		tk2dTextMesh _coinGUI = GameObject.Find("AmountOfCoinsLabel").GetComponent(typeof(tk2dTextMesh)) as tk2dTextMesh;
 		
@@ -207,12 +207,12 @@ public class ArrowShopPanel	:	PanelsBase
 		_coinGUI.Commit();
 	}
 	
-	public override void NotEnoughCoins()
+	public virtual void NotEnoughCoins()
 	{
 		NotEnoughCoins(string.Empty);
 	}
 	
-	public override void NotEnoughCoins(string fromWhere)
+	public virtual void NotEnoughCoins(string fromWhere)
 	{
 		if (fromWhere != string.Empty)
 		{
@@ -225,7 +225,7 @@ public class ArrowShopPanel	:	PanelsBase
 		PanelManager.GetInstance().ShowPanel("CoinShopPanel");
 	}
 	
-	public override void CheckArrowAmounts()
+	public virtual void CheckArrowAmounts()
 	{
 		if (outOfAmmo)
         	GameManager.GetInstance().SetCurrentArrow(outOfAmmo);

@@ -23,7 +23,7 @@ public class CoinShopPanel	:	PanelsBase
 		scaleToHidden = new Vector3(0.1f, 0.1f, 0.1f);
 	}
 	
-	public override void UpdateCoinsLabel()
+	public virtual void UpdateCoinsLabel()
 	{
 		if (coinsLabel != null)
 		{

@@ -17,7 +17,7 @@ public class ConfirmPanel	:	PanelsBase	{
 		scaleToHidden = new Vector3(0.1f, 0.1f, 0.1f);
 	}
 	
-	public override void SetLabel(string message)
+	public virtual void SetLabel(string message)
 	{
 		if (label != null)
 		{
@@ -26,7 +26,7 @@ public class ConfirmPanel	:	PanelsBase	{
 		}
 	}
 	
-	public override void SetHorizontalPos(float xPos)
+	public virtual void SetHorizontalPos(float xPos)
 	{
 		visibleDestPos.x = xPos;
 		hiddenDestPos.x = xPos;

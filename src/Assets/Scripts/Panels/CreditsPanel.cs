@@ -42,7 +42,7 @@ public class CreditsPanel	:	PanelsBase
 		scaleToVisible = new Vector3( 1.0f, 1.0f, 1.0f);
 		scaleToHidden = new Vector3(0.1f, 0.1f, 0.1f);
 		
-		(okButton.GetComponent(typeof(ButtonOK)) as ButtonOK).SetCallback(Dismiss);
+		(okButton.GetComponent(typeof(ButtonOK)) as ButtonOK).SetCallback(new CallableAdapter(args => Dismiss()));
 		
 		lines = new Transform[visibleItems];
 		center = visibleItems * itemHeight / 2;
@@ -65,7 +65,7 @@ public class CreditsPanel	:	PanelsBase
 		_timeAtLastFrame = _timeAtCurrentFrame;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape)) 
 			(okButton.GetComponent(typeof(BasicButton)) as BasicButton).OnButtonPress();
@@ -117,7 +117,7 @@ public class CreditsPanel	:	PanelsBase
 		}
 	}
 	
-	public override void Dismiss()
+	public virtual void Dismiss()
 	{
 		PanelManager.GetInstance().RemovePanel();
 	}

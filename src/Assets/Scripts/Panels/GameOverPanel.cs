@@ -85,7 +85,7 @@ public class GameOverPanel	:	PanelsBase	{
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		_timeAtCurrentFrame = Time.realtimeSinceStartup;
         deltaTime = _timeAtCurrentFrame - _timeAtLastFrame;
@@ -94,7 +94,7 @@ public class GameOverPanel	:	PanelsBase	{
         if (fallingStars != null) fallingStars.Simulate(deltaTime);
 	}
 	
-	public override void OnDestroy()
+	public virtual void OnDestroy()
 	{
 		if (cStars != null)
         {

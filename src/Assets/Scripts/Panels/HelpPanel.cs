@@ -16,15 +16,15 @@ public class HelpPanel	:	PanelsBase	{
 		scaleToVisible = new Vector3( _panelSizeRatio, _panelSizeRatio, 1.0f);
 		scaleToHidden = new Vector3(0.1f, 0.1f, 0.1f);
 
-		(okButton.GetComponent(typeof(ButtonOK)) as ButtonOK).SetCallback(Dismiss);
+		(okButton.GetComponent(typeof(ButtonOK)) as ButtonOK).SetCallback(new CallableAdapter(args => Dismiss()));
 	}
 		
-	public override void Dismiss()
+	public virtual void Dismiss()
 	{
 		PanelManager.GetInstance().RemovePanel();
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape)) 
 			(okButton.GetComponent(typeof(BasicButton)) as BasicButton).OnButtonPress();

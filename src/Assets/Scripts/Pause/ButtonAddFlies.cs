@@ -46,7 +46,7 @@ public class ButtonAddFlies : BasicButton
 		_shop.AddSomeFlies(price);
 	}
 	
-	public override void NeedToDisable()
+	public virtual void NeedToDisable()
 	{
 		if ((GameManager.GetInstance().dayCount > 2) && (GameManager.GetInstance().dayCount < 40))
 		{

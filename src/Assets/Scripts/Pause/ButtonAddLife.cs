@@ -48,7 +48,7 @@ public class ButtonAddLife : BasicButton
 		NeedToDisable();
 	}
 	
-	public override void NeedToDisable()
+	public virtual void NeedToDisable()
 	{
 		if (GameManager.GetInstance().stolenTreasures > 0)
 		{

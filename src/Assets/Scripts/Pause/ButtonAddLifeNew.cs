@@ -36,7 +36,7 @@ public class ButtonAddLifeNew : BasicButton
 
 		NeedToDisable();
 		
-		SetCallback(((NewShopPanel)FindObjectOfType(typeof(NewShopPanel))).AddLife);
+		SetCallback(new DelegateCallable((args) => ((NewShopPanel)FindObjectOfType(typeof(NewShopPanel))).AddLife((int)args[0])));
 	}
 	
 	/// <summary>
@@ -50,7 +50,7 @@ public class ButtonAddLifeNew : BasicButton
 		NeedToDisable();
 	}
 	
-	public override void NeedToDisable()
+	public virtual void NeedToDisable()
 	{
 		if (GameManager.GetInstance().stolenTreasures > 0) {
 			buttonEnabled = true;

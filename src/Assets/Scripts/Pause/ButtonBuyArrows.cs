@@ -30,7 +30,7 @@ public class ButtonBuyArrows : BasicButton
 	{
 		base.Awake ();
 
-		SetCallback(((ArrowShopPanel)FindObjectOfType(typeof(ArrowShopPanel))).BuySomeArrows);
+		SetCallback(new DelegateCallable((args) => ((ArrowShopPanel)FindObjectOfType(typeof(ArrowShopPanel))).BuySomeArrows((int)args[0], (ArrowTypes)args[1], (int)args[2])));
 		theLabel.text = "BUY " + amount;
 		theLabel.Commit();
 	}
@@ -44,7 +44,7 @@ public class ButtonBuyArrows : BasicButton
 			StartCoroutine(BuyArrowsWithHelp());
 	}
 	
-	public override IEnumerator BuyArrowsWithHelp()
+	public virtual IEnumerator BuyArrowsWithHelp()
     {
 		UnityScript.Lang.Array panelNames = new UnityScript.Lang.Array(new object[] {
 			"",

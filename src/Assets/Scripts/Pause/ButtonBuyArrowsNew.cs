@@ -30,7 +30,7 @@ public class ButtonBuyArrowsNew : BasicButton
 	{
 		base.Awake ();
 
-		SetCallback(((NewShopPanel)FindObjectOfType(typeof(NewShopPanel))).BuySomeArrows);
+		SetCallback(new DelegateCallable((args) => ((NewShopPanel)FindObjectOfType(typeof(NewShopPanel))).BuySomeArrows((int)args[0], (ArrowTypes)args[1], (int)args[2])));
 		theLabel.text = "BUY " + amount;
 		theLabel.Commit();
 	}
@@ -44,7 +44,7 @@ public class ButtonBuyArrowsNew : BasicButton
 			StartCoroutine(BuyArrowsWithHelp());
 	}
 	
-	public override IEnumerator BuyArrowsWithHelp()
+	public virtual IEnumerator BuyArrowsWithHelp()
     {
 		UnityScript.Lang.Array panelNames = new UnityScript.Lang.Array(new object[] {
 			"",

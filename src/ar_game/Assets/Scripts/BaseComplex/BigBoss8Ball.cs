@@ -46,7 +46,7 @@ public class BigBoss8Ball : BaseComplex {
 		CreatePassenger(Ship.position.x + 85, Ship.position.y + 105);
 	}
 	
-	public override void Start() {
+	public virtual void Start() {
 		Physics.IgnoreCollision(jBigBalloon1.collider, BigBalloon1.collider);
 		Physics.IgnoreCollision(jBigBalloon2.collider, BigBalloon2.collider);
 		Physics.IgnoreCollision(jBigBalloon3.collider, BigBalloon3.collider);
@@ -78,7 +78,7 @@ public class BigBoss8Ball : BaseComplex {
 		
 	}
 
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 		if(Ship.localPosition.y <= 2000.0)
 			return;
 

@@ -48,7 +48,7 @@ public class BigBossMaster : BaseComplex {
 		CreatePassenger(Ship.position.x + 85, Ship.position.y + 105);
 	}
 	
-	public override void Start() {
+	public virtual void Start() {
 		Physics.IgnoreCollision(jBigBalloon1.collider, BigBalloon1.collider);
 		Physics.IgnoreCollision(jBigBalloon2.collider, BigBalloon2.collider);
 		Physics.IgnoreCollision(jBigBalloon3.collider, BigBalloon3.collider);
@@ -80,7 +80,7 @@ public class BigBossMaster : BaseComplex {
 		
 	}
 
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 		if(Ship.localPosition.y <= 2000.0)
 			return;
 

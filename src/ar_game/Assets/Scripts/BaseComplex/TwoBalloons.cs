@@ -19,7 +19,7 @@ public class TwoBalloons : BaseComplex {
 		base.Awake();
 	}
 	
-	public override void Start() {
+	public virtual void Start() {
 		Physics.IgnoreCollision(jBigBalloon1.collider, BigBalloon1.collider);
 		Physics.IgnoreCollision(jBigBalloon2.collider, BigBalloon2.collider);
 		Physics.IgnoreCollision(jPole1.collider, Ship.collider);
@@ -33,7 +33,7 @@ public class TwoBalloons : BaseComplex {
 		}
 	}
 	
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 		if(Ship.localPosition.y <= 2000.0)
 			return;
 

@@ -12,14 +12,14 @@ newShop.CheckArrowAmounts();
 PanelManager.GetInstance().RemovePanel();
 }
 }
-public override void DisableButton (){
+public virtual void DisableButton (){
 buttonEnabled = false;
 Color  color = ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color;
 float back;
 color.a = (back = 0.4f);
 Color sp; ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color = (sp = color);
 }
-public override void EnableButton (){
+public virtual void EnableButton (){
 buttonEnabled = true;
 Color  color = ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color;
 float back;

@@ -8,7 +8,7 @@ buttonEnabled = false;
 PanelManager.GetInstance().RemovePanel();
 }
 }
-public override void Update (){
+public virtual void Update (){
 if(Input.GetKeyDown(KeyCode.Escape))
 if(PanelManager.GetInstance().GetWindowsStackSize() == 1)
 OnButtonPress();

@@ -8,7 +8,7 @@ buttonEnabled = false;
 StartCoroutine(ActionWithConfirm());
 }
 }
-public override IEnumerator ActionWithConfirm (){
+public virtual IEnumerator ActionWithConfirm (){
 PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel",Localization.ins.GetLabel("PAUSE_MAINMENU"),240.0f);
 while(PanelManager.GetInstance().GetConfirmStatus() == -1){yield return null;
 };

@@ -6,7 +6,7 @@ public override void OnButtonPress (){
 buttonEnabled = false;
 StartCoroutine(ActionWithAd());
 }
-public override IEnumerator ActionWithAd (){
+public virtual IEnumerator ActionWithAd (){
 PanelManager.GetInstance().HideTopWindow();
 PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel",Localization.ins.GetLabel("PAUSE_MAINMENU"));
 while(PanelManager.GetInstance().GetConfirmStatus() == -1){yield return null;

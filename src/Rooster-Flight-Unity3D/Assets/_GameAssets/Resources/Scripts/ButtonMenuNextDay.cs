@@ -10,7 +10,7 @@ callbackFn.Call(new object[0]);
 StartCoroutine(ActionWithAd());
 }
 }
-public override IEnumerator ActionWithAd (){
+public virtual IEnumerator ActionWithAd (){
 PanelManager.GetInstance().HideTopWindow();
 PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel",Localization.ins.GetLabel("PAUSE_MAINMENU"));
 while(PanelManager.GetInstance().GetConfirmStatus() == -1){yield return null;

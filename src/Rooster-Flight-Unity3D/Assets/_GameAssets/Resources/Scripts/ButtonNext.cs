@@ -9,10 +9,10 @@ if(!( callbackFn == null)){
 callbackFn.Call(new object[0]);
 }
 GameManager.GetInstance().dailyRestarts = 0;
-PanelManager.GetInstance().RemovePanel(new CallableAction(PanelRemoved), (int)GameManager.GameState.TRANSITION);
+PanelManager.GetInstance().RemovePanel(new CallableAction(PanelRemoved), true);
 }
 }
-public override void PanelRemoved (){
+public virtual void PanelRemoved (){
 GameManager.GetInstance().NextDay();
 }
 private class CallableAction : Boo.Lang.ICallable

@@ -33,7 +33,7 @@ GameManager.GetInstance().SetHelpPanelStatus("fluffy_practice",1);
 GameManager.GetInstance().RestartDay();
 }
 }
-public override IEnumerator ActionWithAd (){
+public virtual IEnumerator ActionWithAd (){
 PanelManager.GetInstance().ShowPanel("practice_gun_ctrl");
 while(PanelManager.GetInstance().HasActivePanels())yield return null;
 GameManager.GetInstance().RestartDay();

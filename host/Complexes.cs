@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class Complexes
+{
+    public static void Register() { }
+}

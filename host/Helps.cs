@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class Helps
+{
+    public static void Register() { }
+}

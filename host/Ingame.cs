@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class Ingame
+{
+    public static void Register() { }
+}

@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class MenuPanels
+{
+    public static void Register() { }
+}

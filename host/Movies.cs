@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class Movies
+{
+    public static void Register() { }
+}

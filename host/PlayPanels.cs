@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class PlayPanels
+{
+    public static void Register() { }
+}

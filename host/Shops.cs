@@ -1,0 +1,5 @@
+// (filled by its issue)
+static class Shops
+{
+    public static void Register() { }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum ArrowTypes
+{
+	normal,
+	multi,
+	fire,
+	metal,
+	heavy,
+	fireball,
+	shuriken,
+}
+
+namespace ASL.Shop { }
