@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void FirstSceneLoadsTheMenuWithItsMusic()
+    {
+        Run.Boot();
+        Assert.Equal("_menu", Application.loadedLevelName);
+        Assert.Equal(GameManager.GameState.MENU, GameManager.GetInstance().State);
+        Assert.True(GameObject.Find("CLIP: MENUMUSIC").GetComponent<AudioSource>().isPlaying);
+        Assert.True(GameManager.GetInstance().gameEnabled);
+        Run.Clean();
+    }
+
+    [Fact]
+    public void ARefusedUserNameIsStoppedAndAnAcceptedOneEnabled()
+    {
+        Run.Boot("bigbastard77");
+        Assert.False(GameManager.GetInstance().gameEnabled);
+        Assert.NotNull(GameObject.Find("invalid_user(Clone)"));
+        Player.Tap("ButtonInvalidUser");
+        Player.Wait(1);
+        Assert.Null(GameObject.Find("invalid_user(Clone)"));
+        Assert.Contains(EngineHost.Log, l => l.Contains("dashboard"));
+
+        Run.Boot("fluffyfan");
+        Assert.True(GameManager.GetInstance().gameEnabled);
+        Assert.Null(GameObject.Find("invalid_user(Clone)"));
+        Run.Clean();
+    }
+
+    [Fact]
+    public void PreferencesSurviveARestart()
+    {
+        Run.Boot();
+        GameManager.GetInstance().AddCoins(123);
+        Application.Quit();
+        Run.Boot(prefs: Run.Prefs);
+        Assert.Equal(5123, GameManager.GetInstance().GetCoins());
+    }
+}
