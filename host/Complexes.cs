@@ -1,5 +1,193 @@
-// (filled by its issue)
+// The balloon complexes of Spawn.complexes and the pig with its treasure. Bodies are laid out so that the engine's
+// physics rules carry the pig: a balloon's joint body (its first child) is kinematic and leads its joint group, so
+// platform, joints and pig follow the balloon; when a balloon pops its joint body is freed (mass 1, not kinematic),
+// and once none is kinematic the pig (heaviest, with gravity) leads and the group falls.
+using System;
+using System.Linq;
+using UnityEngine;
+
 static class Complexes
 {
-    public static void Register() { }
+    public static Transform Pig;
+    public static Transform[] Regular;
+
+    public static void Register()
+    {
+        Pig = Make.Prefab(null, () =>
+        {
+            GameObject g = Make.Obj("Pig", tag: "pig");
+            g.Add<tk2dAnimatedSprite>(a => a.clips = new[] { Clip("blink", 20, 0, "blinkstart", false), Clip("ham", 6), Clip("die", 6) }
+                .Concat(Enumerable.Range(1, 6).Select(i => Clip("shocked" + i, 8, 7, "", true))).ToArray());
+            g.Box(100, 100, 100);
+            g.Body(20, false, true);
+            GameObject t = Make.Obj("Treasure", g.transform, -20, 30, -1, "treasure");
+            t.Sprite();
+            t.Box(50, 50, 100);
+            t.Add<Treasure>();
+            g.Add<Pig>(p => p.TreasureSprite = t.transform);
+            return g;
+        }).transform;
+
+        // ---- regular complexes (days 1-40), in the order the day table's unit ranges use ----
+        Regular = new[]
+        {
+            Complex<Basic>("Basic", (c, r) =>
+            {
+                c.Platform = Platform(r, "Platform", 0, 0);
+                c.JPlatformLeft = Join(r, "JPlatformLeft", -60, 20, c.Platform);
+                c.JPlatformRight = Join(r, "JPlatformRight", 60, 20, c.Platform);
+                c.JBigToPad = Join(r, "JBigToPad", 0, 180);
+                c.JBalloon1 = Balloon(r, "Balloon1", 0, 380, 1, "JBalloon1");
+            }),
+            Complex<OnePlatform>("OnePlatform", (c, r) =>
+            {
+                c.Platform = Platform(r, "Platform", 0, 0);
+                c.JPlatformLeft = Join(r, "JPlatformLeft", -60, 20, c.Platform);
+                c.JPlatformRight = Join(r, "JPlatformRight", 60, 20, c.Platform);
+                c.JBalloonLeft = Balloon(r, "BalloonLeft", -90, 330, 1, "JBalloonLeft");
+                c.JBalloonRight = Balloon(r, "BalloonRight", 90, 330, 1, "JBalloonRight");
+            }),
+            Complex<TwoPlatforms2>("TwoPlatforms2", (c, r) =>
+            {
+                c.Platform1 = Platform(r, "Platform1", 0, 160);
+                c.Platform2 = Platform(r, "Platform2", 0, 0);
+                c.JPlatform1Left = Join(r, "JPlatform1Left", -60, 180, c.Platform1);
+                c.JPlatform1Right = Join(r, "JPlatform1Right", 60, 180, c.Platform1);
+                c.JPlatform1Platform2Left = Join(r, "JPlatform1Platform2Left", -60, 140, c.Platform1);
+                c.JPlatform1Platform2Right = Join(r, "JPlatform1Platform2Right", 60, 140, c.Platform1);
+                c.JPlatform2Left = Join(r, "JPlatform2Left", -60, 20, c.Platform2);
+                c.JPlatform2Right = Join(r, "JPlatform2Right", 60, 20, c.Platform2);
+                c.JBallLeft = Balloon(r, "BalloonLeft", -90, 500, 1, "JBallLeft");
+                c.JBallRight = Balloon(r, "BalloonRight", 90, 500, 1, "JBallRight");
+            }),
+            Complex<NormalFourBalloons>("NormalFourBalloons", (c, r) =>
+            {
+                c.Platform = Platform(r, "Platform", 0, 0);
+                c.JPlatformLeft = Join(r, "JPlatformLeft", -60, 20, c.Platform);
+                c.JPlatformRight = Join(r, "JPlatformRight", 60, 20, c.Platform);
+                c.JBigToPad = Join(r, "JBigToPad", 0, 180);
+                c.JBalloon1 = Balloon(r, "Balloon1", -150, 400, 1, "JBalloon1");
+                c.JBalloon2 = Balloon(r, "Balloon2", -50, 460, 1, "JBalloon2");
+                c.JBalloon3 = Balloon(r, "Balloon3", 50, 460, 1, "JBalloon3");
+                c.JBalloon4 = Balloon(r, "Balloon4", 150, 400, 1, "JBalloon4");
+            }),
+            Complex<TwoPlatforms>("TwoPlatforms", (c, r) =>
+            {
+                c.Platform1 = Platform(r, "Platform1", -110, 140);
+                c.Platform2 = Platform(r, "Platform2", 110, 0);
+                c.JPlatform1Left = Join(r, "JPlatform1Left", -170, 160, c.Platform1);
+                c.JPlatform1Right = Join(r, "JPlatform1Right", -50, 160, c.Platform1);
+                c.JPlatform1Platform2 = Join(r, "JPlatform1Platform2", -40, 130, c.Platform1);
+                c.JPlatform2Left = Join(r, "JPlatform2Left", 50, 20, c.Platform2);
+                c.JPlatform2Right = Join(r, "JPlatform2Right", 170, 20, c.Platform2);
+                c.JBallLeft = Balloon(r, "BalloonLeft", -200, 470, 1, "JBallLeft");
+                c.JBallMiddle = Balloon(r, "BalloonMiddle", -40, 500, 1, "JBallMiddle");
+                c.JBallRight = Balloon(r, "BalloonRight", 170, 360, 1, "JBallRight");
+            }),
+            Complex<NormalPlusBig>("NormalPlusBig", (c, r) =>
+            {
+                c.Platform = Platform(r, "Platform", 0, 0);
+                c.JPlatformLeft = Join(r, "JPlatformLeft", -60, 20, c.Platform);
+                c.JPlatformRight = Join(r, "JPlatformRight", 60, 20, c.Platform);
+                c.JBigToPad = Join(r, "JBigToPad", 0, 200);
+                c.JBalloonLeft = Balloon(r, "BalloonLeft", -150, 380, 1, "JBalloonLeft");
+                c.JBalloonRight = Balloon(r, "BalloonRight", 150, 380, 1, "JBalloonRight");
+                c.JBalloonMiddle = Balloon(r, "BalloonMiddle", 0, 480, 3, "JBalloonMiddle");
+            }),
+            Complex<BigBallonWithBasket>("BigBallonWithBasket", (c, r) =>
+            {
+                c.Basket = Platform(r, "Basket", 0, 0);
+                c.JBasketLeft = Join(r, "JBasketLeft", -70, 30, c.Basket);
+                c.JBasketRight = Join(r, "JBasketRight", 70, 30, c.Basket);
+                c.JBalloonLeft = Balloon(r, "Balloon", 0, 420, 4, "JBalloonLeft");
+                c.Balloon = c.JBalloonLeft.parent;
+                c.JBalloonRight = Join(c.Balloon, "JBalloonRight", 80, -120, null, true);
+                c.JBalloonLeft.localPosition = new Vector3(-80, -120, 0);
+            }),
+            Complex<MultiballOne>("MultiballOne", (c, r) =>
+            {
+                c.Platform = Platform(r, "Platform", 0, 0);
+                c.JPlatformLeft = Join(r, "JPlatformLeft", -60, 20, c.Platform);
+                c.JPlatformRight = Join(r, "JPlatformRight", 60, 20, c.Platform);
+                c.jMultiLeft = Join(r, "jMultiLeft", -80, 200);
+                c.jMultiRight = Join(r, "jMultiRight", 80, 200);
+                c.jBalloonLeft1 = Balloon(r, "BalloonLeft1", -220, 400, 1, "jBalloonLeft1");
+                c.jBalloonLeft2 = Balloon(r, "BalloonLeft2", -140, 480, 1, "jBalloonLeft2");
+                c.jBalloonLeft3 = Balloon(r, "BalloonLeft3", -60, 400, 1, "jBalloonLeft3");
+                c.jBalloonRight1 = Balloon(r, "BalloonRight1", 60, 400, 1, "jBalloonRight1");
+                c.jBalloonRight2 = Balloon(r, "BalloonRight2", 140, 480, 1, "jBalloonRight2");
+                c.jBalloonRight3 = Balloon(r, "BalloonRight3", 220, 400, 1, "jBalloonRight3");
+            }),
+            Complex<ThreePlatforms>("ThreePlatforms", (c, r) =>
+            {
+                c.Platform1 = Platform(r, "Platform1", 0, 320);
+                c.Platform2 = Platform(r, "Platform2", 0, 160);
+                c.Platform3 = Platform(r, "Platform3", 0, 0);
+                c.JPlatform1Left = Join(r, "JPlatform1Left", -60, 340, c.Platform1);
+                c.JPlatform1Right = Join(r, "JPlatform1Right", 60, 340, c.Platform1);
+                c.JPlatform2Left = Join(r, "JPlatform2Left", -60, 180, c.Platform2);
+                c.JPlatform2Right = Join(r, "JPlatform2Right", 60, 180, c.Platform2);
+                c.JPlatform3Left = Join(r, "JPlatform3Left", -60, 20, c.Platform3);
+                c.JPlatform3Right = Join(r, "JPlatform3Right", 60, 20, c.Platform3);
+                c.JBall1 = Balloon(r, "Balloon1", -150, 620, 1, "JBall1");
+                c.JBall2 = Balloon(r, "Balloon2", -50, 680, 1, "JBall2");
+                c.JBall3 = Balloon(r, "Balloon3", 50, 680, 1, "JBall3");
+                c.JBall4 = Balloon(r, "Balloon4", 150, 620, 1, "JBall4");
+            }),
+        };
+        // ---- end of the regular complexes ----
+    }
+
+    static tk2dSpriteAnimationClip Clip(string name, int frames, int eventAt = -1, string info = "", bool once = true)
+    {
+        return new tk2dSpriteAnimationClip
+        {
+            name = name, fps = 10, wrapMode = once ? tk2dSpriteAnimationClip.WrapMode.Once : tk2dSpriteAnimationClip.WrapMode.Loop,
+            frames = Enumerable.Range(0, frames).Select(i => new tk2dSpriteAnimationFrame { triggerEvent = i == eventAt, eventInfo = i == eventAt ? info : "" }).ToArray()
+        };
+    }
+
+    /// <summary>A complex prefab: a root tagged complexroot with the script T, its pig and as many balloons as build made.</summary>
+    static Transform Complex<T>(string name, Action<T, Transform> build) where T : BaseComplex
+    {
+        return Make.Prefab(null, () =>
+        {
+            GameObject root = Make.Obj(name, tag: "complexroot");
+            T c = root.Add<T>(x => x.pig = Pig);
+            build(c, root.transform);
+            c.balloonCount = root.transform.Cast<Transform>().Count(t => t.tag == "balloon");
+            return root;
+        }).transform;
+    }
+
+    static Transform Body(Transform parent, string name, float x, float y, string tag, float w, float h, float mass, bool kinematic, bool gravity)
+    {
+        GameObject g = Make.Obj(name, parent, x, y, 0, tag);
+        g.Sprite();
+        g.Box(w, h, 100);
+        g.Body(mass, kinematic, gravity);
+        return g.transform;
+    }
+
+    static Transform Platform(Transform root, string name, float x, float y) { return Body(root, name, x, y, "platform", 160, 24, 5, false, true); }
+
+    /// <summary>A joint body; fixed to another body when to is given (as the prefab's own joint).</summary>
+    static Transform Join(Transform parent, string name, float x, float y, Transform to = null, bool kinematic = false)
+    {
+        Transform j = Body(parent, name, x, y, "join", 20, 20, 1, kinematic, false);
+        if (to != null) j.gameObject.Add<FixedJoint>(f => f.connectedBody = to.rigidbody);
+        return j;
+    }
+
+    /// <summary>A balloon of hp (big when hp > 1) rising at the day's speed; returns its joint body (kinematic, first child).</summary>
+    static Transform Balloon(Transform root, string name, float x, float y, int hp, string join)
+    {
+        float radius = hp > 1 ? 110 : 70;
+        GameObject g = Make.Obj(name, root, x, y, 0, "balloon");
+        g.Sprite();
+        g.Add<SphereCollider>(s => s.radius = radius);
+        g.Body(50, false, false);
+        g.Add<Balloon>(b => { b.HP = hp; b.speed = 200; });
+        return Join(g.transform, join, 0, -radius - 10, null, true);
+    }
 }
