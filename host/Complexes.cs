@@ -13,6 +13,7 @@ static class Complexes
 
     public static void Register()
     {
+        RegisterFinalBoss();
         Pig = Make.Prefab(null, () =>
         {
             GameObject g = Make.Obj("Pig", tag: "pig");
@@ -136,6 +137,39 @@ static class Complexes
             }),
         };
         // ---- end of the regular complexes ----
+    }
+
+    // ---- the final boss (day 41): FinalBoss moves its root with HOTween (local y 420..1520 under Anchor_MC), so all hangs
+    // below the root and stays under the top trigger; its balloons are kinematic and ride along; treasures rain when it flees.
+    static void RegisterFinalBoss()
+    {
+        Transform[] treasures = "crown goblet necklace ring goldbar coins ruby emerald pearl".Split(' ').Select(n => Make.Prefab(null, () =>
+        {
+            GameObject g = Make.Obj(n);
+            g.Sprite();
+            g.Box(60, 60, 100);
+            g.Body(1, false, true);
+            return g;
+        }).transform).ToArray();
+        Make.Prefab("FinalBoss", () =>
+        {
+            GameObject root = Make.Obj("FinalBoss", tag: "finalboss");
+            root.Sprite();
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject b = Make.Obj("FinalBalloon" + (i + 1), root.transform, (i % 3 - 1) * 230, -200 - i / 3 * 230, 0, "balloon");
+                b.Sprite();
+                b.Add<SphereCollider>(c => c.radius = 100);
+                b.Body(50, true, false);
+                b.Add<Balloon>(x => { x.HP = 3; x.isFinalBoss = true; });
+            }
+            GameObject king = Make.Obj("King", root.transform, 0, -680);
+            king.Sprite();
+            king.Box(220, 220, 100);
+            king.Body(100, true, false);
+            root.Add<FinalBoss>(f => { f.treasures = treasures; f.balloonCount = 6; });
+            return root;
+        });
     }
 
     static tk2dSpriteAnimationClip Clip(string name, int frames, int eventAt = -1, string info = "", bool once = true)

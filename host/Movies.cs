@@ -1,4 +1,4 @@
-// The movie scenes: the intro cartoon (_cartoon); the winner's film (_winner) has its own issue.
+// The movie scenes: the intro cartoon (_cartoon) and the winner's screen (_winner).
 using UnityEngine;
 
 static class Movies
@@ -8,6 +8,23 @@ static class Movies
     public static void Register()
     {
         RegisterCartoon();
+        RegisterWinner();
+    }
+
+    const string EndText = "THE END\n\nThe king of the pigs is beaten.\nHis balloons are popped, his treasures rain down\nand the town sleeps in peace again.\n\n"
+        + "Fluffy has eaten every fly in sight\nand the crossbow can rest.\n\nThank you for playing\nBOOM OR DIE";
+
+    // EndScroller scrolls its text up from the bottom (and plays the crickets); ButtonMenuWinner returns to the menu.
+    static void RegisterWinner()
+    {
+        EngineHost.RegisterScene("_winner", () =>
+        {
+            Transform anchor = Make.Obj("Anchor_MC", null, 1024, 768).transform;
+            GameObject text = Make.Obj("EndText", anchor, 0, -768, 0);
+            text.Text(EndText);
+            text.Add<EndScroller>();
+            Make.Button<ButtonMenuWinner>("ButtonMenuWinner", anchor, 860, -660, -100, 240, 120);
+        });
     }
 
     // IntroScript scrolls two tables and an image holder left, and brings in one Intro/<id> picture every 750/scrollSpeed s.
