@@ -1,0 +1,97 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The arrow shop and the coin shop, opened in play with the shop button (5,000 coins at start, prices of host/Shops.cs).
+public class ShopTests
+{
+    static GameManager OpenShop()
+    {
+        Run.Boot();
+        PlayerPrefs.SetInt("gun_practice", 1);
+        Player.Tap("ButtonPlay");
+        Player.Wait(5);
+        Player.Tap("ArrowShop");
+        Player.Wait(1);
+        Assert.NotNull(GameObject.FindGameObjectWithTag("arrowshop"));
+        return GameManager.GetInstance();
+    }
+
+    static string Text(string name, string parent = null)
+    {
+        GameObject g = GameObject.Find(name);
+        return ((tk2dTextMesh)(parent == null ? g.transform : g.transform.parent.Find(parent)).GetComponentInChildren(typeof(tk2dTextMesh))).text;
+    }
+
+    // Buys 10 heavy arrows for 6,000 coins (after their help, shown once): more than the player has.
+    static void TooFewCoins()
+    {
+        Player.Tap("buy4");
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(1);
+    }
+
+    [Fact]
+    public void TenNormalArrowsCostTheirPriceAndTooFewCoinsOpenTheCoinShop()
+    {
+        GameManager gm = OpenShop();
+        Player.Tap("buy0");
+        Player.Wait(1);
+        Assert.Equal(4500, gm.amountOfCoins);
+        Assert.Equal(40, gm.ammunition[0]);
+        Assert.Equal("40", Text("Stock0"));
+        Assert.Equal("40", Text("Radio_normal"));
+        Assert.Equal("4,500", Text("AmountOfCoinsLabel"));
+
+        TooFewCoins();
+        Assert.NotNull(GameObject.FindGameObjectWithTag("coinshop"));
+        Assert.Equal(4500, gm.amountOfCoins);
+        Assert.Equal(-1, gm.ammunition[4]);
+        Run.Clean();
+    }
+
+    [Fact]
+    public void AnUpgradeConfirmedWithYesCostsItsPriceAndTheNextShotIsUpgraded()
+    {
+        GameManager gm = OpenShop();
+        Player.Tap("upgrade0");
+        Player.Wait(1);
+        Player.Tap("ConfirmNo");
+        Player.Wait(1);
+        Assert.Equal(0, gm.arrowUpgradeStatus[0]);
+        Player.Tap("upgrade0");
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(1);
+        Assert.Equal(1000, gm.amountOfCoins);
+        Assert.Equal(1, gm.arrowUpgradeStatus[0]);
+        Assert.Null(GameObject.Find("upgrade0"));
+        Assert.Equal("Sharp normal arrows", Text("buy0", "Label"));
+
+        Player.Tap("ButtonBack");
+        Player.Wait(1);
+        Player.Drag("GunHandle", -250, -100);
+        Arrow shot = GameObject.FindGameObjectsWithTag("arrow").Single().GetComponent<Arrow>();
+        Transform[] prefabs = Run.Find<GunHandler>("GunHandle").arrows;
+        Assert.Equal(prefabs[5].GetComponent<Arrow>().HP, shot.HP);
+        Assert.NotEqual(prefabs[0].GetComponent<Arrow>().HP, shot.HP);
+        Run.Clean();
+    }
+
+    [Fact]
+    public void ACoinPackGoesUnpaidUntilTheBillingPays()
+    {
+        GameManager gm = OpenShop();
+        TooFewCoins();
+        Player.Tap("ButtonBuyCoins002");
+        Assert.Equal(5000, gm.amountOfCoins);
+        Assert.Contains("PURCHASE FAILDE. Result Code: 2", EngineHost.Log);
+
+        CmBillingAndroid.Instance.answerPaid = true;
+        Player.Tap("ButtonBuyCoins002");
+        Assert.Equal(105000, gm.amountOfCoins);
+        Assert.Equal("105,000", Text("AmountOfCoinsLabel"));
+        Run.Clean();
+    }
+}
