@@ -140,7 +140,8 @@ static class Complexes
     }
 
     // ---- the final boss (day 41): FinalBoss moves its root with HOTween (local y 420..1520 under Anchor_MC), so all hangs
-    // below the root and stays under the top trigger; its balloons are kinematic and ride along; treasures rain when it flees.
+    // below the root and stays under the top trigger; its balloons are kinematic and ride along, reaching the arrows' plane
+    // (z 1) from z 100; the king is drawn behind, out of the arrows' way; treasures rain when it flees.
     static void RegisterFinalBoss()
     {
         Transform[] treasures = "crown goblet necklace ring goldbar coins ruby emerald pearl".Split(' ').Select(n => Make.Prefab(null, () =>
@@ -163,10 +164,7 @@ static class Complexes
                 b.Body(50, true, false);
                 b.Add<Balloon>(x => { x.HP = 3; x.isFinalBoss = true; });
             }
-            GameObject king = Make.Obj("King", root.transform, 0, -680);
-            king.Sprite();
-            king.Box(220, 220, 100);
-            king.Body(100, true, false);
+            Make.Obj("King", root.transform, 0, -680, 100).Sprite().gameObject.Box(220, 220, 60);
             root.Add<FinalBoss>(f => { f.treasures = treasures; f.balloonCount = 6; });
             return root;
         });
