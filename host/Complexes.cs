@@ -139,7 +139,7 @@ static class Complexes
         // ---- end of the regular complexes ----
     }
 
-    // ---- the final boss (day 41): FinalBoss moves its root with HOTween (local y 420..1520 under Anchor_MC), so all hangs
+    // ---- the final boss (after day 40): FinalBoss moves its root with HOTween (local y 420..1520 under Anchor_MC), so all hangs
     // below the root and stays under the top trigger; its balloons are kinematic and ride along, reaching the arrows' plane
     // (z 1) from z 100; the king is drawn behind, out of the arrows' way; treasures rain when it flees.
     static void RegisterFinalBoss()
