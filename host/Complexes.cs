@@ -10,6 +10,7 @@ static class Complexes
 {
     public static Transform Pig;
     public static Transform[] Regular;
+    public static Transform[] Bosses;
 
     public static void Register()
     {
@@ -136,6 +137,66 @@ static class Complexes
             }),
         };
         // ---- end of the regular complexes ----
+
+        // ---- boss complexes (DayPrefs.dailyBoss), easiest first; their pigs stand on the ship (tag bosspig, no treasure) ----
+        BossPig = Make.Prefab(null, () =>
+        {
+            GameObject g = Make.Obj("BossPig", tag: "bosspig");
+            g.Add<tk2dAnimatedSprite>(a => a.clips = new[] { Clip("blink", 20, 0, "blinkstart", false) });
+            g.Box(100, 100, 100);
+            g.Body(20, false, true);
+            g.Add<Pig>(p => p.isBoss = true);
+            return g;
+        }).transform;
+        ShieldDebris = Make.Prefab(null, () => { GameObject g = Make.Obj("ShieldDebris", tag: "particle"); g.Add<ParticleSystem>(); return g; });
+        Bosses = new[]
+        {
+            Boss<TwoBalloons>("TwoBalloons", 3, 1, TwoBig), Boss<BigBoss2Ball>("BigBoss2Ball", 4, 1, TwoBig), Boss<Boss>("Boss", 3, 0, Four),
+            Boss<BigBoss>("BigBoss", 4, 1, FourBig), Boss<BigBoss4Ball>("BigBoss4Ball", 5, 1, FourBig), Boss<BigBoss6Ball>("BigBoss6Ball", 5, 1, SixBig),
+            Boss<BigBoss8Ball>("BigBoss8Ball", 5, 5, EightBig), Boss<BigBossMaster>("BigBossMaster", 6, 5, EightBig)
+        };
+        // ---- end of the boss complexes ----
+    }
+
+    // A boss's parts, "kind name x y [link]": s the ship, j a joint body (fixed to the part link if given), b a balloon
+    // whose joint body is link, d the shield on the ship that guards the balloons on the gun's side. Fields named so get the part.
+    const string Ship = "s Ship 0 0|j jPole1 -120 60 Ship|j jPole2 120 60 Ship|";
+    const string TwoBig = Ship + "b BigBalloon1 -150 450 jBigBalloon1|b BigBalloon2 150 450 jBigBalloon2|d Shield 360 450";
+    const string FourBig = Ship + "j jShip1 -250 20 Ship|j jShip2 250 20 Ship|b BigBalloon1 -130 540 jBigBalloon1|b BigBalloon2 130 540 jBigBalloon2|"
+        + "b BigBalloon3 -380 300 jBigBalloon3|b BigBalloon4 380 300 jBigBalloon4|d Shield 560 420";
+    const string SixBig = Ship + "j jShip1 -250 20 Ship|j jShip2 250 20 Ship|b BigBalloon1 -340 560 jBigBalloon1|b BigBalloon2 -120 620 jBigBalloon2|"
+        + "b BigBalloon3 120 620 jBigBalloon3|b BigBalloon4 340 560 jBigBalloon4|b BigBalloon5 -420 280 jBigBalloon5|b BigBalloon6 420 280 jBigBalloon6|d Shield 600 450";
+    const string EightBig = Ship + "j jShip1 -250 20 Ship|j jShip2 250 20 Ship|j jClusterLeft -280 300|j jClusterRight 280 300|"
+        + "b BigBalloon1 -420 500 jBigBalloon1|b BigBalloon2 -280 720 jBigBalloon2|b BigBalloon3 -140 500 jBigBalloon3|b BigBalloon4 140 500 jBigBalloon4|"
+        + "b BigBalloon5 280 720 jBigBalloon5|b BigBalloon6 420 500 jBigBalloon6|b BigBalloon7 -440 240 jBigBalloon7|b BigBalloon8 440 240 jBigBalloon8|d Shield 620 480";
+    const string Four = "s Ship 0 0|j jShip1 -200 40 Ship|j jShip2 -80 40 Ship|j jShip3 80 40 Ship|j jShip4 200 40 Ship|"
+        + "b Balloon1 -330 380 jBalloon1|b Balloon2 -110 500 jBalloon2|b Balloon3 110 500 jBalloon3|b Balloon4 330 380 jBalloon4";
+
+    static Transform BossPig;
+    static GameObject ShieldDebris;
+
+    /// <summary>A boss complex of parts: balloons of hp (isBoss, slower than the others), a shield of shieldHp (1 wood, 5 metal, 0 none).</summary>
+    static Transform Boss<T>(string name, int hp, int shieldHp, string parts) where T : BaseComplex
+    {
+        return Complex<T>(name, (c, r) =>
+        {
+            c.isBossComplex = true;
+            c.pig = BossPig;
+            foreach (string[] f in parts.Split('|').Select(l => l.Split(' ')))
+            {
+                float x = float.Parse(f[2]), y = float.Parse(f[3]);
+                if (f[0] == "d" && shieldHp == 0) continue;
+                Transform t = f[0] == "s" ? Body(r, f[1], x, y, "platform", 600, 80, 20, false, true)
+                    : f[0] == "j" ? Join(r, f[1], x, y, f.Length > 4 ? r.Find(f[4]) : null)
+                    : f[0] == "b" ? Balloon(r, f[1], x, y, hp, f[4]).parent : Body(r.Find("Ship"), f[1], x, y, "shield", 80, 600, 1, true, false);
+                typeof(T).GetField(f[1])?.SetValue(c, t);
+                if (f[0] == "d") t.gameObject.Add<Shield>(d => { d.HP = shieldHp; d.particle = ShieldDebris; });
+                if (f[0] != "b") continue;
+                t.GetComponent<Balloon>().isBoss = true;
+                t.GetComponent<Balloon>().speed = 150;
+                typeof(T).GetField(f[4]).SetValue(c, t.GetChild(0));
+            }
+        });
     }
 
     static tk2dSpriteAnimationClip Clip(string name, int frames, int eventAt = -1, string info = "", bool once = true)

@@ -62,6 +62,7 @@ static class Ingame
     {
         return Enumerable.Range(0, 40).Select(d => new DayPrefs
         {
+            dailyBoss = Complexes.Bosses[d / 5], // a harder boss every five days
             backgroundNumber = d / 4 + 1, highlightedComplexes = new int[0], unitRangeStart = d / 8, unitRangeEnd = Math.Min(Complexes.Regular.Length - 1, (d + 1) / 2),
             addonDistribution = new ArrowTypes[0], addonAmounts = new int[0], magicAddonRate = 30, magicAddons = new MagicAddon[0],
             speedMultiplier = 1 + d * 0.015f, defUnitFrequency = 4 - d * 0.05f, InitialAmmo = new[] { 30, 0, 0, 0, 0 }, hpUntilNextAddon = 20
@@ -118,5 +119,7 @@ static class Ingame
         Make.Button<ButtonArrowShop>("ArrowShop", mc, -920, -420, -200, 160, 160);
         Make.Obj("TopTrigger", null, 1024, 2900, 0, "triggerarea").Add<TopTrigger>().gameObject.Box(6000, 1000, 1000);
         Make.Obj("BottomTrigger", null, 1024, -1000, 0, "triggerarea").Add<BottomTrigger>().gameObject.Box(6000, 1000, 1000);
+        Make.Button<ButtonDebugNextDay>("ButtonDebugNextDay", tc, -700, -80, -200, 160, 80);
+        Make.Button<ButtonDebugEndgame>("ButtonDebugEndgame", tc, -500, -80, -200, 160, 80);
     }
 }
