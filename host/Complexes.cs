@@ -138,7 +138,8 @@ static class Complexes
         };
         // ---- end of the regular complexes ----
 
-        // ---- boss complexes (DayPrefs.dailyBoss), easiest first; their pigs stand on the ship (tag bosspig, no treasure) ----
+        // ---- boss complexes (DayPrefs.dailyBoss), easiest first; their pigs (bosspig, no treasure) are not joined to the
+        // ship and, as the engine has no contacts to stand them on its deck, drop out below at once ----
         BossPig = Make.Prefab(null, () =>
         {
             GameObject g = Make.Obj("BossPig", tag: "bosspig");
@@ -168,7 +169,7 @@ static class Complexes
         + "b BigBalloon3 120 620 jBigBalloon3|b BigBalloon4 340 560 jBigBalloon4|b BigBalloon5 -420 280 jBigBalloon5|b BigBalloon6 420 280 jBigBalloon6|d Shield 600 450";
     const string EightBig = Ship + "j jShip1 -250 20 Ship|j jShip2 250 20 Ship|j jClusterLeft -280 300|j jClusterRight 280 300|"
         + "b BigBalloon1 -420 500 jBigBalloon1|b BigBalloon2 -280 720 jBigBalloon2|b BigBalloon3 -140 500 jBigBalloon3|b BigBalloon4 140 500 jBigBalloon4|"
-        + "b BigBalloon5 280 720 jBigBalloon5|b BigBalloon6 420 500 jBigBalloon6|b BigBalloon7 -440 240 jBigBalloon7|b BigBalloon8 440 240 jBigBalloon8|d Shield 620 480";
+        + "b BigBalloon5 280 720 jBigBalloon5|b BigBalloon6 420 500 jBigBalloon6|b BigBalloon7 -400 240 jBigBalloon7|b BigBalloon8 400 240 jBigBalloon8|d Shield 620 480";
     const string Four = "s Ship 0 0|j jShip1 -200 40 Ship|j jShip2 -80 40 Ship|j jShip3 80 40 Ship|j jShip4 200 40 Ship|"
         + "b Balloon1 -330 380 jBalloon1|b Balloon2 -110 500 jBalloon2|b Balloon3 110 500 jBalloon3|b Balloon4 330 380 jBalloon4";
 

@@ -56,14 +56,6 @@ static class PlayPanels
             return g;
         });
 
-        // Shops.Confirm (issue 7) is not on main yet: the same minimal confirm panel, label with the question, yes and no.
-        Make.Prefab("Panels/ConfirmPanel", () =>
-        {
-            GameObject g = Make.Obj("ConfirmPanel");
-            g.Add<ConfirmPanel>(p => p.label = Make.Obj("Label", g.transform, 0, 100, -1).Text());
-            Make.Button<ConfirmYes>("ConfirmYes", g.transform, -200, -150, -2);
-            Make.Button<ConfirmNo>("ConfirmNo", g.transform, 200, -150, -2);
-            return g;
-        });
+        Shops.Confirm("ConfirmPanel", "", true);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
 
@@ -17,6 +18,12 @@ public partial class GameManager
 	}
 
 	public void StartTheDay(){
+		StartCoroutine(StartTheDayAfterPause());
+	}
+
+	// once the pause of the panel just removed has ended (its mask's fade restores the saved state)
+	IEnumerator StartTheDayAfterPause(){
+		while (State == GameState.PAUSED) yield return null;
 		((BackgroundManager)GameObject.Find("BackgroundManager").GetComponent(typeof(BackgroundManager))).SetBackground();
 	}
 }
