@@ -10,14 +10,15 @@ static class Complexes
 {
     public static Transform Pig;
     public static Transform[] Regular;
+    public static Transform Addon;
 
     public static void Register()
     {
         Pig = Make.Prefab(null, () =>
         {
             GameObject g = Make.Obj("Pig", tag: "pig");
-            g.Add<tk2dAnimatedSprite>(a => a.clips = new[] { Clip("blink", 20, 0, "blinkstart", false), Clip("ham", 6), Clip("die", 6) }
-                .Concat(Enumerable.Range(1, 6).Select(i => Clip("shocked" + i, 8, 7, "", true))).ToArray());
+            g.Add<tk2dAnimatedSprite>(a => a.playAutomatically = true).clips = new[] { Clip("blink", 20, 0, "blinkstart", false), Clip("ham", 6), Clip("die", 6) }
+                .Concat(Enumerable.Range(1, 6).Select(i => Clip("shocked" + i, 8, 7, "", true))).ToArray();
             g.Box(100, 100, 100);
             g.Body(20, false, true);
             GameObject t = Make.Obj("Treasure", g.transform, -20, 30, -1, "treasure");
@@ -136,6 +137,17 @@ static class Complexes
             }),
         };
         // ---- end of the regular complexes ----
+
+        // ---- the addon (Spawn.addon): a balloon carrying AddonBase (Addon, the goods) and its AddonImage ----
+        Addon = Complex<Addons>("Addons", (c, r) =>
+        {
+            c.AddonBase = Body(r, "AddonBase", 0, 0, null, 80, 80, 5, false, true);
+            c.AddonBase.gameObject.Add<Addon>();
+            c.AddonImage = Make.Obj("AddonImage", c.AddonBase, 0, 0, -1).transform;
+            c.AddonImage.gameObject.Sprite();
+            Balloon(r, "Balloon", 0, 250, 1, "JBalloon").gameObject.Add<FixedJoint>(f => f.connectedBody = c.AddonBase.rigidbody);
+        });
+        // ---- end of the addon ----
     }
 
     static tk2dSpriteAnimationClip Clip(string name, int frames, int eventAt = -1, string info = "", bool once = true)

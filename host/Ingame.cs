@@ -19,7 +19,7 @@ static class Ingame
         {
             Arrow<Arrow>(ArrowTypes.normal, 1), Arrow<Arrow>(ArrowTypes.multi, 1), Arrow<Arrow>(ArrowTypes.fire, 1, a => a.HpPerSec = 1),
             Arrow<Arrow>(ArrowTypes.metal, 3), Arrow<Arrow>(ArrowTypes.heavy, 5),
-            Arrow<Arrow>(ArrowTypes.normal, 2), Arrow<Arrow>(ArrowTypes.multi, 2), Arrow<ArrowWithBomb>(ArrowTypes.fire, 1, a => a.HpPerSec = 2),
+            Arrow<Arrow>(ArrowTypes.normal, 2), Arrow<Arrow>(ArrowTypes.multi, 2), Arrow<Arrow>(ArrowTypes.fire, 1, a => a.HpPerSec = 2),
             Arrow<ArrowMetalUpgraded>(ArrowTypes.metal, 3, a => a.childPrefab = shuriken), Arrow<ArrowHeavyUpgraded>(ArrowTypes.heavy, 5, a => a.childPrefab = bomb)
         };
         Fireball = Arrow<Arrow>(ArrowTypes.fireball, 1, null, 500);
@@ -105,18 +105,19 @@ static class Ingame
         tk2dClippedSprite bar = Make.Obj("Bar", meter.transform).Add<tk2dClippedSprite>();
         tk2dTextMesh flies = Make.Obj("Label", meter.transform, 80, 0, -1).Text();
         GameObject fluffy = Make.Obj("Cheerleader", mc, 670, 215, -160);
-        fluffy.Add<tk2dAnimatedSprite>(a => a.clips = new[] { "idle", "fire", "eating", "happy", "smile", "laugh1", "laugh2", "cheer1", "cheer2", "veryhappy1", "veryhappy2" }
+        fluffy.Add<tk2dAnimatedSprite>(a => a.playAutomatically = true).clips = new[] { "idle", "fire", "eating", "happy", "smile", "laugh1", "laugh2", "cheer1", "cheer2", "veryhappy1", "veryhappy2" }
             .Select(n => new tk2dSpriteAnimationClip { name = n, fps = 10, wrapMode = n == "idle" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once,
-                frames = Enumerable.Range(0, 10).Select(i => new tk2dSpriteAnimationFrame { triggerEvent = i == (n == "fire" ? 5 : 9), eventInfo = n == "fire" && i == 5 ? "StartTheFire" : "" }).ToArray() }).ToArray());
+                frames = Enumerable.Range(0, 10).Select(i => new tk2dSpriteAnimationFrame { triggerEvent = i == 9 || n == "fire" && i == 5, eventInfo = n == "fire" && i == 5 ? "StartTheFire" : "" }).ToArray() }).ToArray();
         fluffy.Add<Renderer>();
         fluffy.Box(200, 200);
         Make.Obj("mouthPos", fluffy.transform, -70, 20);
-        Transform fireFrom = Make.Obj("FireballStart", fluffy.transform, -90, 40).transform;
+        Transform fireFrom = Make.Obj("FireballStart", fluffy.transform, -90, 40, 60).transform;
         fluffy.Add<Fluffy>(f => { f.flyOMeterBar = bar; f.flyOMeterLabel = flies; f.firBallStartPos = fireFrom; f.particleAnchor = fireFrom; f.fireball = Fireball; });
 
         Make.Button<ButtonPause>("ButtonPause", tc, -940, -80, -200, 120, 120);
         Make.Button<ButtonArrowShop>("ArrowShop", mc, -920, -420, -200, 160, 160);
         Make.Obj("TopTrigger", null, 1024, 2900, 0, "triggerarea").Add<TopTrigger>().gameObject.Box(6000, 1000, 1000);
         Make.Obj("BottomTrigger", null, 1024, -1000, 0, "triggerarea").Add<BottomTrigger>().gameObject.Box(6000, 1000, 1000);
+        Helps.Ingame();
     }
 }

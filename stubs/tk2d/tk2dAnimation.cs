@@ -1,6 +1,7 @@
 // Stands in for 2D Toolkit's sprite animation, written from the game's calls: tk2dAnimatedSprite (Fluffy, Pig: Play,
 // Stop, animationEventDelegate called at a clip's event frames, frame.eventInfo such as "StartTheFire" or "blinkstart")
-// and tk2dSpriteAnimator (MenuScript: Play, Stop). The host sets the clips; frames advance by Time.deltaTime and fps.
+// and tk2dSpriteAnimator (MenuScript: Play, Stop). The host sets the clips (and, as the inspector's "play automatically",
+// the clip to start with); frames advance by Time.deltaTime and fps.
 using System;
 using UnityEngine;
 
@@ -24,6 +25,8 @@ public class tk2dAnimatedSprite : tk2dSprite
     public delegate void AnimationEventDelegate(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum);
     public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
     public AnimationEventDelegate animationEventDelegate;
+    public int clipId;
+    public bool playAutomatically;
     public tk2dSpriteAnimationClip CurrentClip { get; private set; }
     bool playing;
     float clipTime;
@@ -35,6 +38,8 @@ public class tk2dAnimatedSprite : tk2dSprite
         CurrentClip = Array.Find(clips, c => c != null && c.name == name);
         playing = CurrentClip != null;
     }
+
+    void Start() { if (playAutomatically) Play(clips[clipId].name); }
 
     public void Stop()
     {

@@ -5,11 +5,13 @@ using Xunit;
 // A day of play in the _ingame scene: shooting balloons, pigs falling, complexes escaping with their treasures.
 public class IngameTests
 {
-    // A new game from the menu, with the gun practice (issue 6's panel) already done.
+    // A new game from the menu, with the gun practice and the day's help panels already done.
     static GameManager Play()
     {
         Run.Boot();
         PlayerPrefs.SetInt("gun_practice", 1);
+        PlayerPrefs.SetInt("help_controls", 1);
+        PlayerPrefs.SetInt("help_ammo_pack", 1);
         Player.Tap("ButtonPlay");
         Player.Wait(5);
         Assert.Equal(PlayState.PLAYING, Spawn.GetInstance().currentPlayState);
@@ -17,7 +19,7 @@ public class IngameTests
     }
 
     // Drags back from the crossbow, away from where the arrow should fly.
-    static void Shoot(Vector3 target)
+    internal static void Shoot(Vector3 target)
     {
         Vector3 d = (target - GameObject.Find("GunHandle").transform.position);
         d.z = 0;
@@ -26,7 +28,7 @@ public class IngameTests
     }
 
     // Where a rising balloon will be when an arrow fired now reaches it.
-    static Vector3 Lead(GameObject balloon)
+    internal static Vector3 Lead(GameObject balloon)
     {
         Vector3 p = balloon.transform.position;
         float t = 0.24f + Vector3.Distance(p, GameObject.Find("GunHandle").transform.position) / 3000;
