@@ -40,8 +40,8 @@ practice_gun_ctrl|Well done! You can change how the crossbow is aimed in the opt
                 g.Add<HelpPanel>(p => p.okButton = Make.Button<ButtonOK>("ButtonOK_" + f[0], g.transform, 0, -300, -2).transform);
                 return g;
             });
-        Confirm("ConfirmPanelGun", "Practise with the crossbow first?");
-        Confirm("ConfirmPanelFluffy", "Practise with Fluffy first?");
+        Shops.Confirm("ConfirmPanelGun", "Practise with the crossbow first?", true);
+        Shops.Confirm("ConfirmPanelFluffy", "Practise with Fluffy first?", true);
         Make.Prefab("PracticeDoneButton", () =>
         {
             GameObject g = Make.Obj("PracticeDoneButton");
@@ -57,20 +57,6 @@ practice_gun_ctrl|Well done! You can change how the crossbow is aimed in the opt
             g.Add<Fly>();
             return g;
         }).transform;
-    }
-
-    /// <summary>A confirm panel Panels/id: ConfirmPanel with its label, ConfirmYes and ConfirmNo.</summary>
-    static void Confirm(string id, string text)
-    {
-        Make.Prefab("Panels/" + id, () =>
-        {
-            GameObject g = Make.Obj(id);
-            g.Sprite();
-            g.Add<ConfirmPanel>(p => p.label = Make.Obj("Label", g.transform, 0, 100, -1).Text(text));
-            Make.Button<ConfirmYes>("ConfirmYes", g.transform, -200, -150, -2);
-            Make.Button<ConfirmNo>("ConfirmNo", g.transform, 200, -150, -2);
-            return g;
-        });
     }
 
     /// <summary>The _ingame scene's values for this part: Spawn's addon and fly, the addon rule of day d, the daily help.</summary>

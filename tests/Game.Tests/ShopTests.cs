@@ -9,6 +9,8 @@ public class ShopTests
     {
         Run.Boot();
         PlayerPrefs.SetInt("gun_practice", 1);
+        PlayerPrefs.SetInt("help_controls", 1);
+        PlayerPrefs.SetInt("help_ammo_pack", 1);
         Player.Tap("ButtonPlay");
         Player.Wait(5);
         Player.Tap("ArrowShop");
