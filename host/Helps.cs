@@ -1,6 +1,4 @@
-// In play: the help panels (HelpPanel with its OK button, named after the panel: TouchManager keeps buttons by name and
-// the next panel comes while the last one hides), the practice confirm panels, the practice's ready button,
-// the fly, and the _ingame values they need: Spawn's addon and fly, the day table's addon rule, the daily help panels.
+// In play: help panels, the practices' confirm panels and ready button, the fly; the _ingame values they need.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -37,6 +35,7 @@ practice_gun_ctrl|Well done! You can change how the crossbow is aimed in the opt
                 GameObject g = Make.Obj(f[0]);
                 g.Sprite();
                 Make.Obj("Label", g.transform, 0, 100, -1).Text(f[1]);
+                // OK named after its panel: TouchManager keeps buttons by name, and the next panel comes while this one hides
                 g.Add<HelpPanel>(p => p.okButton = Make.Button<ButtonOK>("ButtonOK_" + f[0], g.transform, 0, -300, -2).transform);
                 return g;
             });
@@ -59,7 +58,7 @@ practice_gun_ctrl|Well done! You can change how the crossbow is aimed in the opt
         }).transform;
     }
 
-    /// <summary>The _ingame scene's values for this part: Spawn's addon and fly, the addon rule of day d, the daily help.</summary>
+    /// <summary>The _ingame scene's values for this part: Spawn's addon and fly, the day table's addon rule, the daily help.</summary>
     public static void Ingame()
     {
         Spawn spawn = (Spawn)UnityEngine.Object.FindObjectOfType(typeof(Spawn));
@@ -72,7 +71,6 @@ practice_gun_ctrl|Well done! You can change how the crossbow is aimed in the opt
             p.addonAmounts = new[] { 5, 10, 20 };
             p.hpUntilNextAddon = 5 + d;
             p.magicAddons = Magic.Where(m => d >= m.day).Select(m => m.addon).ToArray();
-            p.magicAddonRate = 30;
         }
         ((BackgroundManager)UnityEngine.Object.FindObjectOfType(typeof(BackgroundManager))).helpPanelsDaily = DailyHelp.Split('|').Select(e => e.Split(':'))
             .Select(e => new HelpPanels { id = e[0], dailyHelp = e[1].Split(' ') }).ToArray();

@@ -78,14 +78,15 @@ public class PlayTests
         for (int i = 0; i < 300 && (pack = GameObject.Find("Addons(Clone)")) == null; i++) Player.Wait(0.1f);
         Addon goods = (Addon)pack.transform.GetComponentInChildren(typeof(Addon));
         GameObject balloon = pack.transform.Find("Balloon").gameObject;
+        int amount = goods.amount;
         Assert.Equal(ArrowTypes.normal, goods.arrowType);
-        Assert.Contains(goods.amount, new[] { 5, 10, 20 });
+        Assert.Contains(amount, new[] { 5, 10, 20 });
         for (int i = 0; i < 100 && balloon.transform.position.y < 300; i++) Player.Wait(0.1f);
         int shots = ShootUntil(() => balloon == null, 6, () => balloon);
         Player.Wait(3);
         Assert.True(goods == null);
-        Assert.Equal(30 - shots + goods.amount, gm.ammunition[0]);
-        Assert.Equal((30 - shots + goods.amount).ToString(), Text("Radio_normal"));
+        Assert.Equal(30 - shots + amount, gm.ammunition[0]);
+        Assert.Equal((30 - shots + amount).ToString(), Text("Radio_normal"));
         Run.Clean();
     }
 
