@@ -66,7 +66,6 @@ public class Arrow : MonoBehaviour
 			if (type == ArrowTypes.fireball) //it will explode and destroy everything on its way with only 1 hit
 			{
 				scoreToAdd = ((Balloon)collision.gameObject.GetComponent(typeof(Balloon))).HP * 200;
-				((Balloon)collision.gameObject.GetComponent(typeof(Balloon))).DestroyBalloon();
 				BalloonDestroyed (collision.gameObject);
 				DestroyThisArrow();
 			}
