@@ -107,6 +107,7 @@ public class PlayTests
         Player.Wait(3);
         Assert.Equal("33", Text("FlyOMeter"));
         Assert.Contains(balloons, b => b == null);
+        Assert.All(Tagged("complexroot"), c => Assert.Equal(c.transform.Cast<Transform>().Count(t => t.tag == "balloon"), c.GetComponent<BaseComplex>().balloonCount));
         Assert.NotNull(GameObject.Find("ReadyButton"));
         Run.Clean();
     }
