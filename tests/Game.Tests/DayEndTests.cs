@@ -22,10 +22,11 @@ public class DayEndTests
         }
     }
 
-    // Day 2 opens the arrow shop first; its back button waits for a first purchase (the double arrows, with their help).
-    static void LeaveTheDay2Shop()
+    // Day 2 opens its help panel and the arrow shop first; the shop's back button waits for a first purchase (the double
+    // arrows, with their help).
+    static void LeaveTheDay2Panels()
     {
-        foreach (string button in new[] { "buy1", "ConfirmYes", "ButtonBack" }) { Player.Tap(button); Player.Wait(1); }
+        foreach (string button in new[] { "ButtonOK_help_laser_guide", "buy1", "ConfirmYes", "ButtonBack" }) { Player.Tap(button); Player.Wait(1); }
         Player.Wait(1);
         Assert.Equal(PlayState.PLAYING, State);
     }
@@ -53,7 +54,7 @@ public class DayEndTests
         Player.Wait(1);
         Assert.Equal(coins + daily, gm.amountOfCoins);
         Assert.Equal("Day 2    Score: " + score.ToString("00000000"), Text("ScoreLabel"));
-        LeaveTheDay2Shop();
+        LeaveTheDay2Panels();
         Run.Clean();
     }
 
@@ -73,7 +74,7 @@ public class DayEndTests
 
         Player.Tap("MenuButtonContinue");
         Player.Wait(4);
-        LeaveTheDay2Shop();
+        LeaveTheDay2Panels();
         Assert.StartsWith("Day 2 ", Text("ScoreLabel"));
         Run.Clean();
     }

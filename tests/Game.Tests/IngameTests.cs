@@ -5,11 +5,13 @@ using Xunit;
 // A day of play in the _ingame scene: shooting balloons, pigs falling, complexes escaping with their treasures.
 public class IngameTests
 {
-    // A new game from the menu, with the gun practice (issue 6's panel) already done.
+    // A new game from the menu, with the gun practice and the day's help panels already done.
     internal static GameManager Play()
     {
         Run.Boot();
         PlayerPrefs.SetInt("gun_practice", 1);
+        PlayerPrefs.SetInt("help_controls", 1);
+        PlayerPrefs.SetInt("help_ammo_pack", 1);
         Player.Tap("ButtonPlay");
         Player.Wait(5);
         Assert.Equal(PlayState.PLAYING, Spawn.GetInstance().currentPlayState);
