@@ -57,4 +57,17 @@ public class FinalBossTests
         Assert.Equal(41, gm.dayCount);
         Run.Clean();
     }
+
+    [Fact]
+    public void WhenTheTimeRunsOutTheKingEscapesAndTheGameIsOver()
+    {
+        FinalDay();
+        Player.Wait(115);
+        Assert.Equal(PlayState.FINAL_BOSS, Spawn.GetInstance().currentPlayState);
+        Player.Wait(10);
+        Assert.Null(GameObject.FindGameObjectWithTag("finalboss"));
+        Assert.Null(GameObject.Find("CLIP: ROTOR_LOOP"));
+        Assert.NotNull(Object.FindObjectOfType(typeof(GameOverPanel)));
+        Run.Clean();
+    }
 }
