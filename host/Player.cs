@@ -88,7 +88,7 @@ public static class Player
         foreach (GameObject g in EngineHost.SceneObjects.Where(g => g.activeInHierarchy))
         {
             tk2dTextMesh text = g.GetComponent<tk2dTextMesh>();
-            bool button = g.GetComponent<BasicButton>() != null || g.GetComponent<BasicSwitch>() != null;
+            bool button = g.GetComponent<BasicButton>() != null || g.GetComponent<BasicSwitch>() != null || g.GetComponent<Radio>() != null || g.GetComponent<GenericRadioButton>() != null;
             if (text == null && !button && g.collider == null) continue;
             Vector2 p = Screen(g);
             bool off = Off(p);
