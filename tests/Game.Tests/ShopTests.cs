@@ -7,12 +7,7 @@ public class ShopTests
 {
     static GameManager OpenShop()
     {
-        Run.Boot();
-        PlayerPrefs.SetInt("gun_practice", 1);
-        PlayerPrefs.SetInt("help_controls", 1);
-        PlayerPrefs.SetInt("help_ammo_pack", 1);
-        Player.Tap("ButtonPlay");
-        Player.Wait(5);
+        IngameTests.Play();
         Player.Tap("ArrowShop");
         Player.Wait(1);
         Assert.NotNull(GameObject.FindGameObjectWithTag("arrowshop"));
