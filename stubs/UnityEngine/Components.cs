@@ -26,7 +26,6 @@ namespace UnityEngine
         public Material() { }
         public Material(Material source) { color = source.color; foreach (var f in source.floats) floats[f.Key] = f.Value; }
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) { floats.TryGetValue(property, out float v); return v; }
     }
 
     public class Renderer : Component

@@ -416,11 +416,9 @@ namespace UnityEngine
         public static float fixedTime { get { return (float)fixedTimeD; } }
         public static float realtimeSinceStartup { get { return (float)realD; } }
         public static float timeSinceLevelLoad { get { return (float)(timeD - levelD); } }
-        public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
         {
-            frameCount++;
             realD += EngineHost.FrameStep;
             deltaTime = EngineHost.FrameStep * timeScale;
             timeD += deltaTime;
@@ -428,7 +426,7 @@ namespace UnityEngine
         internal static void BeginFixed() { inFixed = true; fixedTimeD += fixedDeltaTime; deltaTime = fixedDeltaTime; }
         internal static void EndFixed() { inFixed = false; deltaTime = EngineHost.FrameStep * timeScale; }
         internal static void LevelLoaded() { levelD = timeD; }
-        internal static void Reset() { timeD = fixedTimeD = realD = levelD = 0; timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = 0; frameCount = 0; inFixed = false; }
+        internal static void Reset() { timeD = fixedTimeD = realD = levelD = 0; timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = 0; inFixed = false; }
     }
 
     public enum RuntimePlatform { Android }
@@ -459,8 +457,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static int level;
-        public static void SetQualityLevel(int index) { level = index; }
+        public static void SetQualityLevel(int index) { }
     }
 
     public class TextAsset : Object

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         /// <summary>Host side: what the next frame sees (touches and keys pressed that frame).</summary>
         public static void Feed(Touch[] touches, params KeyCode[] pressed) { queue.Enqueue((touches ?? new Touch[0], pressed)); }
-        public static int Queued { get { return queue.Count; } }
 
         internal static void BeginFrame()
         {
