@@ -42,7 +42,7 @@ public class TouchManager :
 
 	public virtual int StartTrackingWithCollider(Collider coll)
 	{
-		if (Input.touchCount > 500)
+		if (Input.touchCount > 0)
 		{
 			int count = Input.touchCount;
 			for (int i = 0; i < count; i++)
@@ -68,7 +68,7 @@ public class TouchManager :
 
 	public virtual int StartTracking()
 	{
-		if (Input.touchCount > 500)
+		if (Input.touchCount > 0)
 		{
 			int count = Input.touchCount;
 			for (int i = 0; i < count; i++)
@@ -181,6 +181,7 @@ public class TouchManager :
 						{
 							this.globalFingerId = -1;
 						}
+						this.touchLookup[fingerId].theTouch = Input.GetTouch(i);
 						this.touchLookup[fingerId].StartCallback();
 						this.touchLookup.Remove(fingerId);
 					}
