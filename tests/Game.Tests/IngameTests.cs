@@ -58,6 +58,20 @@ public class IngameTests
     }
 
     [Fact]
+    public void AnArrowSpentOnABalloonPopsNoOtherItTouchesAtTheSameMoment()
+    {
+        GameManager gm = Play();
+        Player.Wait(0.5f);
+        int before = gm.dailyScore;
+        GameObject[] balloons = Enumerable.Range(0, 2).Select(i => ((Transform)Object.Instantiate(Spawn.GetInstance().complexes[0], new Vector3(1000, 300, -1), Quaternion.identity)).Find("Balloon1").gameObject).ToArray();
+        Shoot(Lead(balloons[0]));
+        Player.Wait(0.5f);
+        Assert.Single(balloons, b => b != null);
+        Assert.Equal(50, gm.dailyScore - before);
+        Run.Clean();
+    }
+
+    [Fact]
     public void AMissResetsTheMultiplierAndStillCostsAnArrow()
     {
         GameManager gm = Play();

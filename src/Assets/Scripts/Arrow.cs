@@ -384,6 +384,7 @@ public class Arrow : MonoBehaviour
 			}
 			
 			//if there is no child, will erase itself form the screen
+			isActive = false;
 			GameObject.Destroy(this.gameObject);
 		}
 		else
