@@ -201,4 +201,45 @@ public class DayEndTests
         Assert.Equal(new[] { 5, 4, 3, 2, 1 }, hp.Distinct());
         Run.Clean();
     }
+
+    // The game speeds up when 9 of the last 10 shots hit (judged at the 1st, 6th, ... shot; 7 of 10 count as hits at the start).
+    [Fact]
+    public void ArrowsStuckInAMetalShieldCountAsHitsForTheGamesSpeed()
+    {
+        IngameTests.Play();
+        UnityEngine.Object.Instantiate(Spawn.GetInstance().DayDefaults[39].dailyBoss, new Vector3(700, -150, -1), Quaternion.identity);
+        Player.Wait(1);
+        Transform shield = Run.Find<Shield>("Shield").transform;
+        for (int shot = 0; shot < 6; shot++)
+        {
+            IngameTests.Shoot((shield != null ? shield.position : new Vector3(1300, 700, 0)) + new Vector3(0, 60, 0));
+            Player.Wait(0.4f);
+        }
+        Player.Wait(2);
+        Assert.Equal(3, Spawn.GetInstance().currentGear);
+        Run.Clean();
+    }
+
+    [Fact]
+    public void DoubleArrowsStuckInAMetalShieldAreGoneOnceItBreaks()
+    {
+        GameManager gm = IngameTests.Play();
+        gm.SetArrowAmount(ArrowTypes.multi, 20, true);
+        Player.Tap("Radio_multi");
+        Player.Wait(1);
+        Player.Tap("ButtonOK_help_double_arrow");
+        Player.Wait(1);
+        UnityEngine.Object.Instantiate(Spawn.GetInstance().DayDefaults[39].dailyBoss, new Vector3(700, -150, -1), Quaternion.identity);
+        Player.Wait(1);
+        Shield shield = Run.Find<Shield>("Shield");
+        for (int shot = 0; shot < 12 && shield != null; shot++)
+        {
+            IngameTests.Shoot(shield.transform.position + new Vector3(0, 60, 0));
+            Player.Wait(0.4f);
+        }
+        Assert.True(shield == null);
+        Player.Wait(4);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("arrow"));
+        Run.Clean();
+    }
 }

@@ -222,6 +222,11 @@ public class Arrow : MonoBehaviour
 					Weld.connectedBody = this.gameObject.rigidbody;
 							
 					this.rigidbody.velocity = new Vector3(0,0,0);
+					
+					if (reportToParent != null) //Report to Parent, or count the hit, as a welded arrow does
+						reportToParent.Call(new object[] { balloonsDestroyed,  goodHits });
+					else if (type != ArrowTypes.fireball)
+						Spawn.GetInstance().CheckAccuracy(goodHits);
 							
 					isActive = false;
 					
