@@ -80,6 +80,27 @@ public class DayEndTests
     }
 
     [Fact]
+    public void TheNextDayPanelsMenuAnsweredNoGivesNoCoinsAndNextThenGivesTheDaysCoinsOnce()
+    {
+        GameManager gm = IngameTests.Play();
+        IngameTests.Shoot(IngameTests.Lead(GameObject.FindGameObjectsWithTag("balloon").OrderByDescending(b => b.transform.position.y).First()));
+        Player.Wait(0.5f);
+        int coins = gm.amountOfCoins, daily = Mathf.RoundToInt(gm.dailyScore * 0.3f);
+        Assert.True(daily > 0);
+        Player.Tap("ButtonDebugNextDay");
+        Player.Wait(8);
+        Player.Tap("ButtonMenuNextDay");
+        Player.Wait(1);
+        Player.Tap("ConfirmNo");
+        Player.Wait(1);
+        Assert.Equal(coins, gm.amountOfCoins);
+        Player.Tap("ButtonNext");
+        Player.Wait(1);
+        Assert.Equal(coins + daily, gm.amountOfCoins);
+        Run.Clean();
+    }
+
+    [Fact]
     public void TheNextDayPanelsRestartAsksAndPlaysTheDayAgainFromItsStartingScoreAndTreasures()
     {
         GameManager gm = IngameTests.Play();

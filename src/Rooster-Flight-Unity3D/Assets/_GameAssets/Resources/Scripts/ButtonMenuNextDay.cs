@@ -5,8 +5,6 @@ public class ButtonMenuNextDay : BasicButton
 public override void OnButtonPress (){
 if(!PanelManager.GetInstance().IsConfirmPanelActive()){
 buttonEnabled = false;
-if(!( callbackFn == null))
-callbackFn.Call(new object[0]);
 StartCoroutine(ActionWithAd());
 }
 }
@@ -16,6 +14,8 @@ PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel",Localization.ins.GetL
 while(PanelManager.GetInstance().GetConfirmStatus() == -1){yield return null;
 };
 if(PanelManager.GetInstance().GetConfirmStatus() == 1){
+if(!( callbackFn == null))
+callbackFn.Call(new object[0]);
 string  placementNumber = (GameManager.GetInstance().dayCount >= 12) ? "13-40" : (GameManager.GetInstance().dayCount + 1).ToString();
 string  placement = "level" + placementNumber + "_finish_screen";
 PanelManager.GetInstance().Reset();
