@@ -155,6 +155,8 @@ public class DayEndTests
         Player.Tap("ButtonPause");
         Player.Wait(1);
         float paused = Time.time;
+        GameObject[] complexes = GameObject.FindGameObjectsWithTag("complexroot");
+        Assert.NotEmpty(complexes);
         Assert.Equal(0f, Time.timeScale);
 
         Player.Tap("ButtonRestart");
@@ -162,6 +164,7 @@ public class DayEndTests
         Assert.Equal("Restart the day?", Question());
         Player.Tap("ConfirmNo");
         Player.Wait(1);
+        Assert.Equal(complexes, GameObject.FindGameObjectsWithTag("complexroot"));
         Player.Tap("ButtonMenu");
         Player.Wait(1);
         Assert.Equal("Leave for the main menu?", Question());

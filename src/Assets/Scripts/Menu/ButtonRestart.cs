@@ -16,7 +16,6 @@ public class ButtonRestart : BasicButton
 		if (PanelManager.GetInstance().IsConfirmPanelActive() == false) {
 			buttonEnabled = false;
 
-			GameManager.GetInstance().RemoveGarbage();
 			StartCoroutine(ActionWithConfirm());
 		}
 	}
@@ -31,6 +30,7 @@ public class ButtonRestart : BasicButton
 		if (PanelManager.GetInstance().GetConfirmStatus() == 1)
 		{
 			// User answered yes
+			GameManager.GetInstance().RemoveGarbage();
 			GameManager.GetInstance().RestartDay(true);
 
 			Dictionary<string, string> dict = new Dictionary<string, string>();
