@@ -54,7 +54,7 @@ public class FinalBossTests
         Player.Tap("ButtonMenuWinner");
         Player.Wait(1);
         Assert.Equal("_menu", Application.loadedLevelName);
-        Assert.Equal(41, gm.dayCount);
+        Assert.Equal((41, 41), (gm.dayCount, PlayerPrefs.GetInt("lastDay")));
         Run.Clean();
     }
 
