@@ -85,6 +85,26 @@ public class IngameTests
         Run.Clean();
     }
 
+    // The row of eight pigs, one shown escaped for each lost treasure, as a restart takes two lost ones back.
+    [Fact]
+    public void TheEscapedPigsRowShowsNoPigEscapedOnceNoTreasureIsLost()
+    {
+        Run.Boot();
+        Transform pig = new GameObject("Piggy").AddComponent<tk2dSprite>().transform;
+        EscapedPigDisplay row = new GameObject("EscapedPigs").AddComponent<EscapedPigDisplay>();
+        row.piggySprite = pig;
+        row.normalImage = "pig_normal";
+        row.escapedImage = "pig_escaped";
+        Player.Wait(0.1f);
+        GameManager.GetInstance().stolenTreasures = 2;
+        row.UpdateDisplay();
+        GameManager.GetInstance().stolenTreasures = 0;
+        row.UpdateDisplay();
+        int normal = pig.GetComponent<tk2dSprite>().GetSpriteIdByName("pig_normal");
+        Assert.Equal(Enumerable.Repeat(normal, 8), new[] { pig }.Concat(row.transform.Cast<Transform>()).Select(t => t.GetComponent<tk2dSprite>().spriteId));
+        Run.Clean();
+    }
+
     [Fact]
     public void EveryComplexCarriesItsPigsUpAndDropsThemWhenItsBalloonsPop()
     {

@@ -52,7 +52,7 @@ public class EscapedPigDisplay	:	MonoBehaviour
 					(sprites[i].GetComponent(typeof(tk2dBaseSprite)) as tk2dBaseSprite).spriteId = normalId;
 			}
 		} else {
-			(sprites[0].GetComponent(typeof(tk2dBaseSprite)) as tk2dBaseSprite).spriteId = normalId;
+			ResetDisplay();
 		}
 	}
 	
