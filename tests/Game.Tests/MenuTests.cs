@@ -67,6 +67,22 @@ public class MenuTests
         AssertLoadedIngame();
     }
 
+    // A quick second tap on the movie button, then on skip: each loads once, and no black fade is left over the screen.
+    [Fact]
+    public void TheMovieAndSkipButtonsTappedTwiceLeaveNoBlackScreen()
+    {
+        Run.Boot();
+        Player.Tap("ButtonViewMovie");
+        Player.Tap("ButtonViewMovie");
+        Player.Wait(3);
+        Player.Tap("ButtonSkipIntro");
+        Player.Tap("ButtonSkipIntro");
+        Player.Wait(3);
+        Assert.Equal("_menu", Application.loadedLevelName);
+        Assert.DoesNotContain(EngineHost.SceneObjects, g => g.name == "BlackMask(Clone)" && g.renderer.material.color.a > 0);
+        Run.Clean();
+    }
+
     [Fact]
     public void TheCartoonShowsItsPicturesInTurnAndReturnsToTheMenuAndSkipReturnsAtOnce()
     {

@@ -11,6 +11,7 @@ public class ButtonSkipIntro : BasicButton
 
 	public override void OnButtonPress ()
 	{
+		buttonEnabled = false;
 		GameObject _obj = GameObject.Find("Intro");
 		if (_obj != null)
 		{

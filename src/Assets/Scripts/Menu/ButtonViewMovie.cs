@@ -11,6 +11,7 @@ public class ButtonViewMovie : BasicButton
 
 	public override void OnButtonPress ()
 	{
+		buttonEnabled = false;
 		GameAudioManager.GetInstance().RemoveSource("MENUMUSIC", 0.8f);
 
 		GameManager.GetInstance().LoadLevel("_cartoon");
