@@ -70,4 +70,18 @@ public class FinalBossTests
         Assert.NotNull(Object.FindObjectOfType(typeof(GameOverPanel)));
         Run.Clean();
     }
+
+    [Fact]
+    public void RestartingTheFinalDayAfterTheKingEscapedBringsBackItsAmbient()
+    {
+        FinalDay();
+        Player.Wait(125);
+        Assert.True(Player.Tap("ButtonRestartGameOver"));
+        Player.Wait(5);
+        Player.Tap("ButtonBack");
+        Player.Wait(2);
+        Assert.Equal(PlayState.FINAL_BOSS, Spawn.GetInstance().currentPlayState);
+        Assert.NotNull(GameObject.Find("CLIP: AMBIENT_DESERT2"));
+        Run.Clean();
+    }
 }

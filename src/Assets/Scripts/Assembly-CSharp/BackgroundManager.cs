@@ -269,5 +269,6 @@ public class BackgroundManager : MonoBehaviour
 	public virtual void RemoveAmbient()
 	{
 		GameAudioManager.GetInstance().RemoveSource(currentAmbientId, 1f);
+		currentBgIndex = -1;
 	}
 }
