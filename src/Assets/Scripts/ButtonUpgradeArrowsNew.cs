@@ -25,6 +25,8 @@ public class ButtonUpgradeArrowsNew : BasicButton
 	public override void Start()
 	{
 		base.Start();
+		if(GameManager.GetInstance().arrowUpgradeStatus[(int)type] == 1)
+			this.gameObject.SetActive(false);
 	}
 	
 	
