@@ -76,6 +76,43 @@ public class ShopTests
         Run.Clean();
     }
 
+    // An upgrade, then flies (buy5) or a bought-back treasure (buy6), are kept like their coins: the shop no longer
+    // offers the upgrade, and the next run still has them.
+    [Theory]
+    [InlineData("buy5", 3000, 10, 2)]
+    [InlineData("buy6", 2000, 0, 1)]
+    public void AnUpgradeAndFliesOrATreasureBoughtAreKeptAfterARestart(string row, int coins, int flies, int stolen)
+    {
+        IngameTests.Play();
+        GameManager gm = GameManager.GetInstance();
+        gm.amountOfCoins = 8000;
+        gm.stolenTreasures = 2;
+        Player.Tap("ArrowShop");
+        Player.Wait(1);
+        Player.Tap("upgrade0");
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(1);
+        Player.Tap(row);
+        Player.Tap("ButtonBack");
+        Player.Wait(1);
+        Player.Tap("ArrowShop");
+        Player.Wait(1);
+        Assert.Null(GameObject.Find("upgrade0"));
+        Run.Clean();
+
+        Application.Quit();
+        Run.Boot(prefs: Run.Prefs);
+        Player.Tap("MenuButtonContinue");
+        Player.Wait(5);
+        gm = GameManager.GetInstance();
+        Assert.Equal(coins, gm.amountOfCoins);
+        Assert.Equal(1, gm.arrowUpgradeStatus[0]);
+        Assert.Equal(flies, gm.GetFlies());
+        Assert.Equal(stolen, gm.stolenTreasures);
+        Run.Clean();
+    }
+
     [Fact]
     public void ACoinPackGoesUnpaidUntilTheBillingPays()
     {

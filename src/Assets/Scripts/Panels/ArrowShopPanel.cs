@@ -144,6 +144,8 @@ public class ArrowShopPanel	:	PanelsBase
 			if (_GM.RemoveCoins(price))
 			{
 					GameManager.GetInstance().arrowUpgradeStatus[(int)type] = 1;
+					_GM.SetArrowUpdatesForSaving();
+					PlayerPrefs.Save();
 					
 					RadioGroup _radio;
 					_radio = GameObject.FindObjectOfType(typeof(RadioGroup)) as RadioGroup;
@@ -169,6 +171,7 @@ public class ArrowShopPanel	:	PanelsBase
 		{
 			GameManager.GetInstance().RemoveOnePig();
 			GameManager.GetInstance().RemoveOnePigFromSaved();
+			GameManager.GetInstance().SavePrefs();
 			
 			UpdateCoinsLabel();
 			UpdateLabels();
@@ -189,6 +192,7 @@ public class ArrowShopPanel	:	PanelsBase
 			if (_cheerleader != null)
 			{
 				(_cheerleader.GetComponent(typeof(Fluffy))as Fluffy).AddSomeFlies(10);
+				GameManager.GetInstance().SavePrefs();
 				
 				FlurryAndroid.logEvent("buy_fluffy", false);
 				UpdateLabels();
