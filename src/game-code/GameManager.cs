@@ -11,7 +11,7 @@ public partial class GameManager : MonoBehaviour
 	[System.NonSerialized]
 	static GameManager Instance;
 
-	public int isFirstRun = 1;
+	public int isFirstRun = -1;
 
 	public int score = 0;
 	public int highScore = 0;

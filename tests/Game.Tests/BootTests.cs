@@ -15,6 +15,19 @@ public class BootTests
     }
 
     [Fact]
+    public void TheAppLaunchIsReportedOnceAtTheFirstMenuOnly()
+    {
+        Run.Boot();
+        Player.Tap("ButtonViewMovie");
+        Player.Wait(1.5f);
+        Player.Tap("ButtonSkipIntro");
+        Player.Wait(1);
+        Assert.Equal("_menu", Application.loadedLevelName);
+        Assert.Single(EngineHost.Log, l => l == "[Flurry] app_launch");
+        Run.Clean();
+    }
+
+    [Fact]
     public void ARefusedUserNameIsStoppedAndAnAcceptedOneEnabled()
     {
         Run.Boot("bigbastard77");
