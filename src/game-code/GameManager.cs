@@ -544,6 +544,7 @@ public partial class GameManager : MonoBehaviour
         else displayDayStartPlacement = false;
 
         score = _score;
+        for (int i = 0; i < ammunition.Length; i++) ammunition[i] = _ammoAmount[i];
 
         if (flies < _flies)
         {

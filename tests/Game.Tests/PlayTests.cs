@@ -71,6 +71,24 @@ public class PlayTests
     }
 
     [Fact]
+    public void RestartingTheDayGivesBackTheArrowsSpentInIt()
+    {
+        GameManager gm = Play(0, () => { PlayerPrefs.SetFloat("arrowMultiAmount", 3); PlayerPrefs.SetInt("help_double_arrow", 1); });
+        Player.Tap("Radio_multi");
+        Player.Drag("GunHandle", 80, -290);
+        Assert.Equal(1, gm.ammunition[1]);
+        Player.Tap("ButtonPause");
+        Player.Wait(1);
+        Player.Tap("ButtonRestart");
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(3);
+        Assert.Equal(PlayState.PLAYING, Spawn.GetInstance().currentPlayState);
+        Assert.Equal((3, "3", 3f), (gm.ammunition[1], Text("Radio_multi"), PlayerPrefs.GetFloat("arrowMultiAmount", 0)));
+        Run.Clean();
+    }
+
+    [Fact]
     public void ShootingDownAnAmmoPackGivesItsArrows()
     {
         GameManager gm = Play();
