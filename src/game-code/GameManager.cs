@@ -335,7 +335,7 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	public void AddToRewAmmunition(ArrowTypes type, int amount){
-		rewAmmunition[(int)type] = amount;
+		rewAmmunition[(int)type] += amount;
 	}
 	
 	public void AddRewaerdedToNormalAmmo(){

@@ -29,4 +29,16 @@ public class RulesTests
         gm.arrowUpgradeStatus[(int)ArrowTypes.fire] = 1;
         Assert.Equal(15 * 1 + 4 * 6, gm.GetFirepower());
     }
+
+    [Fact]
+    public void RewardedArrowsAddUpUntilTheyAreMerged()
+    {
+        Run.Boot();
+        GameManager gm = GameManager.GetInstance();
+        gm.AddToRewAmmunition(ArrowTypes.metal, 3);
+        gm.AddToRewAmmunition(ArrowTypes.metal, 2);
+        gm.AddRewaerdedToNormalAmmo();
+        Assert.Equal(5, gm.ammunition[(int)ArrowTypes.metal]);
+        Assert.Equal(0, gm.rewAmmunition[(int)ArrowTypes.metal]);
+    }
 }
