@@ -533,6 +533,7 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	public void AddToBoughtArrows(ArrowTypes type, int amount){
+		if (_ammoAmount[(int)type] == -1) _ammoAmount[(int)type] = 0;
 		_ammoAmount[(int)type] += amount;
 		SaveBoughtArrows();
 	}

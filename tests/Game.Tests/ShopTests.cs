@@ -49,6 +49,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void ArrowsOfALockedTypeAreSavedAsBought()
+    {
+        GameManager gm = OpenShop();
+        Player.Tap("buy1");
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(1);
+        Assert.Equal(10, gm.ammunition[1]);
+        Assert.Equal(10f, PlayerPrefs.GetFloat("arrowMultiAmount", 0));
+        Run.Clean();
+    }
+
+    [Fact]
     public void AnUpgradeConfirmedWithYesCostsItsPriceAndTheNextShotIsUpgraded()
     {
         GameManager gm = OpenShop();
