@@ -11,7 +11,7 @@ public partial class GameManager : MonoBehaviour
 	[System.NonSerialized]
 	static GameManager Instance;
 
-	public int isFirstRun = 1;
+	public int isFirstRun = -1;
 
 	public int score = 0;
 	public int highScore = 0;
@@ -335,7 +335,7 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	public void AddToRewAmmunition(ArrowTypes type, int amount){
-		rewAmmunition[(int)type] = amount;
+		rewAmmunition[(int)type] += amount;
 	}
 	
 	public void AddRewaerdedToNormalAmmo(){
@@ -533,6 +533,7 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	public void AddToBoughtArrows(ArrowTypes type, int amount){
+		if (_ammoAmount[(int)type] == -1) _ammoAmount[(int)type] = 0;
 		_ammoAmount[(int)type] += amount;
 		SaveBoughtArrows();
 	}
@@ -544,6 +545,7 @@ public partial class GameManager : MonoBehaviour
         else displayDayStartPlacement = false;
 
         score = _score;
+        for (int i = 0; i < ammunition.Length; i++) ammunition[i] = _ammoAmount[i];
 
         if (flies < _flies)
         {
@@ -560,10 +562,8 @@ public partial class GameManager : MonoBehaviour
 		GameAudioManager.GetInstance().RemoveSource("BOSS_FIGHT", 0.8f);
 		GameAudioManager.GetInstance().RemoveSource("ROTOR_LOOP", 0.8f);
 
-		if (!delayedStart){
-			UpdateScoreLabel();
-			UpdateArrowAmounts();
-		}
+		UpdateScoreLabel();
+		UpdateArrowAmounts();
 
 		GameObject floor = GameObject.Find("Cheerleader");
 		if(floor != null) ((Fluffy)floor.GetComponent(typeof(Fluffy))).SetFlies(flies);
