@@ -21,9 +21,11 @@ public partial class GameManager
 		StartCoroutine(StartTheDayAfterPause());
 	}
 
-	// once the pause of the panel just removed has ended (its mask's fade restores the saved state)
+	// once the pause of the panel just removed has ended (its mask's fade restores the saved state), with the day's labels
 	IEnumerator StartTheDayAfterPause(){
 		while (State == GameState.PAUSED) yield return null;
+		UpdateScoreLabel();
+		UpdateArrowAmounts();
 		((BackgroundManager)GameObject.Find("BackgroundManager").GetComponent(typeof(BackgroundManager))).SetBackground();
 	}
 }

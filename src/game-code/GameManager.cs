@@ -562,8 +562,10 @@ public partial class GameManager : MonoBehaviour
 		GameAudioManager.GetInstance().RemoveSource("BOSS_FIGHT", 0.8f);
 		GameAudioManager.GetInstance().RemoveSource("ROTOR_LOOP", 0.8f);
 
-		UpdateScoreLabel();
-		UpdateArrowAmounts();
+		if (!delayedStart){
+			UpdateScoreLabel();
+			UpdateArrowAmounts();
+		}
 
 		GameObject floor = GameObject.Find("Cheerleader");
 		if(floor != null) ((Fluffy)floor.GetComponent(typeof(Fluffy))).SetFlies(flies);
