@@ -209,6 +209,23 @@ public class DayEndTests
     }
 
     [Fact]
+    public void LeavingForTheMenuWithTheBackKeyInTheBossFightStopsTheDaysLoops()
+    {
+        IngameTests.Play();
+        ShootWhile(() => State == PlayState.PLAYING);
+        Player.Wait(0.1f);
+        Assert.NotNull(GameObject.Find("CLIP: BOSS_FIGHT"));
+        Player.Key(KeyCode.Escape);
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(3);
+        Assert.Equal("_menu", Application.loadedLevelName);
+        Assert.Null(GameObject.Find("CLIP: AMBIENT_TOWN"));
+        Assert.Null(GameObject.Find("CLIP: BOSS_FIGHT"));
+        Run.Clean();
+    }
+
+    [Fact]
     public void EveryBossCarriesItsShipUpAndDropsItOutWhenItsBalloonsPop()
     {
         IngameTests.Play();

@@ -132,9 +132,12 @@ public class Spawn : MonoBehaviour {
 		while (PanelManager.GetInstance().GetConfirmStatus() == -1) {
 			yield return null;
 		}
-		if (PanelManager.GetInstance().GetConfirmStatus() == 1)
+		if (PanelManager.GetInstance().GetConfirmStatus() == 1) {
+			((BackgroundManager) GameObject.Find("BackgroundManager").GetComponent(typeof(BackgroundManager))).RemoveAmbient();
+			GameAudioManager.GetInstance().RemoveSource("BOSS_FIGHT", 0.8f);
+			GameAudioManager.GetInstance().RemoveSource("ROTOR_LOOP", 0.8f);
 			GameManager.GetInstance().LoadLevel("_menu");
-		else
+		} else
 			GameManager.GetInstance().ResumeGame();
 	}
 	
