@@ -8,6 +8,7 @@ using Holoville.HOTween.Core;
 public class MenuScript : MonoBehaviour {
     public virtual void Start() {
         Time.timeScale = (float)1;
+        GameManager.GetInstance().Reset();
         GameAudioManager.GetInstance().PlaySound("MENUMUSIC", true);
         GameManager.GetInstance().ResetRewardedAmmunition();
         GameManager.GetInstance().HideBlackMask(new BooCallable(()=>{

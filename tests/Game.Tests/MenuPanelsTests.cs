@@ -80,4 +80,24 @@ public class MenuPanelsTests
         Assert.True(EngineHost.QuitRequested);
         Run.Clean();
     }
+
+    // Back in the menu from a paused game: a menu panel closes back to a working menu, not to a still paused one.
+    [Fact]
+    public void AMenuPanelAfterLeavingAPausedGameClosesBackToTheMenu()
+    {
+        IngameTests.Play();
+        Player.Tap("ButtonPause");
+        Player.Wait(1);
+        Player.Tap("ButtonMenu");
+        Player.Wait(1);
+        Player.Tap("ConfirmYes");
+        Player.Wait(3);
+        Assert.Equal("_menu", Application.loadedLevelName);
+        Player.Tap("ButtonOptions");
+        Player.Wait(1);
+        Player.Tap("ButtonOK");
+        Player.Wait(1);
+        Assert.Equal((GameManager.GameState.MENU, 1f), (GameManager.GetInstance().State, Time.timeScale));
+        Run.Clean();
+    }
 }
