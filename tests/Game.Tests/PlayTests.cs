@@ -131,6 +131,24 @@ public class PlayTests
     }
 
     [Fact]
+    public void FluffyIsNotFiredByATapOnHerWhileTheGameIsPaused()
+    {
+        GameManager gm = Play(4, () => { PlayerPrefs.SetInt("flies", 20); PlayerPrefs.SetInt("fluffy_practice", 1); PlayerPrefs.SetInt("fluffy_food", 1); PlayerPrefs.SetInt("help_life_addon", 1); });
+        Player.Wait(2);
+        Assert.True(Player.Tap("ButtonBack"));
+        Player.Wait(3);
+        Assert.True(Player.Tap("ButtonPause"));
+        Player.Wait(1);
+        Assert.True(Player.Tap("Cheerleader"));
+        Player.Wait(1);
+        Assert.Equal((20, "20"), (gm.GetFlies(), Text("FlyOMeter")));
+        Assert.True(Player.Tap("ButtonBackToGame"));
+        Player.Wait(2);
+        Assert.Empty(Tagged("arrow"));
+        Run.Clean();
+    }
+
+    [Fact]
     public void TheDayOnePracticeRunsToItsReadyButtonAndBackToTheDay()
     {
         Run.Boot();

@@ -213,7 +213,7 @@ public class Fluffy : MonoBehaviour
 		if(GameManager.GetInstance().dayCount<3 || GameManager.GetInstance().dayCount>39)
 			return;						// As we are not using this component
 		if(Spawn.GetInstance().currentPlayState==PlayState.PLAYING || Spawn.GetInstance().currentPlayState==PlayState.BOSS || Spawn.GetInstance().currentPlayState==PlayState.FINAL_BOSS || Spawn.GetInstance().currentPlayState==PlayState.PRACTICE_FLUFFY)
-			if (isLoaded && isFiring==false && ableToFire) 		// Fire if possible
+			if (isLoaded && isFiring==false && ableToFire && GameManager.GetInstance().State!=GameManager.GameState.PAUSED) 		// Fire if possible, not from under a panel
 			{
 				flies-=totalFliesToFire;						// Reduce the store of flies										
 				KillAnim();										// Stop the fluffy flashing										
