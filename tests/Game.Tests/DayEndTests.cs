@@ -120,26 +120,6 @@ public class DayEndTests
     }
 
     [Fact]
-    public void RestartingFromThePauseMenuShowsTheDaysStartingScoreAndArrows()
-    {
-        GameManager gm = IngameTests.Play();
-        GameObject balloon = GameObject.FindGameObjectsWithTag("balloon").OrderByDescending(b => b.transform.position.y).First();
-        IngameTests.Shoot(IngameTests.Lead(balloon));
-        Player.Wait(0.5f);
-        Assert.Equal(50, gm.dailyScore);
-        Player.Tap("ButtonPause");
-        Player.Wait(1);
-        Player.Tap("ButtonRestart");
-        Player.Wait(1);
-        Player.Tap("ConfirmYes");
-        Player.Wait(3);
-        Assert.Equal(PlayState.PLAYING, State);
-        Assert.Equal("Day 1    Score: 00000000", Text("ScoreLabel"));
-        Assert.Equal("30", ((tk2dTextMesh)Run.Find<Radio>("Radio_normal").GetComponentInChildren(typeof(tk2dTextMesh))).text);
-        Run.Clean();
-    }
-
-    [Fact]
     public void LosingTheEighthTreasureEndsTheGameWithCoinsAndItsRestartPlaysTheDayAgain()
     {
         GameManager gm = IngameTests.Play();

@@ -71,7 +71,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void RestartingTheDayGivesBackTheArrowsSpentInIt()
+    public void RestartingTheDayGivesBackAndShowsTheArrowsSpentInIt()
     {
         GameManager gm = Play(0, () => { PlayerPrefs.SetFloat("arrowMultiAmount", 3); PlayerPrefs.SetInt("help_double_arrow", 1); });
         Player.Tap("Radio_multi");
