@@ -84,6 +84,25 @@ public class IngameTests
         Run.Clean();
     }
 
+    // The shot into the pig was judged a miss when it stuck; the arrow falling off the screen with the pig later is no
+    // second miss that ends the streak of the balloons popped meanwhile.
+    [Fact]
+    public void AnArrowStuckInAPigThatFallsOffTheScreenLaterKeepsTheMultiplier()
+    {
+        GameManager gm = Play();
+        GameObject pig = GameObject.FindGameObjectsWithTag("pig").First();
+        Shoot(Lead(pig));
+        Player.Wait(0.5f);
+        Assert.Single(GameObject.FindGameObjectsWithTag("arrow"));
+        gm.IncreaseScoreMultiplier();
+        foreach (Transform t in GameObject.FindGameObjectWithTag("complexroot").transform.Cast<Transform>().ToArray()) if (t.tag == "balloon") t.GetComponent<Balloon>().DestroyBalloon();
+        Player.Wait(3);
+        Assert.True(pig == null);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("arrow"));
+        Assert.Equal(1.1f, gm.scoreMultiplier, 3);
+        Run.Clean();
+    }
+
     static Touch Finger(int id, Vector2 p, TouchPhase phase) { return new Touch { fingerId = id, position = p, phase = phase }; }
 
     [Fact]

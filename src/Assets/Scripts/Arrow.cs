@@ -49,7 +49,7 @@ public class Arrow : MonoBehaviour
 		
 		if (this.transform.position.x < 0 || this.transform.position.y < 0 || this.transform.position.x > 2048 || this.transform.position.y > escapeHeight)
 		{
-			if (balloonsDestroyed == 0)
+			if (balloonsDestroyed == 0 && isActive)
 				GameManager.GetInstance().ResetScoreMultiplier();
 			DestroyThisArrow();
 		}
