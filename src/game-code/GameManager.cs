@@ -232,6 +232,7 @@ public partial class GameManager : MonoBehaviour
 		newHighScore = false;
 		dayLength = initialDayLength;
 		maskCounter = 0;
+		scoreMultiplier = 1;
 		balloonsInARow = 0;
 		currentArrowType = ArrowTypes.normal;
 

@@ -67,6 +67,24 @@ public class MenuTests
         AssertLoadedIngame();
     }
 
+    // A streak of popped balloons is the day's: leaving it for the menu and going back in starts the score multiplier over.
+    [Fact]
+    public void GoingBackIntoTheGameFromTheMenuStartsTheScoreMultiplierOver()
+    {
+        GameManager gm = IngameTests.Play();
+        IngameTests.Shoot(IngameTests.Lead(GameObject.FindGameObjectsWithTag("balloon").OrderByDescending(b => b.transform.position.y).First()));
+        Player.Wait(0.5f);
+        Assert.Equal(1.1f, gm.scoreMultiplier, 3);
+        foreach (string button in new[] { "ButtonPause", "ButtonMenu", "ConfirmYes" }) { Player.Tap(button); Player.Wait(1); }
+        Player.Wait(2);
+        Player.Tap("ButtonPlay");
+        Player.Wait(5);
+        IngameTests.Shoot(IngameTests.Lead(GameObject.FindGameObjectsWithTag("balloon").OrderByDescending(b => b.transform.position.y).First()));
+        Player.Wait(0.5f);
+        Assert.Equal((50, 1.1f), (gm.dailyScore, (float)System.Math.Round(gm.scoreMultiplier, 3)));
+        Run.Clean();
+    }
+
     // A quick second tap on the movie button, then on skip: each loads once, and no black fade is left over the screen.
     [Fact]
     public void TheMovieAndSkipButtonsTappedTwiceLeaveNoBlackScreen()
