@@ -67,7 +67,7 @@ public static class Player
 
     static void Frames(int n) { for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame(); }
 
-    static Touch Finger(Vector2 p, TouchPhase phase) { return new Touch { fingerId = 0, position = p, phase = phase }; }
+    public static Touch Finger(Vector2 p, TouchPhase phase, int id = 0) { return new Touch { fingerId = id, position = p, phase = phase }; }
 
     /// <summary>Where an object is on the screen: its collider's centre, else its position, seen by the camera.</summary>
     public static Vector2 Screen(GameObject g)

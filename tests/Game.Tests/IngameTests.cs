@@ -103,16 +103,14 @@ public class IngameTests
         Run.Clean();
     }
 
-    static Touch Finger(int id, Vector2 p, TouchPhase phase) { return new Touch { fingerId = id, position = p, phase = phase }; }
-
     [Fact]
     public void ADragOnTheCrossbowThatTheSystemCancelsFiresNothing()
     {
         Play();
         Vector2 p = Player.Screen(GameObject.Find("GunHandle"));
-        Input.Feed(new[] { Finger(0, p, TouchPhase.Began) });
-        for (int i = 1; i <= 10; i++) Input.Feed(new[] { Finger(0, new Vector2(p.x + 8 * i, p.y - 29 * i), TouchPhase.Moved) });
-        Input.Feed(new[] { Finger(0, new Vector2(p.x + 80, p.y - 290), TouchPhase.Canceled) });
+        Input.Feed(new[] { Player.Finger(p, TouchPhase.Began) });
+        for (int i = 1; i <= 10; i++) Input.Feed(new[] { Player.Finger(new Vector2(p.x + 8 * i, p.y - 29 * i), TouchPhase.Moved) });
+        Input.Feed(new[] { Player.Finger(new Vector2(p.x + 80, p.y - 290), TouchPhase.Canceled) });
         Player.Wait(1);
         Assert.Equal("30", NormalArrows());
         Run.Clean();
@@ -122,8 +120,8 @@ public class IngameTests
     public void ASecondFingerPutDownBesideTheFirstCanBeTracked()
     {
         Play();
-        Input.Feed(new[] { Finger(0, new Vector2(1000, 1200), TouchPhase.Began) });
-        Input.Feed(new[] { Finger(0, new Vector2(1000, 1200), TouchPhase.Stationary), Finger(1, new Vector2(1200, 1200), TouchPhase.Began) });
+        Input.Feed(new[] { Player.Finger(new Vector2(1000, 1200), TouchPhase.Began) });
+        Input.Feed(new[] { Player.Finger(new Vector2(1000, 1200), TouchPhase.Stationary), Player.Finger(new Vector2(1200, 1200), TouchPhase.Began, 1) });
         EngineHost.Frame();
         EngineHost.Frame();
         Assert.Equal(1, TouchManager.GetInstance().StartTracking());
