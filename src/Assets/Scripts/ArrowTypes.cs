@@ -11,5 +11,3 @@ public enum ArrowTypes
 	fireball,
 	shuriken,
 }
-
-namespace ASL.Shop { }

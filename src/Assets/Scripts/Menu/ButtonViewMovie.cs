@@ -1,4 +1,3 @@
-using ASL;
 using System;
 using UnityEngine;
 

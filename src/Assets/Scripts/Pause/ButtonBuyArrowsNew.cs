@@ -1,5 +1,3 @@
-using ASL;
-using ASL.Shop;
 using System;
 using System.Collections;
 using System.Collections.Generic;
