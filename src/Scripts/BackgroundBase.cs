@@ -48,19 +48,16 @@ public class BackgroundBase : MonoBehaviour {
 		if (duskTween == null) {
 			duskTween = HOTween.To( this, GameManager.GetInstance().GetDayLength(), new TweenParms().Prop("currentColor", destinationColor).OnUpdate( (TweenDelegate.TweenCallback)delegate {
 				for(int i = 0; i < spritesToBeTinted.Length; i++) {
-					var newRed = currentColor.r;
 					var realcolor = spritesToBeTinted[i].color;
-					realcolor.r = newRed;
+					realcolor.r = currentColor.r;
 					spritesToBeTinted[i].color = realcolor;
 
-					var newGreen = currentColor.g;
 					realcolor = spritesToBeTinted[i].color;
-					realcolor.g = newGreen;
+					realcolor.g = currentColor.g;
 					spritesToBeTinted[i].color = realcolor;
 
-					var newBlue = currentColor.b;
 					realcolor = spritesToBeTinted[i].color;
-					realcolor.b = newBlue;
+					realcolor.b = currentColor.b;
 					spritesToBeTinted[i].color = realcolor;
 				}
 
@@ -74,19 +71,16 @@ public class BackgroundBase : MonoBehaviour {
 	
 	public virtual void ResetColors() {
 		for(int i = 0; i < spritesToBeTinted.Length; i++) {
-			var newRed = 1f;
 			Color realColor = spritesToBeTinted[i].color;
-			realColor.r = newRed;
+			realColor.r = 1f;
 			spritesToBeTinted[i].color = realColor;
 			
-			var newGreen = 1f;
 			realColor = spritesToBeTinted[i].color;
-			realColor.g = newGreen;
+			realColor.g = 1f;
 			spritesToBeTinted[i].color = realColor;
 			
-			var newBlue = 1f;
 			realColor = spritesToBeTinted[i].color;
-			realColor.b = newBlue;
+			realColor.b = 1f;
 			spritesToBeTinted[i].color = realColor;
 		}
 	}

@@ -13,9 +13,8 @@ public class Clouds : MonoBehaviour {
 	public virtual void FixedUpdate () {		
 		float newX = transform.localPosition.x + ((speed * Time.fixedDeltaTime));
 		if(newX > 1500f) newX -= 3000f;
-		float theNewX = newX;
 		Vector3 theVector = transform.localPosition;
-		theVector.x = theNewX;
+		theVector.x = newX;
 		
 		transform.localPosition = theVector;
 		

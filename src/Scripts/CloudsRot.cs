@@ -28,16 +28,14 @@ public class CloudsRot : MonoBehaviour {
 			timeForLerp = (transform.localPosition.x + 1500)/3000;
 			transform.eulerAngles = new Vector3(0, 0, Mathf.Lerp(startRotation, endRotation, timeForLerp));
 			newY = originalY - yRatio * Mathf.Abs(timeForLerp * 2 - 1);
-			float theNewY = newY;
 			Vector3 theVector = transform.localPosition;
-			theVector.y = theNewY;
+			theVector.y = newY;
 			
 			transform.localPosition = theVector;
 		}
 		
-		float theNewX = newX;
 		Vector3 theVector2 = transform.localPosition;
-		theVector2.x = theNewX;
+		theVector2.x = newX;
 		
 		transform.localPosition = theVector2;
 	}

@@ -116,8 +116,7 @@ public class Balloon : MonoBehaviour {
 			
 			if (parentBase.balloonCount == 0 && !isFinalBoss){
 				var newPosition = parent.position;
-				var newZ = -40f;
-				newPosition.z = newZ;
+				newPosition.z = -40f;
 				parent.position = newPosition;
 				
 				AchievementManager.GetInstance().FullComplex();
