@@ -83,8 +83,6 @@ public partial class GameManager : MonoBehaviour
     }
 
     public void Awake(){
-        var self_ = this;
-
         UnityEngine.Object.DontDestroyOnLoad(this);
         Instance = this;
 
@@ -102,31 +100,31 @@ public partial class GameManager : MonoBehaviour
         loginProcessStarted = false;
         SwarmLoginManager.addLoginListener((int status) =>
         {
-            self_.loginProcessFinished = false;
+            loginProcessFinished = false;
 
             if (status == (int)SwarmLoginManager.LoginStatus.LOGIN_SUCCEEDED)
             {
                 Debug.Log("user logged in!");
-                self_.loginProcessFinished = true;
-                self_.CheckUser();
+                loginProcessFinished = true;
+                CheckUser();
             }
             else if (status == (int)SwarmLoginManager.LoginStatus.LOGIN_STARTED)
             {
                 gameEnabled = false;
-                self_.loginProcessStarted = true;
+                loginProcessStarted = true;
                 Debug.Log("login started!");
             }
             else if (status == (int)SwarmLoginManager.LoginStatus.LOGIN_CANCELED)
             {
                 Debug.Log("login canceled!");
-                self_.loginProcessFinished = true;
-                self_.CheckUser();
+                loginProcessFinished = true;
+                CheckUser();
             }
             else if (status == (int)SwarmLoginManager.LoginStatus.USER_LOGGED_OUT)
             {
                 Debug.Log("user logged out!");
-                self_.loginProcessFinished = true;
-                self_.CheckUser();
+                loginProcessFinished = true;
+                CheckUser();
             }
         });
         gameEnabled = false;
@@ -439,9 +437,8 @@ public partial class GameManager : MonoBehaviour
                 tk2dSprite target = display.GetTargetTreasureSprite(stolenTreasures-1);
 				if (target != null){
                     GameObject animTreasure = (GameObject)UnityEngine.Object.Instantiate(target.gameObject, target.transform.position, Quaternion.identity);
-					float newA = 1f;
 					Color artA = animTreasure.GetComponent<tk2dSprite>().color;
-					artA.a = newA;
+					artA.a = 1f;
 					animTreasure.GetComponent<tk2dSprite>().color = artA;
 
 					animTreasure.GetComponent<tk2dSprite>().scale = target.scale;
@@ -805,9 +802,8 @@ public partial class GameManager : MonoBehaviour
             theMask.position = anchor.position;
             theMask.parent = anchor;
             theMask.position = new Vector3(theMask.position.x, theMask.position.y, -250f);
-            float newAlpha = 0;
             Color colA = theMask.renderer.material.color;
-            colA.a = newAlpha;
+            colA.a = 0;
             theMask.renderer.material.color = colA;
             HOTween.To(theMask.renderer.material, 0.5f, new TweenParms().Prop("color", new Color(0,0,0,0.7f)).UpdateType(UpdateType.TimeScaleIndependentUpdate));
         }else{
@@ -823,9 +819,8 @@ public partial class GameManager : MonoBehaviour
 		theSecondMask.position = anchor.position;
 		theSecondMask.parent = anchor;
 		theSecondMask.position = new Vector3(theSecondMask.position.x, theSecondMask.position.y, zPos);
-		float newAlpha = 0;
 		Color colA = theSecondMask.renderer.material.color;
-		colA.a = newAlpha;
+		colA.a = 0;
 		theSecondMask.renderer.material.color = colA;
 		HOTween.To(theSecondMask.renderer.material, 0.5f, new TweenParms().Prop("color", new Color(0,0,0,0.8f)).UpdateType(UpdateType.TimeScaleIndependentUpdate));
 	}
@@ -863,9 +858,8 @@ public partial class GameManager : MonoBehaviour
 	public void HideBlackMask(ICallable cbFn){
     
 		if (theBlackMask != null){
-			float newAlpha = 1;
 			Color colA = theBlackMask.renderer.material.color;
-			colA.a = newAlpha;
+			colA.a = 1;
 			theBlackMask.renderer.material.color = colA;
 			HOTween.To(theBlackMask.renderer.material, 1.3f, new TweenParms().Prop("color", new Color(0,0,0,0)).Ease(EaseType.Linear)
 				.OnUpdate(()=>{theBlackMask.renderer.material.SetFloat("_Cutoff", 1-theBlackMask.renderer.material.color.a); })
