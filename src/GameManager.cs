@@ -684,21 +684,21 @@ public partial class GameManager : MonoBehaviour
 
 	public void SaveArrows(){
 		SaveForRestartDay();
-		PlayerPrefs.SetFloat("arrowNormalAmount", (float)ammunition[(int)ArrowTypes.normal]);
-		PlayerPrefs.SetFloat("arrowMultiAmount", (float)ammunition[(int)ArrowTypes.multi]);
-		PlayerPrefs.SetFloat("arrowFireAmount", (float)ammunition[(int)ArrowTypes.fire]);
-		PlayerPrefs.SetFloat("arrowMetalAmount", (float)ammunition[(int)ArrowTypes.metal]);
-		PlayerPrefs.SetFloat("arrowHeavyAmount", (float)ammunition[(int)ArrowTypes.heavy]);
+		PlayerPrefs.SetFloat("arrowNormalAmount", ammunition[(int)ArrowTypes.normal]);
+		PlayerPrefs.SetFloat("arrowMultiAmount", ammunition[(int)ArrowTypes.multi]);
+		PlayerPrefs.SetFloat("arrowFireAmount", ammunition[(int)ArrowTypes.fire]);
+		PlayerPrefs.SetFloat("arrowMetalAmount", ammunition[(int)ArrowTypes.metal]);
+		PlayerPrefs.SetFloat("arrowHeavyAmount", ammunition[(int)ArrowTypes.heavy]);
 		SetArrowUpdatesForSaving();
 		PlayerPrefs.Save();
 	}
 
 	public void SaveBoughtArrows(){
-		PlayerPrefs.SetFloat("arrowNormalAmount", (float)_ammoAmount[(int)ArrowTypes.normal]);
-		PlayerPrefs.SetFloat("arrowMultiAmount", (float)_ammoAmount[(int)ArrowTypes.multi]);
-		PlayerPrefs.SetFloat("arrowFireAmount", (float)_ammoAmount[(int)ArrowTypes.fire]);
-		PlayerPrefs.SetFloat("arrowMetalAmount", (float)_ammoAmount[(int)ArrowTypes.metal]);
-		PlayerPrefs.SetFloat("arrowHeavyAmount", (float)_ammoAmount[(int)ArrowTypes.heavy]);
+		PlayerPrefs.SetFloat("arrowNormalAmount", _ammoAmount[(int)ArrowTypes.normal]);
+		PlayerPrefs.SetFloat("arrowMultiAmount", _ammoAmount[(int)ArrowTypes.multi]);
+		PlayerPrefs.SetFloat("arrowFireAmount", _ammoAmount[(int)ArrowTypes.fire]);
+		PlayerPrefs.SetFloat("arrowMetalAmount", _ammoAmount[(int)ArrowTypes.metal]);
+		PlayerPrefs.SetFloat("arrowHeavyAmount", _ammoAmount[(int)ArrowTypes.heavy]);
 		SetArrowUpdatesForSaving();
 		PlayerPrefs.Save();
 	}

@@ -29,7 +29,7 @@ public class BackgroundBase : MonoBehaviour {
 		
 		if(!GameManager.GetInstance().IsHqEnabled())
 		{
-			Transform extraFX = ((Transform)transform.FindChild("ExtraFX"));
+			Transform extraFX = transform.FindChild("ExtraFX");
 			if(extraFX != null)
 				Destroy(extraFX.gameObject);
 		}
