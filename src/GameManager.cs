@@ -437,9 +437,9 @@ public partial class GameManager : MonoBehaviour
                 tk2dSprite target = display.GetTargetTreasureSprite(stolenTreasures-1);
 				if (target != null){
                     GameObject animTreasure = (GameObject)UnityEngine.Object.Instantiate(target.gameObject, target.transform.position, Quaternion.identity);
-					Color artA = animTreasure.GetComponent<tk2dSprite>().color;
-					artA.a = 1f;
-					animTreasure.GetComponent<tk2dSprite>().color = artA;
+					Color colA = animTreasure.GetComponent<tk2dSprite>().color;
+					colA.a = 1f;
+					animTreasure.GetComponent<tk2dSprite>().color = colA;
 
 					animTreasure.GetComponent<tk2dSprite>().scale = target.scale;
 					animTreasure.transform.localScale = target.transform.localScale * 1.2f;

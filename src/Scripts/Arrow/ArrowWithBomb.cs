@@ -63,11 +63,11 @@ public class ArrowWithBomb : Arrow {
 					}
 					
 					if (gameObj.tag == "balloon") {
-						int newHP = Mathf.CeilToInt((400 - dist)/100);
+						int damage = Mathf.CeilToInt((400 - dist)/100);
 						int oldHP = gameObj.GetComponent<Balloon>().HP;
 						int newScore = 0;
 						if(oldHP > 0) {
-							if(oldHP - newHP <= 0) {
+							if(oldHP - damage <= 0) {
 								gameObj.GetComponent<Balloon>().HP = 0;
 								balloonsDestroyed++;
 								if (Spawn.GetInstance().currentPlayState != PlayState.BOSS) {
@@ -76,7 +76,7 @@ public class ArrowWithBomb : Arrow {
 								} else ParticleFX.GetInstance().PlayParticleEffect("BALLEXPL_BOSS", gameObj.transform.position);
 								gameObj.GetComponent<Balloon>().DestroyBalloon();
 								AchievementManager.GetInstance().BallonShoot(type);
-							} else gameObj.GetComponent<Balloon>().HP = gameObj.GetComponent<Balloon>().HP - newHP;
+							} else gameObj.GetComponent<Balloon>().HP = gameObj.GetComponent<Balloon>().HP - damage;
 							
 							newScore = Mathf.RoundToInt(oldHP * 50 * GameManager.GetInstance().scoreMultiplier);
 							GameManager.GetInstance().IncreaseScoreMultiplier();
