@@ -1,5 +1,5 @@
 // Stand-in for Unity's touch and key input, written from the game's calls. The host feeds it one frame at a time
-// (EngineHost.Feed): a tap is a Began touch one frame and an Ended touch a frame later.
+// (Input.Feed): a tap is a Began touch one frame and an Ended touch a frame later.
 using System.Collections.Generic;
 using System.Linq;
 
