@@ -50,7 +50,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     this.readyToFire = true;
   }
   public virtual void Start() {
-    this.gun = ((UnityEngine.Component)this).gameObject.transform.parent;
+    this.gun = this.gameObject.transform.parent;
     this.Manager = GameManager.GetInstance();
     this.Spawner = Spawn.GetInstance();
     this.radioGroupScript = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
@@ -77,7 +77,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     this.practiceHandDestroyed = false;
   }
   public virtual void OnDestroy() {
-    TouchManager.GetInstance().UnregisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name);
+    TouchManager.GetInstance().UnregisterCollider(this.gameObject.name);
     if ((this.fingerId != -1)) {
       TouchManager.GetInstance().StopTracking(this.fingerId);
     }
@@ -85,10 +85,10 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void SetControlMode(int mode) {
     if ((mode != 0)) {
-      TouchManager.GetInstance().UnregisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name);
+      TouchManager.GetInstance().UnregisterCollider(this.gameObject.name);
     }
     else {
-      TouchManager.GetInstance().RegisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name, ((UnityEngine.Component)(this)).collider, ((Boo.Lang.ICallable)(new TouchCallable(this.StartTouchTracking))));
+      TouchManager.GetInstance().RegisterCollider(this.gameObject.name, this.collider, new TouchCallable(this.StartTouchTracking));
     }
     
   }
@@ -115,12 +115,12 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       }
       
       if ((((this.fingerId != -1) && !this.isMouseDown))) {
-        TouchManager.GetInstance().SetCallbackForTracker(this.fingerId, ((Boo.Lang.ICallable)(new TouchCallable(this.UpHandlerTouch))));
+        TouchManager.GetInstance().SetCallbackForTracker(this.fingerId, new TouchCallable(this.UpHandlerTouch));
         this.DownHandlerTouch(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId));
       }
       
       if ((((this.fingerId != -1) && this.isMouseDown))) {
-        k = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position)));
+        k = tk2dCamera.Instance.camera.ScreenPointToRay(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position);
         this.touchEndPos = k.origin;
       }
       
@@ -138,7 +138,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         f = this.mouseDownPos;
       }
       
-      j = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
+      j = tk2dCamera.Instance.camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
       if ((this.fingerId != -1)) {
         j = this.touchEndPos;
       }
@@ -147,18 +147,18 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       f.z = 0;
       this.mouseDownPos.z = 0;
       a = (j - f);
-      float q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))), a);
+      float q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), a);
       if ((this.Manager.GetControl() != 0)) {
         a = -a;
         UnityEngine.Vector3 s = j - this.mouseDownPos;
-        q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))), s);
+        q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), s);
       }
       
       if ((!(q <= 10))) {
         q = ((q <= 250.0f) ? (q) : (250.0f));
         this.rotateRatio = (q / 250);
-        a = (UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), -this.savedRotation.z) * a);
-        this.gun.eulerAngles = (new UnityEngine.Vector3(((float)(0)), ((float)(0)), UnityEngine.Mathf.Atan2(a.y, a.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
+        a = (UnityEngine.Quaternion.Euler(0, 0, -this.savedRotation.z) * a);
+        this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(a.y, a.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
         float gv;
         UnityEngine.Vector3 gw;
         if ((!(this.gun.eulerAngles.z < 0))) {
@@ -190,11 +190,11 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         }
         
         float u = (q / 2);
-        UnityEngine.Vector3 t = ((UnityEngine.Component)(this)).transform.localPosition;
+        UnityEngine.Vector3 t = this.transform.localPosition;
         float hv;
         t.x = hv = u;
         UnityEngine.Vector3 hw;
-        ((UnityEngine.Component)(this)).transform.localPosition = hw = t;
+        this.transform.localPosition = hw = t;
       }
       
     }
@@ -212,7 +212,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
           e = 0;
         }
         
-        this.gun.eulerAngles = new UnityEngine.Vector3(((float)(0)), ((float)(0)), e);
+        this.gun.eulerAngles = new UnityEngine.Vector3(0, 0, e);
       }
       
     }
@@ -223,7 +223,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   public virtual void OnMouseUp() {
   }
   public virtual void DownHandlerTouch(UnityEngine.Touch touch) {
-    UnityEngine.Ray r = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(touch.position)));
+    UnityEngine.Ray r = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
     this.DownHandler(r.origin);
   }
   public virtual void UpHandlerTouch(UnityEngine.Touch touch) {
@@ -233,7 +233,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       return;
     }
     
-    UnityEngine.Ray q = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(touch.position)));
+    UnityEngine.Ray q = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
     this.UpHandler(q.origin);
   }
   public virtual void DownHandler(UnityEngine.Vector3 pos) {
@@ -249,11 +249,11 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   public virtual void UpHandler(UnityEngine.Vector3 pos) {
     this.isMouseDown = false;
     int a = 0;
-    UnityEngine.Vector3 b = ((UnityEngine.Component)(this)).gameObject.transform.localPosition;
+    UnityEngine.Vector3 b = this.gameObject.transform.localPosition;
     float g;
     b.x = g = a;
     UnityEngine.Vector3 c;
-    ((UnityEngine.Component)(this)).gameObject.transform.localPosition = c = b;
+    this.gameObject.transform.localPosition = c = b;
     if (this.readyToFire) {
       this.FireArrow(pos);
       this.readyToFire = false;
@@ -270,10 +270,10 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     else {
       if ((!this.practiceHandDestroyed && (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN))) {
         UnityEngine.GameObject l = UnityEngine.GameObject.FindGameObjectWithTag("mightyhand");
-        if (((UnityEngine.Object)(l) != (UnityEngine.Object)(null))) {
-          UnityEngine.Object.Destroy(((UnityEngine.Object)(l)));
+        if ((l != null)) {
+          UnityEngine.Object.Destroy(l);
           this.practiceHandDestroyed = true;
-          AlertDisplay.GetInstance().DisplayCombo((Boo.Lang.Runtime.RuntimeServices.op_Addition("^0", Localization.ins.GetLabel("PRACTICE_THATSIT"))), new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))));
+          AlertDisplay.GetInstance().DisplayCombo((Boo.Lang.Runtime.RuntimeServices.op_Addition("^0", Localization.ins.GetLabel("PRACTICE_THATSIT"))), new UnityEngine.Vector3(0, 0, 0));
         }
         
       }
@@ -302,10 +302,10 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         case ArrowTypes.heavy :
             {
               if ((this.Manager.arrowUpgradeStatus[((int)v)] == 0)) {
-                this.LaunchArrow(this.arrows[((int)v)], i, ((UnityEngine.Component)(this)).transform.position, this.gun.eulerAngles.z);
+                this.LaunchArrow(this.arrows[((int)v)], i, this.transform.position, this.gun.eulerAngles.z);
               }
               else {
-                this.LaunchArrow(this.arrows[(5 + (int)v)], i, ((UnityEngine.Component)(this)).transform.position, this.gun.eulerAngles.z);
+                this.LaunchArrow(this.arrows[(5 + (int)v)], i, this.transform.position, this.gun.eulerAngles.z);
               }
               
             }
@@ -328,8 +328,8 @@ public class GunHandler : UnityEngine.MonoBehaviour {
                 
                 int r = 0;
                 for (; r < n; r++) {
-                  s = (UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), q) * i);
-                  u = LaunchArrow(this.arrows[((int)v)], s, ((UnityEngine.Component)(this)).transform.position, (this.gun.eulerAngles.z + q));
+                  s = (UnityEngine.Quaternion.Euler(0, 0, q) * i);
+                  u = LaunchArrow(this.arrows[((int)v)], s, this.transform.position, (this.gun.eulerAngles.z + q));
                   if (k) {
                     t = u;
                     k = false;
@@ -371,7 +371,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
           
           if ((g != -1)) {
             RadioGroup a = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
-            if (((UnityEngine.Object)(a) != (UnityEngine.Object)(null))) {
+            if ((a != null)) {
               a.Clicked(g);
             }
             
@@ -388,9 +388,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       this.loadedArrowSprite.localPosition = new UnityEngine.Vector3(-8f, 64f, 10f);
       if ((this.Manager.GetAllAmmoAmount() == 0)) {
         UnityEngine.GameObject gy = UnityEngine.GameObject.Find("ArrowShop");
-        if (((UnityEngine.Object)(gy) != (UnityEngine.Object)(null))) {
+        if ((gy != null)) {
           if ((gy.transform.childCount == 0)) {
-            PanelManager.GetInstance().InitHand("ArrowShop", HandDirections.TR, new UnityEngine.Vector3(((float)(0)), ((float)(0)), -10), ((float)(0)));
+            PanelManager.GetInstance().InitHand("ArrowShop", HandDirections.TR, new UnityEngine.Vector3(0, 0, -10), 0);
           }
           
         }
@@ -401,9 +401,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     
   }
   public virtual UnityEngine.Transform LaunchArrow(UnityEngine.Transform prefab, UnityEngine.Vector3 force, UnityEngine.Vector3 pos, float rotation) {
-    UnityEngine.Transform b = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(((UnityEngine.Object)(prefab)), new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
-    b.eulerAngles = new UnityEngine.Vector3(((float)(0)), ((float)(0)), rotation);
-    ((UnityEngine.Component)(b)).rigidbody.velocity = ((-force) * ((Arrow)((b).GetComponent(typeof(Arrow)))).ArrowSpeed);
+    UnityEngine.Transform b = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(prefab, new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
+    b.eulerAngles = new UnityEngine.Vector3(0, 0, rotation);
+    b.rigidbody.velocity = ((-force) * ((Arrow)((b).GetComponent(typeof(Arrow)))).ArrowSpeed);
     GameAudioManager.GetInstance().PlaySound(((Arrow)((b).GetComponent(typeof(Arrow)))).clipId, false);
     return b;
   }
@@ -466,15 +466,15 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void LoadNewArrow() {
     if ((this.Manager.ammunition[((int)this.Manager.currentArrowType)] > 0)) {
-      Holoville.HOTween.HOTween.To(((object)(this.loadedArrowSprite)), 0.5f, new Holoville.HOTween.TweenParms().Prop("localPosition", ((object)(new UnityEngine.Vector3(((float)(-102)), ((float)(64)), ((float)(10)))))));
+      Holoville.HOTween.HOTween.To(this.loadedArrowSprite, 0.5f, new Holoville.HOTween.TweenParms().Prop("localPosition", new UnityEngine.Vector3(-102, 64, 10)));
     }
     
     this.readyToFire = true;
   }
   public virtual void ShowLaserGuide(float duration) {
-    if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((object)(this.laserTween)), null))) {
+    if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.laserTween, null))) {
       this.laserGuide.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
-      this.laserTween = Holoville.HOTween.HOTween.To(((object)(this.laserGuide)), duration, new Holoville.HOTween.TweenParms().Prop("color", ((object)(new UnityEngine.Color(1f, 1f, ((float)(0)), ((float)(0)))))).OnComplete(this.OnLaserTweenComplete).Ease(Holoville.HOTween.EaseType.EaseInQuint));
+      this.laserTween = Holoville.HOTween.HOTween.To(this.laserGuide, duration, new Holoville.HOTween.TweenParms().Prop("color", new UnityEngine.Color(1f, 1f, 0, 0)).OnComplete(this.OnLaserTweenComplete).Ease(Holoville.HOTween.EaseType.EaseInQuint));
     }
     else {
       this.laserTween.Restart();
@@ -656,7 +656,7 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
     g = null;
     if (this.myParticleEffects.ContainsKey(id)) {
       g = CFX_SpawnSystem.GetNextObject(this.particleEffects[this.myParticleEffects[id]].pfx, true);
-      if (((UnityEngine.Object)(g) != (UnityEngine.Object)(null))) {
+      if ((g != null)) {
         g.SetActive(true);
         g.transform.position = pos;
         g.tag = "particle";
@@ -666,7 +666,7 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
         f.x = h = b;
         UnityEngine.Vector3 i;
         g.transform.eulerAngles = i = f;
-        if (((UnityEngine.Object)(parentGo) != (UnityEngine.Object)(null))) {
+        if ((parentGo != null)) {
           g.transform.parent = parentGo;
         }
         
