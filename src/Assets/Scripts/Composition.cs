@@ -65,12 +65,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     this.fireUpgrId = ((this.fireUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.fireUpgrArrowSprite));
     this.metalUpgrId = ((this.metalUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.metalUpgrArrowSprite));
     this.heavyUpgrId = ((this.heavyUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.heavyUpgrArrowSprite));
-    float a = 0;
     UnityEngine.Color b = this.laserGuide.color;
-    float g;
-    b.a = g = a;
-    UnityEngine.Color d;
-    this.laserGuide.color = d = b;
+    b.a = 0;
+    this.laserGuide.color = b;
     this.SetControlMode(this.Manager.GetControl());
     this.fingerId = -1;
     this.LoadNewArrow();
@@ -159,42 +156,33 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         this.rotateRatio = (q / 250);
         a = (UnityEngine.Quaternion.Euler(0, 0, -this.savedRotation.z) * a);
         this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(a.y, a.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
-        float gv;
-        UnityEngine.Vector3 gw;
         if ((!(this.gun.eulerAngles.z < 0))) {
           if ((!(this.gun.eulerAngles.z >= 180))) {
             if ((!(this.gun.eulerAngles.z <= 5))) {
-              int o = 5;
               UnityEngine.Vector3 n = this.gun.eulerAngles;
-              n.z = gv = o;
-              this.gun.eulerAngles = gw = n;
+              n.z = 5;
+              this.gun.eulerAngles = n;
             }
             
           }
           
         }
         
-        float ht;
-        UnityEngine.Vector3 hu;
         if ((!(this.gun.eulerAngles.z >= 360))) {
           if ((!(this.gun.eulerAngles.z <= 180))) {
             if ((!(this.gun.eulerAngles.z >= 285))) {
-              int r = 285;
               UnityEngine.Vector3 p = this.gun.eulerAngles;
-              p.z = ht = r;
-              this.gun.eulerAngles = hu = p;
+              p.z = 285;
+              this.gun.eulerAngles = p;
             }
             
           }
           
         }
         
-        float u = (q / 2);
         UnityEngine.Vector3 t = this.transform.localPosition;
-        float hv;
-        t.x = hv = u;
-        UnityEngine.Vector3 hw;
-        this.transform.localPosition = hw = t;
+        t.x = (q / 2);
+        this.transform.localPosition = t;
       }
       
     }
@@ -248,12 +236,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void UpHandler(UnityEngine.Vector3 pos) {
     this.isMouseDown = false;
-    int a = 0;
     UnityEngine.Vector3 b = this.gameObject.transform.localPosition;
-    float g;
-    b.x = g = a;
-    UnityEngine.Vector3 c;
-    this.gameObject.transform.localPosition = c = b;
+    b.x = 0;
+    this.gameObject.transform.localPosition = b;
     if (this.readyToFire) {
       this.FireArrow(pos);
       this.readyToFire = false;
@@ -290,9 +275,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         UnityEngine.Transform t = null;
         UnityEngine.Transform u = null;
         int e = 1;
-        ArrowTypes y;
-        y = v;
-        switch (y) {
+        switch (v) {
         case ArrowTypes.normal :
         
         case ArrowTypes.fire :
@@ -313,7 +296,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         
         default:
             {
-              if ((y == ArrowTypes.multi)) {
+              if ((v == ArrowTypes.multi)) {
                 int n = 0;
                 k = true;
                 t = null;
@@ -408,9 +391,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     return b;
   }
   public virtual void SetLoadedArrow() {
-    ArrowTypes i;
-    i = this.Manager.currentArrowType;
-    switch (i) {
+    switch (this.Manager.currentArrowType) {
     case ArrowTypes.normal :
         if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
           this.loadedArrowSpriteBase.spriteId = this.normalUpgrId;
@@ -660,12 +641,9 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
         g.SetActive(true);
         g.transform.position = pos;
         g.tag = "particle";
-        float b = rot;
         UnityEngine.Vector3 f = g.transform.eulerAngles;
-        float h;
-        f.x = h = b;
-        UnityEngine.Vector3 i;
-        g.transform.eulerAngles = i = f;
+        f.x = rot;
+        g.transform.eulerAngles = f;
         if ((parentGo != null)) {
           g.transform.parent = parentGo;
         }
