@@ -65,9 +65,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     this.fireUpgrId = ((this.fireUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.fireUpgrArrowSprite));
     this.metalUpgrId = ((this.metalUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.metalUpgrArrowSprite));
     this.heavyUpgrId = ((this.heavyUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.heavyUpgrArrowSprite));
-    UnityEngine.Color b = this.laserGuide.color;
-    b.a = 0;
-    this.laserGuide.color = b;
+    UnityEngine.Color guideColor = this.laserGuide.color;
+    guideColor.a = 0;
+    this.laserGuide.color = guideColor;
     this.SetControlMode(this.Manager.GetControl());
     this.fingerId = -1;
     this.LoadNewArrow();
@@ -105,7 +105,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       this.LoadNewArrow();
     }
     
-    UnityEngine.Ray k;
+    UnityEngine.Ray ray;
     if ((UnityEngine.Input.touchCount > 0)) {
       if ((((this.fingerId == -1) && !this.isMouseDown) && (this.Manager.State != GameManager.GameState.PAUSED) && (this.Manager.GetControl() != 0))) {
         this.fingerId = TouchManager.GetInstance().GetGlobalFingerId();
@@ -117,51 +117,51 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       }
       
       if ((((this.fingerId != -1) && this.isMouseDown))) {
-        k = tk2dCamera.Instance.camera.ScreenPointToRay(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position);
-        this.touchEndPos = k.origin;
+        ray = tk2dCamera.Instance.camera.ScreenPointToRay(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position);
+        this.touchEndPos = ray.origin;
       }
       
     }
     
     if (this.isMouseDown) {
-      UnityEngine.Vector3 a, f, j;
-      a = default(UnityEngine.Vector3);
-      f = default(UnityEngine.Vector3);
-      j = default(UnityEngine.Vector3);
+      UnityEngine.Vector3 aim, pullStart, pullEnd;
+      aim = default(UnityEngine.Vector3);
+      pullStart = default(UnityEngine.Vector3);
+      pullEnd = default(UnityEngine.Vector3);
       if ((this.Manager.GetControl() != 0)) {
-        f = this.gun.position;
+        pullStart = this.gun.position;
       }
       else {
-        f = this.mouseDownPos;
+        pullStart = this.mouseDownPos;
       }
       
-      j = tk2dCamera.Instance.camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
+      pullEnd = tk2dCamera.Instance.camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
       if ((this.fingerId != -1)) {
-        j = this.touchEndPos;
+        pullEnd = this.touchEndPos;
       }
       
-      j.z = 0;
-      f.z = 0;
+      pullEnd.z = 0;
+      pullStart.z = 0;
       this.mouseDownPos.z = 0;
-      a = (j - f);
-      float q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), a);
+      aim = (pullEnd - pullStart);
+      float pullLength = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), aim);
       if ((this.Manager.GetControl() != 0)) {
-        a = -a;
-        UnityEngine.Vector3 s = j - this.mouseDownPos;
-        q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), s);
+        aim = -aim;
+        UnityEngine.Vector3 pull = pullEnd - this.mouseDownPos;
+        pullLength = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), pull);
       }
       
-      if ((!(q <= 10))) {
-        q = ((q <= 250.0f) ? (q) : (250.0f));
-        this.rotateRatio = (q / 250);
-        a = (UnityEngine.Quaternion.Euler(0, 0, -this.savedRotation.z) * a);
-        this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(a.y, a.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
+      if ((!(pullLength <= 10))) {
+        pullLength = ((pullLength <= 250.0f) ? (pullLength) : (250.0f));
+        this.rotateRatio = (pullLength / 250);
+        aim = (UnityEngine.Quaternion.Euler(0, 0, -this.savedRotation.z) * aim);
+        this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(aim.y, aim.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
         if ((!(this.gun.eulerAngles.z < 0))) {
           if ((!(this.gun.eulerAngles.z >= 180))) {
             if ((!(this.gun.eulerAngles.z <= 5))) {
-              UnityEngine.Vector3 n = this.gun.eulerAngles;
-              n.z = 5;
-              this.gun.eulerAngles = n;
+              UnityEngine.Vector3 angles = this.gun.eulerAngles;
+              angles.z = 5;
+              this.gun.eulerAngles = angles;
             }
             
           }
@@ -171,36 +171,36 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         if ((!(this.gun.eulerAngles.z >= 360))) {
           if ((!(this.gun.eulerAngles.z <= 180))) {
             if ((!(this.gun.eulerAngles.z >= 285))) {
-              UnityEngine.Vector3 p = this.gun.eulerAngles;
-              p.z = 285;
-              this.gun.eulerAngles = p;
+              UnityEngine.Vector3 angles = this.gun.eulerAngles;
+              angles.z = 285;
+              this.gun.eulerAngles = angles;
             }
             
           }
           
         }
         
-        UnityEngine.Vector3 t = this.transform.localPosition;
-        t.x = (q / 2);
-        this.transform.localPosition = t;
+        UnityEngine.Vector3 localPos = this.transform.localPosition;
+        localPos.x = (pullLength / 2);
+        this.transform.localPosition = localPos;
       }
       
     }
     else {
       if ((!(this.gun.eulerAngles.z == 0) && !(this.reTurnTime >= UnityEngine.Time.time))) {
-        float e = this.gun.eulerAngles.z;
-        if ((!(e <= 180))) {
-          e = (e + (360 - e) / 10);
+        float angle = this.gun.eulerAngles.z;
+        if ((!(angle <= 180))) {
+          angle = (angle + (360 - angle) / 10);
         }
         else {
-          e = (e / 1.1f);
+          angle = (angle / 1.1f);
         }
         
-        if (((UnityEngine.Mathf.Abs(e) < 0.1f) || !(UnityEngine.Mathf.Abs(e) <= 359.9f))) {
-          e = 0;
+        if (((UnityEngine.Mathf.Abs(angle) < 0.1f) || !(UnityEngine.Mathf.Abs(angle) <= 359.9f))) {
+          angle = 0;
         }
         
-        this.gun.eulerAngles = new UnityEngine.Vector3(0, 0, e);
+        this.gun.eulerAngles = new UnityEngine.Vector3(0, 0, angle);
       }
       
     }
@@ -211,8 +211,8 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   public virtual void OnMouseUp() {
   }
   public virtual void DownHandlerTouch(UnityEngine.Touch touch) {
-    UnityEngine.Ray r = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
-    this.DownHandler(r.origin);
+    UnityEngine.Ray ray = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
+    this.DownHandler(ray.origin);
   }
   public virtual void UpHandlerTouch(UnityEngine.Touch touch) {
     this.isMouseDown = false;
@@ -221,8 +221,8 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       return;
     }
     
-    UnityEngine.Ray q = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
-    this.UpHandler(q.origin);
+    UnityEngine.Ray ray = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
+    this.UpHandler(ray.origin);
   }
   public virtual void DownHandler(UnityEngine.Vector3 pos) {
     if ((GameManager.GetInstance().State == GameManager.GameState.PAUSED)) {
@@ -236,9 +236,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void UpHandler(UnityEngine.Vector3 pos) {
     this.isMouseDown = false;
-    UnityEngine.Vector3 b = this.gameObject.transform.localPosition;
-    b.x = 0;
-    this.gameObject.transform.localPosition = b;
+    UnityEngine.Vector3 localPos = this.gameObject.transform.localPosition;
+    localPos.x = 0;
+    this.gameObject.transform.localPosition = localPos;
     if (this.readyToFire) {
       this.FireArrow(pos);
       this.readyToFire = false;
@@ -384,11 +384,11 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     
   }
   public virtual UnityEngine.Transform LaunchArrow(UnityEngine.Transform prefab, UnityEngine.Vector3 force, UnityEngine.Vector3 pos, float rotation) {
-    UnityEngine.Transform b = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(prefab, new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
-    b.eulerAngles = new UnityEngine.Vector3(0, 0, rotation);
-    b.rigidbody.velocity = ((-force) * ((Arrow)((b).GetComponent(typeof(Arrow)))).ArrowSpeed);
-    GameAudioManager.GetInstance().PlaySound(((Arrow)((b).GetComponent(typeof(Arrow)))).clipId, false);
-    return b;
+    UnityEngine.Transform arrow = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(prefab, new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
+    arrow.eulerAngles = new UnityEngine.Vector3(0, 0, rotation);
+    arrow.rigidbody.velocity = ((-force) * ((Arrow)((arrow).GetComponent(typeof(Arrow)))).ArrowSpeed);
+    GameAudioManager.GetInstance().PlaySound(((Arrow)((arrow).GetComponent(typeof(Arrow)))).clipId, false);
+    return arrow;
   }
   public virtual void SetLoadedArrow() {
     switch (this.Manager.currentArrowType) {
