@@ -155,7 +155,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         pullLength = ((pullLength <= 250.0f) ? (pullLength) : (250.0f));
         this.rotateRatio = (pullLength / 250);
         aim = (UnityEngine.Quaternion.Euler(0, 0, -this.savedRotation.z) * aim);
-        this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(aim.y, aim.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
+        this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(aim.y, aim.x) * UnityEngine.Mathf.Rad2Deg) * this.rotateRatio + this.savedRotation);
         if ((!(this.gun.eulerAngles.z < 0))) {
           if ((!(this.gun.eulerAngles.z >= 180))) {
             if ((!(this.gun.eulerAngles.z <= 5))) {
