@@ -88,7 +88,7 @@ public class AlertDisplay : MonoBehaviour
 		if (alerts.length > 0)
 		{
 			
-				Alert a = ((alerts.Shift() as Alert) as Alert);
+				Alert a = alerts.Shift() as Alert;
 			isPlaying = true;
 			a.alertFunction.Call(new object[] {a.message, a.textColor, a.pos});
 		}
@@ -101,7 +101,7 @@ public class AlertDisplay : MonoBehaviour
 		if (achievements.length > 0)
 		{
 		
-			Alert a = ((achievements.Shift() as Alert) as Alert);
+			Alert a = achievements.Shift() as Alert;
 			isAchievementPlaying = true;
 			a.alertFunction.Call(new object[] {a.message, a.textColor, a.pos});
 			GameAudioManager.GetInstance().PlaySound("ACHIEVEMENT_REACHED", false);
@@ -135,8 +135,8 @@ public class AlertDisplay : MonoBehaviour
 					PlayNext();
 				}));			
 			
-			(mySequence as Holoville.HOTween.Core.ABSTweenComponent).autoKillOnComplete = true;
-			(mySequence as Holoville.HOTween.Core.ABSTweenComponent).Play();
+			mySequence.autoKillOnComplete = true;
+			mySequence.Play();
 		}
 			
 	}

@@ -83,7 +83,7 @@ public class Spawn : MonoBehaviour {
 		// show the continue button
 		Transform screenAnchor = GameObject.Find("Anchor_LC").transform;
 		if (screenAnchor != null) {
-			GameObject instButtonReady = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) Resources.Load("PracticeDoneButton"), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject instButtonReady = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("PracticeDoneButton"), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			instButtonReady.transform.parent = screenAnchor;
 			instButtonReady.transform.localPosition = new Vector3(-560.0f, -87.0f, -240.0f);
 			HOTween.To(instButtonReady.transform, 0.8f, new TweenParms().Prop("localPosition", new Vector3(-168.0f, -87.0f, -240.0f)).UpdateType(UpdateType.TimeScaleIndependentUpdate).Ease(EaseType.EaseInOutElastic));			
@@ -113,7 +113,7 @@ public class Spawn : MonoBehaviour {
 	public virtual void BringTheKing() {
 		Transform screenAnchor = GameObject.Find("Anchor_MC").transform;
 
-		GameObject instFBoss = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) Resources.Load("FinalBoss"), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+		GameObject instFBoss = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("FinalBoss"), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 		instFBoss.transform.parent = screenAnchor;
 		instFBoss.transform.localPosition = new Vector3(-300.0f, 1350.0f, 100.0f);
 
@@ -249,7 +249,7 @@ public class Spawn : MonoBehaviour {
 				if(bossLaunched == false){
 					AlertDisplay.GetInstance().FlashMessage("^1" + Localization.ins.GetLabel("ALERT"), new Color(1,1,1,1), new Vector3(0,0,0));
 					GameAudioManager.GetInstance().PlaySound("BOSS_FIGHT", true);
-	                UnityEngine.Object.Instantiate((UnityEngine.Object)DayDefaults[currentDay].dailyBoss, new Vector3(700, -150, -1), Quaternion.identity);
+	                UnityEngine.Object.Instantiate(DayDefaults[currentDay].dailyBoss, new Vector3(700, -150, -1), Quaternion.identity);
 					bossLaunched = true;
 					if (Manager.dayCount == 0) //First level, the boss
 						FlurryAndroid.logEvent("level1_boss_fight", false);
