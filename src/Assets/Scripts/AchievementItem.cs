@@ -53,18 +53,17 @@ public class AchievementItem : MonoBehaviour {
     	spriteColor.a = alpha;
     	((tk2dBaseSprite) transform.GetComponent(typeof(tk2dBaseSprite))).color = spriteColor;
     	
-    	float tempAlpha = alpha;
     	Color badgeColor = badgeBase.color;
-		badgeColor.a = tempAlpha;
+		badgeColor.a = alpha;
 		badgeBase.color = badgeColor;
 
        	Color color = labelMesh.color;
-       	color.a = tempAlpha;
+       	color.a = alpha;
         labelMesh.color = color;
         labelMesh.Commit();
     
    		Color colorShadow = labelShadowMesh.color;
-       	colorShadow.a = tempAlpha;
+       	colorShadow.a = alpha;
         labelShadowMesh.color = colorShadow;
         labelShadowMesh.Commit();
         if(alpha>=1) {

@@ -100,17 +100,15 @@ public class CreditsPanel	:	PanelsBase
 			if (newY > center - itemHeight)
 			{
 				alpha = 1 - (newY - (center - itemHeight))/itemHeight;
-				float _alpha = alpha;
 				Color _color = _label.color;
-				_color.a = _alpha;
+				_color.a = alpha;
 				_label.color = _color;
 				_label.Commit();
 			} else if (newY < -(center - itemHeight))
 			{
 				alpha = 1 + (newY + (center - itemHeight))/itemHeight;
-				float _alpha = alpha;
 				Color _color = _label.color;
-				_color.a = _alpha;
+				_color.a = alpha;
 				_label.color = _color;
 				_label.Commit();
 			}
