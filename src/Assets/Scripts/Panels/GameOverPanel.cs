@@ -49,12 +49,12 @@ public class GameOverPanel	:	PanelsBase	{
         
         GameManager.GetInstance().SetGameOverType(false);
         
-		int _numberOfEscapedPigs = 2500;
+		int _bonusCoins = 2500;
 		GameManager.GetInstance().RestartDay(true);
-		GameManager.GetInstance().AddCoins(_numberOfEscapedPigs);		
+		GameManager.GetInstance().AddCoins(_bonusCoins);		
 		counterValue = 0;
 		
-		if (_numberOfEscapedPigs > 0)
+		if (_bonusCoins > 0)
 		{
 			if (cStars == null)
             	cStars = Instantiate(particleEffect, coinLabel.transform.position, Quaternion.identity) as Transform;
@@ -69,7 +69,7 @@ public class GameOverPanel	:	PanelsBase	{
             }
 
 			HOTween.To(this, 1f, new TweenParms()
-            .Prop("counterValue", _numberOfEscapedPigs, false)
+            .Prop("counterValue", _bonusCoins, false)
             .UpdateType(UpdateType.TimeScaleIndependentUpdate)
             .Ease(EaseType.Linear)
             .OnUpdate(delegate {
