@@ -50,7 +50,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     this.readyToFire = true;
   }
   public virtual void Start() {
-    this.gun = ((UnityEngine.Component)this).gameObject.transform.parent;
+    this.gun = this.gameObject.transform.parent;
     this.Manager = GameManager.GetInstance();
     this.Spawner = Spawn.GetInstance();
     this.radioGroupScript = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
@@ -65,19 +65,16 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     this.fireUpgrId = ((this.fireUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.fireUpgrArrowSprite));
     this.metalUpgrId = ((this.metalUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.metalUpgrArrowSprite));
     this.heavyUpgrId = ((this.heavyUpgrArrowSprite).Length <= 0 ? -1 : this.loadedArrowSpriteBase.GetSpriteIdByName(this.heavyUpgrArrowSprite));
-    float a = 0;
-    UnityEngine.Color b = this.laserGuide.color;
-    float g;
-    b.a = g = a;
-    UnityEngine.Color d;
-    this.laserGuide.color = d = b;
+    UnityEngine.Color guideColor = this.laserGuide.color;
+    guideColor.a = 0;
+    this.laserGuide.color = guideColor;
     this.SetControlMode(this.Manager.GetControl());
     this.fingerId = -1;
     this.LoadNewArrow();
     this.practiceHandDestroyed = false;
   }
   public virtual void OnDestroy() {
-    TouchManager.GetInstance().UnregisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name);
+    TouchManager.GetInstance().UnregisterCollider(this.gameObject.name);
     if ((this.fingerId != -1)) {
       TouchManager.GetInstance().StopTracking(this.fingerId);
     }
@@ -85,10 +82,10 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void SetControlMode(int mode) {
     if ((mode != 0)) {
-      TouchManager.GetInstance().UnregisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name);
+      TouchManager.GetInstance().UnregisterCollider(this.gameObject.name);
     }
     else {
-      TouchManager.GetInstance().RegisterCollider(((UnityEngine.Object)(((UnityEngine.Component)(this)).gameObject)).name, ((UnityEngine.Component)(this)).collider, ((Boo.Lang.ICallable)(new TouchCallable(this.StartTouchTracking))));
+      TouchManager.GetInstance().RegisterCollider(this.gameObject.name, this.collider, new TouchCallable(this.StartTouchTracking));
     }
     
   }
@@ -108,111 +105,102 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       this.LoadNewArrow();
     }
     
-    UnityEngine.Ray k;
+    UnityEngine.Ray ray;
     if ((UnityEngine.Input.touchCount > 0)) {
       if ((((this.fingerId == -1) && !this.isMouseDown) && (this.Manager.State != GameManager.GameState.PAUSED) && (this.Manager.GetControl() != 0))) {
         this.fingerId = TouchManager.GetInstance().GetGlobalFingerId();
       }
       
       if ((((this.fingerId != -1) && !this.isMouseDown))) {
-        TouchManager.GetInstance().SetCallbackForTracker(this.fingerId, ((Boo.Lang.ICallable)(new TouchCallable(this.UpHandlerTouch))));
+        TouchManager.GetInstance().SetCallbackForTracker(this.fingerId, new TouchCallable(this.UpHandlerTouch));
         this.DownHandlerTouch(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId));
       }
       
       if ((((this.fingerId != -1) && this.isMouseDown))) {
-        k = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position)));
-        this.touchEndPos = k.origin;
+        ray = tk2dCamera.Instance.camera.ScreenPointToRay(TouchManager.GetInstance().GetTouchForFingerId(this.fingerId).position);
+        this.touchEndPos = ray.origin;
       }
       
     }
     
     if (this.isMouseDown) {
-      UnityEngine.Vector3 a, f, j;
-      a = default(UnityEngine.Vector3);
-      f = default(UnityEngine.Vector3);
-      j = default(UnityEngine.Vector3);
+      UnityEngine.Vector3 aim, pullStart, pullEnd;
+      aim = default(UnityEngine.Vector3);
+      pullStart = default(UnityEngine.Vector3);
+      pullEnd = default(UnityEngine.Vector3);
       if ((this.Manager.GetControl() != 0)) {
-        f = this.gun.position;
+        pullStart = this.gun.position;
       }
       else {
-        f = this.mouseDownPos;
+        pullStart = this.mouseDownPos;
       }
       
-      j = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
+      pullEnd = tk2dCamera.Instance.camera.ScreenPointToRay(UnityEngine.Input.mousePosition).origin;
       if ((this.fingerId != -1)) {
-        j = this.touchEndPos;
+        pullEnd = this.touchEndPos;
       }
       
-      j.z = 0;
-      f.z = 0;
+      pullEnd.z = 0;
+      pullStart.z = 0;
       this.mouseDownPos.z = 0;
-      a = (j - f);
-      float q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))), a);
+      aim = (pullEnd - pullStart);
+      float pullLength = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), aim);
       if ((this.Manager.GetControl() != 0)) {
-        a = -a;
-        UnityEngine.Vector3 s = j - this.mouseDownPos;
-        q = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))), s);
+        aim = -aim;
+        UnityEngine.Vector3 pull = pullEnd - this.mouseDownPos;
+        pullLength = UnityEngine.Vector3.Distance(new UnityEngine.Vector3(0, 0, 0), pull);
       }
       
-      if ((!(q <= 10))) {
-        q = ((q <= 250.0f) ? (q) : (250.0f));
-        this.rotateRatio = (q / 250);
-        a = (UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), -this.savedRotation.z) * a);
-        this.gun.eulerAngles = (new UnityEngine.Vector3(((float)(0)), ((float)(0)), UnityEngine.Mathf.Atan2(a.y, a.x) * 57.29578f) * this.rotateRatio + this.savedRotation);
-        float gv;
-        UnityEngine.Vector3 gw;
+      if ((!(pullLength <= 10))) {
+        pullLength = ((pullLength <= 250.0f) ? (pullLength) : (250.0f));
+        this.rotateRatio = (pullLength / 250);
+        aim = (UnityEngine.Quaternion.Euler(0, 0, -this.savedRotation.z) * aim);
+        this.gun.eulerAngles = (new UnityEngine.Vector3(0, 0, UnityEngine.Mathf.Atan2(aim.y, aim.x) * UnityEngine.Mathf.Rad2Deg) * this.rotateRatio + this.savedRotation);
         if ((!(this.gun.eulerAngles.z < 0))) {
           if ((!(this.gun.eulerAngles.z >= 180))) {
             if ((!(this.gun.eulerAngles.z <= 5))) {
-              int o = 5;
-              UnityEngine.Vector3 n = this.gun.eulerAngles;
-              n.z = gv = o;
-              this.gun.eulerAngles = gw = n;
+              UnityEngine.Vector3 angles = this.gun.eulerAngles;
+              angles.z = 5;
+              this.gun.eulerAngles = angles;
             }
             
           }
           
         }
         
-        float ht;
-        UnityEngine.Vector3 hu;
         if ((!(this.gun.eulerAngles.z >= 360))) {
           if ((!(this.gun.eulerAngles.z <= 180))) {
             if ((!(this.gun.eulerAngles.z >= 285))) {
-              int r = 285;
-              UnityEngine.Vector3 p = this.gun.eulerAngles;
-              p.z = ht = r;
-              this.gun.eulerAngles = hu = p;
+              UnityEngine.Vector3 angles = this.gun.eulerAngles;
+              angles.z = 285;
+              this.gun.eulerAngles = angles;
             }
             
           }
           
         }
         
-        float u = (q / 2);
-        UnityEngine.Vector3 t = ((UnityEngine.Component)(this)).transform.localPosition;
-        float hv;
-        t.x = hv = u;
-        UnityEngine.Vector3 hw;
-        ((UnityEngine.Component)(this)).transform.localPosition = hw = t;
+        UnityEngine.Vector3 localPos = this.transform.localPosition;
+        localPos.x = (pullLength / 2);
+        this.transform.localPosition = localPos;
       }
       
     }
     else {
       if ((!(this.gun.eulerAngles.z == 0) && !(this.reTurnTime >= UnityEngine.Time.time))) {
-        float e = this.gun.eulerAngles.z;
-        if ((!(e <= 180))) {
-          e = (e + (360 - e) / 10);
+        float angle = this.gun.eulerAngles.z;
+        if ((!(angle <= 180))) {
+          angle = (angle + (360 - angle) / 10);
         }
         else {
-          e = (e / 1.1f);
+          angle = (angle / 1.1f);
         }
         
-        if (((UnityEngine.Mathf.Abs(e) < 0.1f) || !(UnityEngine.Mathf.Abs(e) <= 359.9f))) {
-          e = 0;
+        if (((UnityEngine.Mathf.Abs(angle) < 0.1f) || !(UnityEngine.Mathf.Abs(angle) <= 359.9f))) {
+          angle = 0;
         }
         
-        this.gun.eulerAngles = new UnityEngine.Vector3(((float)(0)), ((float)(0)), e);
+        this.gun.eulerAngles = new UnityEngine.Vector3(0, 0, angle);
       }
       
     }
@@ -223,8 +211,8 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   public virtual void OnMouseUp() {
   }
   public virtual void DownHandlerTouch(UnityEngine.Touch touch) {
-    UnityEngine.Ray r = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(touch.position)));
-    this.DownHandler(r.origin);
+    UnityEngine.Ray ray = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
+    this.DownHandler(ray.origin);
   }
   public virtual void UpHandlerTouch(UnityEngine.Touch touch) {
     this.isMouseDown = false;
@@ -233,8 +221,8 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       return;
     }
     
-    UnityEngine.Ray q = ((UnityEngine.Component)(tk2dCamera.Instance)).camera.ScreenPointToRay(((UnityEngine.Vector3)(touch.position)));
-    this.UpHandler(q.origin);
+    UnityEngine.Ray ray = tk2dCamera.Instance.camera.ScreenPointToRay(touch.position);
+    this.UpHandler(ray.origin);
   }
   public virtual void DownHandler(UnityEngine.Vector3 pos) {
     if ((GameManager.GetInstance().State == GameManager.GameState.PAUSED)) {
@@ -248,12 +236,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void UpHandler(UnityEngine.Vector3 pos) {
     this.isMouseDown = false;
-    int a = 0;
-    UnityEngine.Vector3 b = ((UnityEngine.Component)(this)).gameObject.transform.localPosition;
-    float g;
-    b.x = g = a;
-    UnityEngine.Vector3 c;
-    ((UnityEngine.Component)(this)).gameObject.transform.localPosition = c = b;
+    UnityEngine.Vector3 localPos = this.gameObject.transform.localPosition;
+    localPos.x = 0;
+    this.gameObject.transform.localPosition = localPos;
     if (this.readyToFire) {
       this.FireArrow(pos);
       this.readyToFire = false;
@@ -270,10 +255,10 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     else {
       if ((!this.practiceHandDestroyed && (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN))) {
         UnityEngine.GameObject l = UnityEngine.GameObject.FindGameObjectWithTag("mightyhand");
-        if (((UnityEngine.Object)(l) != (UnityEngine.Object)(null))) {
-          UnityEngine.Object.Destroy(((UnityEngine.Object)(l)));
+        if ((l != null)) {
+          UnityEngine.Object.Destroy(l);
           this.practiceHandDestroyed = true;
-          AlertDisplay.GetInstance().DisplayCombo((Boo.Lang.Runtime.RuntimeServices.op_Addition("^0", Localization.ins.GetLabel("PRACTICE_THATSIT"))), new UnityEngine.Vector3(((float)(0)), ((float)(0)), ((float)(0))));
+          AlertDisplay.GetInstance().DisplayCombo((Boo.Lang.Runtime.RuntimeServices.op_Addition("^0", Localization.ins.GetLabel("PRACTICE_THATSIT"))), new UnityEngine.Vector3(0, 0, 0));
         }
         
       }
@@ -290,9 +275,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         UnityEngine.Transform t = null;
         UnityEngine.Transform u = null;
         int e = 1;
-        ArrowTypes y;
-        y = v;
-        switch (y) {
+        switch (v) {
         case ArrowTypes.normal :
         
         case ArrowTypes.fire :
@@ -302,10 +285,10 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         case ArrowTypes.heavy :
             {
               if ((this.Manager.arrowUpgradeStatus[((int)v)] == 0)) {
-                this.LaunchArrow(this.arrows[((int)v)], i, ((UnityEngine.Component)(this)).transform.position, this.gun.eulerAngles.z);
+                this.LaunchArrow(this.arrows[((int)v)], i, this.transform.position, this.gun.eulerAngles.z);
               }
               else {
-                this.LaunchArrow(this.arrows[(5 + (int)v)], i, ((UnityEngine.Component)(this)).transform.position, this.gun.eulerAngles.z);
+                this.LaunchArrow(this.arrows[(5 + (int)v)], i, this.transform.position, this.gun.eulerAngles.z);
               }
               
             }
@@ -313,7 +296,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         
         default:
             {
-              if ((y == ArrowTypes.multi)) {
+              if ((v == ArrowTypes.multi)) {
                 int n = 0;
                 k = true;
                 t = null;
@@ -328,8 +311,8 @@ public class GunHandler : UnityEngine.MonoBehaviour {
                 
                 int r = 0;
                 for (; r < n; r++) {
-                  s = (UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), q) * i);
-                  u = LaunchArrow(this.arrows[((int)v)], s, ((UnityEngine.Component)(this)).transform.position, (this.gun.eulerAngles.z + q));
+                  s = (UnityEngine.Quaternion.Euler(0, 0, q) * i);
+                  u = LaunchArrow(this.arrows[((int)v)], s, this.transform.position, (this.gun.eulerAngles.z + q));
                   if (k) {
                     t = u;
                     k = false;
@@ -371,7 +354,7 @@ public class GunHandler : UnityEngine.MonoBehaviour {
           
           if ((g != -1)) {
             RadioGroup a = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
-            if (((UnityEngine.Object)(a) != (UnityEngine.Object)(null))) {
+            if ((a != null)) {
               a.Clicked(g);
             }
             
@@ -388,9 +371,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       this.loadedArrowSprite.localPosition = new UnityEngine.Vector3(-8f, 64f, 10f);
       if ((this.Manager.GetAllAmmoAmount() == 0)) {
         UnityEngine.GameObject gy = UnityEngine.GameObject.Find("ArrowShop");
-        if (((UnityEngine.Object)(gy) != (UnityEngine.Object)(null))) {
+        if ((gy != null)) {
           if ((gy.transform.childCount == 0)) {
-            PanelManager.GetInstance().InitHand("ArrowShop", HandDirections.TR, new UnityEngine.Vector3(((float)(0)), ((float)(0)), -10), ((float)(0)));
+            PanelManager.GetInstance().InitHand("ArrowShop", HandDirections.TR, new UnityEngine.Vector3(0, 0, -10), 0);
           }
           
         }
@@ -401,16 +384,14 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     
   }
   public virtual UnityEngine.Transform LaunchArrow(UnityEngine.Transform prefab, UnityEngine.Vector3 force, UnityEngine.Vector3 pos, float rotation) {
-    UnityEngine.Transform b = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(((UnityEngine.Object)(prefab)), new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
-    b.eulerAngles = new UnityEngine.Vector3(((float)(0)), ((float)(0)), rotation);
-    ((UnityEngine.Component)(b)).rigidbody.velocity = ((-force) * ((Arrow)((b).GetComponent(typeof(Arrow)))).ArrowSpeed);
-    GameAudioManager.GetInstance().PlaySound(((Arrow)((b).GetComponent(typeof(Arrow)))).clipId, false);
-    return b;
+    UnityEngine.Transform arrow = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(prefab, new UnityEngine.Vector3(pos.x, pos.y, 1f), UnityEngine.Quaternion.identity)));
+    arrow.eulerAngles = new UnityEngine.Vector3(0, 0, rotation);
+    arrow.rigidbody.velocity = ((-force) * ((Arrow)((arrow).GetComponent(typeof(Arrow)))).ArrowSpeed);
+    GameAudioManager.GetInstance().PlaySound(((Arrow)((arrow).GetComponent(typeof(Arrow)))).clipId, false);
+    return arrow;
   }
   public virtual void SetLoadedArrow() {
-    ArrowTypes i;
-    i = this.Manager.currentArrowType;
-    switch (i) {
+    switch (this.Manager.currentArrowType) {
     case ArrowTypes.normal :
         if ((this.Manager.arrowUpgradeStatus[((int)this.Manager.currentArrowType)] != 0)) {
           this.loadedArrowSpriteBase.spriteId = this.normalUpgrId;
@@ -466,15 +447,15 @@ public class GunHandler : UnityEngine.MonoBehaviour {
   }
   public virtual void LoadNewArrow() {
     if ((this.Manager.ammunition[((int)this.Manager.currentArrowType)] > 0)) {
-      Holoville.HOTween.HOTween.To(((object)(this.loadedArrowSprite)), 0.5f, new Holoville.HOTween.TweenParms().Prop("localPosition", ((object)(new UnityEngine.Vector3(((float)(-102)), ((float)(64)), ((float)(10)))))));
+      Holoville.HOTween.HOTween.To(this.loadedArrowSprite, 0.5f, new Holoville.HOTween.TweenParms().Prop("localPosition", new UnityEngine.Vector3(-102, 64, 10)));
     }
     
     this.readyToFire = true;
   }
   public virtual void ShowLaserGuide(float duration) {
-    if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((object)(this.laserTween)), null))) {
+    if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.laserTween, null))) {
       this.laserGuide.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
-      this.laserTween = Holoville.HOTween.HOTween.To(((object)(this.laserGuide)), duration, new Holoville.HOTween.TweenParms().Prop("color", ((object)(new UnityEngine.Color(1f, 1f, ((float)(0)), ((float)(0)))))).OnComplete(this.OnLaserTweenComplete).Ease(Holoville.HOTween.EaseType.EaseInQuint));
+      this.laserTween = Holoville.HOTween.HOTween.To(this.laserGuide, duration, new Holoville.HOTween.TweenParms().Prop("color", new UnityEngine.Color(1f, 1f, 0, 0)).OnComplete(this.OnLaserTweenComplete).Ease(Holoville.HOTween.EaseType.EaseInQuint));
     }
     else {
       this.laserTween.Restart();
@@ -656,17 +637,14 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
     g = null;
     if (this.myParticleEffects.ContainsKey(id)) {
       g = CFX_SpawnSystem.GetNextObject(this.particleEffects[this.myParticleEffects[id]].pfx, true);
-      if (((UnityEngine.Object)(g) != (UnityEngine.Object)(null))) {
+      if ((g != null)) {
         g.SetActive(true);
         g.transform.position = pos;
         g.tag = "particle";
-        float b = rot;
         UnityEngine.Vector3 f = g.transform.eulerAngles;
-        float h;
-        f.x = h = b;
-        UnityEngine.Vector3 i;
-        g.transform.eulerAngles = i = f;
-        if (((UnityEngine.Object)(parentGo) != (UnityEngine.Object)(null))) {
+        f.x = rot;
+        g.transform.eulerAngles = f;
+        if ((parentGo != null)) {
           g.transform.parent = parentGo;
         }
         
