@@ -254,9 +254,9 @@ public class GunHandler : UnityEngine.MonoBehaviour {
     }
     else {
       if ((!this.practiceHandDestroyed && (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN))) {
-        UnityEngine.GameObject l = UnityEngine.GameObject.FindGameObjectWithTag("mightyhand");
-        if ((l != null)) {
-          UnityEngine.Object.Destroy(l);
+        UnityEngine.GameObject hand = UnityEngine.GameObject.FindGameObjectWithTag("mightyhand");
+        if ((hand != null)) {
+          UnityEngine.Object.Destroy(hand);
           this.practiceHandDestroyed = true;
           AlertDisplay.GetInstance().DisplayCombo((Boo.Lang.Runtime.RuntimeServices.op_Addition("^0", Localization.ins.GetLabel("PRACTICE_THATSIT"))), new UnityEngine.Vector3(0, 0, 0));
         }
@@ -264,18 +264,17 @@ public class GunHandler : UnityEngine.MonoBehaviour {
       }
       
       endPos.z = 0;
-      UnityEngine.Vector3 m = (endPos - this.mouseDownPos);
-      ArrowTypes v;
-      v = this.Manager.currentArrowType;
-      if ((((this.Manager.ammunition[((int)v)] > 0) && !(UnityEngine.Vector3.Distance(endPos, this.mouseDownPos) <= 50)) && ((this.Spawner.currentPlayState == PlayState.PLAYING) || (this.Spawner.currentPlayState == PlayState.BOSS) || (this.Spawner.currentPlayState == PlayState.FINAL_BOSS) || (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN) || (this.Spawner.currentPlayState == PlayState.PRACTICE_FLUFFY)))) {
-        UnityEngine.Vector3 i = (UnityEngine.Quaternion.Euler(this.gun.eulerAngles) * UnityEngine.Vector3.right).normalized;
-        float q;
-        UnityEngine.Vector3 s;
-        bool k = false;
-        UnityEngine.Transform t = null;
-        UnityEngine.Transform u = null;
-        int e = 1;
-        switch (v) {
+      ArrowTypes arrowType;
+      arrowType = this.Manager.currentArrowType;
+      if ((((this.Manager.ammunition[((int)arrowType)] > 0) && !(UnityEngine.Vector3.Distance(endPos, this.mouseDownPos) <= 50)) && ((this.Spawner.currentPlayState == PlayState.PLAYING) || (this.Spawner.currentPlayState == PlayState.BOSS) || (this.Spawner.currentPlayState == PlayState.FINAL_BOSS) || (this.Spawner.currentPlayState == PlayState.PRACTICE_GUN) || (this.Spawner.currentPlayState == PlayState.PRACTICE_FLUFFY)))) {
+        UnityEngine.Vector3 direction = (UnityEngine.Quaternion.Euler(this.gun.eulerAngles) * UnityEngine.Vector3.right).normalized;
+        float angle;
+        UnityEngine.Vector3 spreadDirection;
+        bool isFirst = false;
+        UnityEngine.Transform firstArrow = null;
+        UnityEngine.Transform arrow = null;
+        int arrowsFired = 1;
+        switch (arrowType) {
         case ArrowTypes.normal :
         
         case ArrowTypes.fire :
@@ -284,11 +283,11 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         
         case ArrowTypes.heavy :
             {
-              if ((this.Manager.arrowUpgradeStatus[((int)v)] == 0)) {
-                this.LaunchArrow(this.arrows[((int)v)], i, this.transform.position, this.gun.eulerAngles.z);
+              if ((this.Manager.arrowUpgradeStatus[((int)arrowType)] == 0)) {
+                this.LaunchArrow(this.arrows[((int)arrowType)], direction, this.transform.position, this.gun.eulerAngles.z);
               }
               else {
-                this.LaunchArrow(this.arrows[(5 + (int)v)], i, this.transform.position, this.gun.eulerAngles.z);
+                this.LaunchArrow(this.arrows[(5 + (int)arrowType)], direction, this.transform.position, this.gun.eulerAngles.z);
               }
               
             }
@@ -296,36 +295,36 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         
         default:
             {
-              if ((v == ArrowTypes.multi)) {
-                int n = 0;
-                k = true;
-                t = null;
-                if ((this.Manager.arrowUpgradeStatus[((int)v)] == 0)) {
-                  q = -2.5f;
-                  n = ((this.Manager.ammunition[((int)v)] < 2) ? (1) : (2));
+              if ((arrowType == ArrowTypes.multi)) {
+                int arrowCount = 0;
+                isFirst = true;
+                firstArrow = null;
+                if ((this.Manager.arrowUpgradeStatus[((int)arrowType)] == 0)) {
+                  angle = -2.5f;
+                  arrowCount = ((this.Manager.ammunition[((int)arrowType)] < 2) ? (1) : (2));
                 }
                 else {
-                  q = -5;
-                  n = ((this.Manager.ammunition[((int)v)] < 3) ? (this.Manager.ammunition[((int)v)]) : (3));
+                  angle = -5;
+                  arrowCount = ((this.Manager.ammunition[((int)arrowType)] < 3) ? (this.Manager.ammunition[((int)arrowType)]) : (3));
                 }
                 
                 int r = 0;
-                for (; r < n; r++) {
-                  s = (UnityEngine.Quaternion.Euler(0, 0, q) * i);
-                  u = LaunchArrow(this.arrows[((int)v)], s, this.transform.position, (this.gun.eulerAngles.z + q));
-                  if (k) {
-                    t = u;
-                    k = false;
+                for (; r < arrowCount; r++) {
+                  spreadDirection = (UnityEngine.Quaternion.Euler(0, 0, angle) * direction);
+                  arrow = LaunchArrow(this.arrows[((int)arrowType)], spreadDirection, this.transform.position, (this.gun.eulerAngles.z + angle));
+                  if (isFirst) {
+                    firstArrow = arrow;
+                    isFirst = false;
                   }
                   else {
-                    ((Arrow)((t).GetComponent(typeof(Arrow)))).AddChild();
-                    ((Arrow)((u).GetComponent(typeof(Arrow)))).reportToParent = new DelegateCallable((args) => ((Arrow)((t).GetComponent(typeof(Arrow)))).ChildFinished((int)args[0], (int)args[1]));
+                    ((Arrow)((firstArrow).GetComponent(typeof(Arrow)))).AddChild();
+                    ((Arrow)((arrow).GetComponent(typeof(Arrow)))).reportToParent = new DelegateCallable((args) => ((Arrow)((firstArrow).GetComponent(typeof(Arrow)))).ChildFinished((int)args[0], (int)args[1]));
                   }
                   
-                  q += 5;
+                  angle += 5;
                 }
                 
-                e = n;
+                arrowsFired = arrowCount;
               }
               
             }
@@ -334,28 +333,28 @@ public class GunHandler : UnityEngine.MonoBehaviour {
         }
         
         if ((Spawn.GetInstance().currentPlayState != PlayState.PRACTICE_GUN) && (Spawn.GetInstance().currentPlayState != PlayState.PRACTICE_FLUFFY)) {
-          this.Manager.ammunition[((int)v)] = (this.Manager.ammunition[((int)v)] - e);
+          this.Manager.ammunition[((int)arrowType)] = (this.Manager.ammunition[((int)arrowType)] - arrowsFired);
         }
         else {
           AchievementManager.GetInstance().PracticeFireArrow();
         }
         
-        if ((this.Manager.ammunition[((int)v)] <= 0)) {
-          this.Manager.ammunition[((int)v)] = 0;
-          int g = -1;
-          int j = ((int)v);
+        if ((this.Manager.ammunition[((int)arrowType)] <= 0)) {
+          this.Manager.ammunition[((int)arrowType)] = 0;
+          int nextType = -1;
+          int j = ((int)arrowType);
           for (; j >= 0; j--) {
             if ((this.Manager.ammunition[j] > 0)) {
-              g = j;
+              nextType = j;
               j = -1;
             }
             
           }
           
-          if ((g != -1)) {
-            RadioGroup a = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
-            if ((a != null)) {
-              a.Clicked(g);
+          if ((nextType != -1)) {
+            RadioGroup radioGroup = ((RadioGroup)((UnityEngine.GameObject.Find("ArrowButtonContainer")).GetComponent(typeof(RadioGroup))));
+            if ((radioGroup != null)) {
+              radioGroup.Clicked(nextType);
             }
             
           }
@@ -365,14 +364,14 @@ public class GunHandler : UnityEngine.MonoBehaviour {
           
         }
         
-        this.radioGroupScript.UpdateRadioLabel(((int)v));
+        this.radioGroupScript.UpdateRadioLabel(((int)arrowType));
       }
       
       this.loadedArrowSprite.localPosition = new UnityEngine.Vector3(-8f, 64f, 10f);
       if ((this.Manager.GetAllAmmoAmount() == 0)) {
-        UnityEngine.GameObject gy = UnityEngine.GameObject.Find("ArrowShop");
-        if ((gy != null)) {
-          if ((gy.transform.childCount == 0)) {
+        UnityEngine.GameObject arrowShop = UnityEngine.GameObject.Find("ArrowShop");
+        if ((arrowShop != null)) {
+          if ((arrowShop.transform.childCount == 0)) {
             PanelManager.GetInstance().InitHand("ArrowShop", HandDirections.TR, new UnityEngine.Vector3(0, 0, -10), 0);
           }
           
@@ -625,30 +624,30 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
   }
   public virtual void Awake() {
     ParticleFX.Instance = this;
-    int a = 0;
-    for (; (a < this.particleEffects.Length); a++) {
-      this.myParticleEffects.Add(this.particleEffects[a].id, a);
+    int i = 0;
+    for (; (i < this.particleEffects.Length); i++) {
+      this.myParticleEffects.Add(this.particleEffects[i].id, i);
     }
     
   }
   public virtual UnityEngine.GameObject PlayParticleEffect(string id, UnityEngine.Vector3 pos) { return this.PlayParticleEffect(id, pos, 0f, null); }
   public virtual UnityEngine.GameObject PlayParticleEffect(string id, UnityEngine.Vector3 pos, float rot, UnityEngine.Transform parentGo) {
-    UnityEngine.GameObject g;
-    g = null;
+    UnityEngine.GameObject effect;
+    effect = null;
     if (this.myParticleEffects.ContainsKey(id)) {
-      g = CFX_SpawnSystem.GetNextObject(this.particleEffects[this.myParticleEffects[id]].pfx, true);
-      if ((g != null)) {
-        g.SetActive(true);
-        g.transform.position = pos;
-        g.tag = "particle";
-        UnityEngine.Vector3 f = g.transform.eulerAngles;
-        f.x = rot;
-        g.transform.eulerAngles = f;
+      effect = CFX_SpawnSystem.GetNextObject(this.particleEffects[this.myParticleEffects[id]].pfx, true);
+      if ((effect != null)) {
+        effect.SetActive(true);
+        effect.transform.position = pos;
+        effect.tag = "particle";
+        UnityEngine.Vector3 angles = effect.transform.eulerAngles;
+        angles.x = rot;
+        effect.transform.eulerAngles = angles;
         if ((parentGo != null)) {
-          g.transform.parent = parentGo;
+          effect.transform.parent = parentGo;
         }
         
-        ((UnityEngine.ParticleSystem)((g).GetComponent(typeof(UnityEngine.ParticleSystem)))).Play();
+        ((UnityEngine.ParticleSystem)((effect).GetComponent(typeof(UnityEngine.ParticleSystem)))).Play();
       }
       else {
         UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Can´t instantiate the particle system ´", ((object)(this.myParticleEffects[id]))), "´."));
@@ -656,6 +655,6 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
       
     }
     
-    return g;
+    return effect;
   }
 }
