@@ -194,11 +194,11 @@ public class Fluffy : MonoBehaviour
 		flyOMeterLabel.text=flies.ToString();
 		flyOMeterLabel.Commit();
 		
-		float tmp=(((float)flies)/totalFliesToFire);
-		if(tmp>1)
-			tmp=1.0f;
+		float fillRatio=(((float)flies)/totalFliesToFire);
+		if(fillRatio>1)
+			fillRatio=1.0f;
 		
-		flyOMeterBar.ClipRect=new Rect(0,0,1.0f,tmp);
+		flyOMeterBar.ClipRect=new Rect(0,0,1.0f,fillRatio);
 	}
 
 
@@ -229,12 +229,12 @@ public class Fluffy : MonoBehaviour
 					{
 						isReadyButtonOnScreen=true;
 						Spawn.GetInstance().DisplayReadyButton();
-						Transform tmp=PanelManager.GetInstance().InitHand("ReadyButton",HandDirections.TL,new Vector3(0,0,-10),10);
-						if(tmp!=null)														// Make it swing
+						Transform hand=PanelManager.GetInstance().InitHand("ReadyButton",HandDirections.TL,new Vector3(0,0,-10),10);
+						if(hand!=null)														// Make it swing
 						{
-							PointingHand ptmp=(PointingHand)tmp.GetComponent(typeof(PointingHand));
-							if(ptmp!=null)
-								ptmp.SetupShowHideCycle(5,20);
+							PointingHand pointingHand=(PointingHand)hand.GetComponent(typeof(PointingHand));
+							if(pointingHand!=null)
+								pointingHand.SetupShowHideCycle(5,20);
 						}
 					}
 
