@@ -14,7 +14,7 @@ public class Skull :
 
 	private GameObject[] allPigs;
 
-	private Vector3 statPos;
+	private Vector3 startPos;
 
 	private float distance;
 
@@ -47,9 +47,9 @@ public class Skull :
 	{
 		if (this.targetPig != null)
 		{
-			float num1 = (Time.fixedTime - this.startTime) * this.speed;
-			float num2 = num1 / this.distance;
-			Vector3 position = Vector3.Lerp(this.statPos, this.targetPig.position, num2);
+			float travelled = (Time.fixedTime - this.startTime) * this.speed;
+			float progress = travelled / this.distance;
+			Vector3 position = Vector3.Lerp(this.startPos, this.targetPig.position, progress);
 			position.z = -20;
 			base.transform.position = position;
 			if (Vector3.Distance(base.transform.position, this.targetPig.position) < 25)
@@ -73,9 +73,9 @@ public class Skull :
 					{
 						this.jumpAnimTimer = Time.fixedTime + 0.1f;
 						float y = base.transform.position.y + 15;
-						Vector3 vector2 = base.transform.position;
-						vector2.y = y;
-						base.transform.position = vector2;
+						Vector3 jumpPos = base.transform.position;
+						jumpPos.y = y;
+						base.transform.position = jumpPos;
 					}
 				}
 			}
@@ -92,13 +92,13 @@ public class Skull :
 				if (base.transform.position.y < 1600)
 				{
 					float x = base.transform.position.x + 10f;
-					Vector3 vector3 = base.transform.position;
-					vector3.x = x;
-					base.transform.position = vector3;
+					Vector3 rightPos = base.transform.position;
+					rightPos.x = x;
+					base.transform.position = rightPos;
 					float y = base.transform.position.y + 5f;
-					Vector3 vector4 = base.transform.position;
-					vector4.y = y;
-					base.transform.position = vector4;
+					Vector3 upPos = base.transform.position;
+					upPos.y = y;
+					base.transform.position = upPos;
 				}
 			}
 		}
@@ -120,16 +120,16 @@ public class Skull :
 			float closest = 100000;
 			for (int i = 0; i < this.allPigs.Length; i++)
 			{
-				float num = Vector3.Distance(base.transform.position, this.allPigs[i].transform.position);
-				if (num < closest && !((Pig) this.allPigs[i].GetComponent(typeof(Pig))).isDying)
+				float pigDistance = Vector3.Distance(base.transform.position, this.allPigs[i].transform.position);
+				if (pigDistance < closest && !((Pig) this.allPigs[i].GetComponent(typeof(Pig))).isDying)
 				{
-					closest = num;
+					closest = pigDistance;
 					this.targetPig = this.allPigs[i].transform;
 				}
 			}
 			if (this.targetPig != null)
 			{
-				this.statPos = base.transform.position;
+				this.startPos = base.transform.position;
 				this.distance = Vector3.Distance(base.transform.position, this.targetPig.position);
 				this.startTime = Time.fixedTime;
 				((Pig) this.targetPig.GetComponent(typeof(Pig))).isDying = true;
