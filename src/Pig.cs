@@ -27,7 +27,7 @@ public class Pig : MonoBehaviour
 
 	private String[] TreasuresNames = new String[] { "treasure1", "treasure2", "treasure3", "treasure4", "treasure5", "treasure6", "treasure7" };
 
-	private int[] TrasureIds;
+	private int[] TreasureIds;
 
 	private tk2dBaseSprite TreasureBase;
 
@@ -37,13 +37,13 @@ public class Pig : MonoBehaviour
 	{
 		if (!isBoss)
 		{
-			TrasureIds = new int[7];
+			TreasureIds = new int[7];
 			TreasureBase = (tk2dBaseSprite)TreasureSprite.GetComponent(typeof(tk2dBaseSprite));
 			for (int i = 0; i < 7; i++)
 			{
-				TrasureIds[i] = TreasureBase.GetSpriteIdByName(TreasuresNames[i]);
+				TreasureIds[i] = TreasureBase.GetSpriteIdByName(TreasuresNames[i]);
 			}
-			TreasureBase.spriteId = TrasureIds[(int)(Mathf.Round(UnityEngine.Random.value * 100) % 7)];
+			TreasureBase.spriteId = TreasureIds[(int)(Mathf.Round(UnityEngine.Random.value * 100) % 7)];
 		}
 		pigAnimBase = (tk2dAnimatedSprite)gameObject.GetComponent(typeof(tk2dAnimatedSprite));
 		pigAnimBase.animationEventDelegate = PlayIdle;
