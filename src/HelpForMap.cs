@@ -98,9 +98,9 @@ public class MainMenuHelpScreens:PanelsBase
 
         //calibrate
         float center = pagerItem.parent.localPosition.x - itemNumber / 2 * 20;
-        Vector3 v3 = pagerItem.parent.localPosition;
-        v3.x = center;
-        pagerItem.parent.localPosition = v3;
+        Vector3 pagerPos = pagerItem.parent.localPosition;
+        pagerPos.x = center;
+        pagerItem.parent.localPosition = pagerPos;
 
 
         SetCurrentPage();
@@ -141,14 +141,14 @@ public class MainMenuHelpScreens:PanelsBase
             touchCurrentPos = ray.origin;
 
 
-            Vector3 v3 = content.localPosition;
+            Vector3 contentPos = content.localPosition;
 
             float deltaX = touchStartPos.x - touchCurrentPos.x;
 
             float finalX = contentPositionAtTouchStart.x - deltaX;
 
-            v3.x = finalX;
-            content.localPosition = v3;
+            contentPos.x = finalX;
+            content.localPosition = contentPos;
         }
     }
 

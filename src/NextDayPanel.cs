@@ -47,11 +47,11 @@ public class NextDayPanel : PanelsBase {
         cStars = null;
 
         dailyCoins = 0;
-        ButtonMenuNextDay btdsn = (ButtonMenuNextDay)homeButton.GetComponent(typeof(ButtonMenuNextDay));
-        if (btdsn != null) btdsn.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
+        ButtonMenuNextDay menuButton = (ButtonMenuNextDay)homeButton.GetComponent(typeof(ButtonMenuNextDay));
+        if (menuButton != null) menuButton.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
 
-        ButtonNext bn = (ButtonNext)nextButton.GetComponent(typeof(ButtonNext));
-        if (bn != null) bn.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
+        ButtonNext nextDayButton = (ButtonNext)nextButton.GetComponent(typeof(ButtonNext));
+        if (nextDayButton != null) nextDayButton.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
 
         _timeAtCurrentFrame = Time.realtimeSinceStartup;
         _timeAtLastFrame = _timeAtCurrentFrame;

@@ -152,9 +152,9 @@ public class PanelManager : MonoBehaviour {
         if (!WeHaveThisPanel(panelID)) {
             return null;
         }
-        PanelPrefab PAN = GetPanel(panelID);
-        Transform anchor = GameObject.Find(PAN.targetAnchor).transform;
-        GameObject newPanel = (GameObject)GameObject.Instantiate(Resources.Load("Panels/" + PAN.id), anchor.position, Quaternion.identity);
+        PanelPrefab prefab = GetPanel(panelID);
+        Transform anchor = GameObject.Find(prefab.targetAnchor).transform;
+        GameObject newPanel = (GameObject)GameObject.Instantiate(Resources.Load("Panels/" + prefab.id), anchor.position, Quaternion.identity);
         newPanel.transform.parent = anchor;
         float z = -260f - windowStack.Count * 20;
         newPanel.transform.position = new Vector3() {x = newPanel.transform.position.x, y = newPanel.transform.position.y, z = z};

@@ -80,10 +80,10 @@ public class Radio : MonoBehaviour {
         this.label.Commit();
     }
     
-    public virtual void SetLabel(int labelText)
+    public virtual void SetLabel(int amount)
     {
-        Color tempColor = labelText <= 5 ? new Color(1.0f, 0.2f, 0.2f, 1.0f ) : new Color(1.0f, 1.0f, 1.0f, 1.0f );
-        this.label.text = labelText.ToString();
+        Color tempColor = amount <= 5 ? new Color(1.0f, 0.2f, 0.2f, 1.0f ) : new Color(1.0f, 1.0f, 1.0f, 1.0f );
+        this.label.text = amount.ToString();
         this.label.color = tempColor;
         this.label.Commit();
     }
