@@ -42,10 +42,10 @@ public class IntroScript : MonoBehaviour {
         }
         _timeAtCurrentFrame = Time.time;
         _timeAtLastFrame = _timeAtCurrentFrame;
-        elapsedTime = (float)0;
+        elapsedTime = 0;
         imageIndex = 0;
-        nextImage = (float)0;
-        imageSizeRatio = Screen.height * 1f / (Screen.width * 1f / (float)2048 * (float)1536);
+        nextImage = 0;
+        imageSizeRatio = Screen.height * 1f / (Screen.width * 1f / 2048 * 1536);
         canRun = true;
         GameAudioManager.GetInstance().PlaySound("INTROMUSIC", true);
     }

@@ -7,7 +7,7 @@ using Holoville.HOTween.Core;
 [Serializable]
 public class MenuScript : MonoBehaviour {
     public virtual void Start() {
-        Time.timeScale = (float)1;
+        Time.timeScale = 1;
         GameManager.GetInstance().Reset();
         GameAudioManager.GetInstance().PlaySound("MENUMUSIC", true);
         GameManager.GetInstance().ResetRewardedAmmunition();
@@ -79,11 +79,11 @@ public class MenuScript : MonoBehaviour {
         PlayerPrefs.SetInt("gun_practice", 0);
         PlayerPrefs.SetInt("fluffy_practice", 0);
         PlayerPrefs.SetInt("fluffy_food", 0);
-        PlayerPrefs.SetFloat("arrowNormalAmount", (float)10);
-        PlayerPrefs.SetFloat("arrowMultiAmount", (float)-1);
-        PlayerPrefs.SetFloat("arrowFireAmount", (float)-1);
-        PlayerPrefs.SetFloat("arrowMetalAmount", (float)-1);
-        PlayerPrefs.SetFloat("arrowHeavyAmount", (float)-1);
+        PlayerPrefs.SetFloat("arrowNormalAmount", 10);
+        PlayerPrefs.SetFloat("arrowMultiAmount", -1);
+        PlayerPrefs.SetFloat("arrowFireAmount", -1);
+        PlayerPrefs.SetFloat("arrowMetalAmount", -1);
+        PlayerPrefs.SetFloat("arrowHeavyAmount", -1);
         PlayerPrefs.SetInt("arrowNormalStatus", 0);
         PlayerPrefs.SetInt("arrowMultiStatus", 0);
         PlayerPrefs.SetInt("arrowFireStatus", 0);

@@ -44,20 +44,20 @@ public class PanelManager : MonoBehaviour {
     public virtual void Start() {
         Manager = GameManager.GetInstance();
         lastPanelId = string.Empty;
-        panelSizeRatio = Screen.height * 1f / (Screen.width * 1f / (float)2048 * (float)1536);
+        panelSizeRatio = Screen.height * 1f / (Screen.width * 1f / 2048 * 1536);
         confirmStatus = -1;
         confirmPanelActive = false;
         maskNeeded = false;
     }
     public virtual void ShowConfirmPanel(string panelID) {
-        ShowConfirmPanel(panelID, string.Empty, (float)0);
+        ShowConfirmPanel(panelID, string.Empty, 0);
     }
     public virtual void ShowConfirmPanelWithMask(string panelID) {
         maskNeeded = true;
-        ShowConfirmPanel(panelID, string.Empty, (float)0);
+        ShowConfirmPanel(panelID, string.Empty, 0);
     }
     public virtual void ShowConfirmPanel(string panelID, string message) {
-        ShowConfirmPanel(panelID, message, (float)0);
+        ShowConfirmPanel(panelID, message, 0);
     }
     public virtual void ShowConfirmPanel(string panelID, string message, float xPos) {
         if (confirmPanelActive) {
@@ -239,7 +239,7 @@ public class PanelManager : MonoBehaviour {
         if (parentName != string.Empty) {
             parentTransform = GameObject.Find(parentName).transform;
         }
-        Transform newHand = (Transform)GameObject.Instantiate(theHand, new Vector3() {x = (float)0, y = (float)0, z = (float)-10}, Quaternion.identity);
+        Transform newHand = (Transform)GameObject.Instantiate(theHand, new Vector3() {x = 0, y = 0, z = -10}, Quaternion.identity);
         if (parentTransform != null) {
             newHand.position = parentTransform.position;
             newHand.parent = parentTransform;

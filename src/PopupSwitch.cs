@@ -28,13 +28,13 @@ if(Input.touchCount == 1){
 Ray  ray;
 RaycastHit  hit;
 if(Input.GetTouch(0).phase == TouchPhase.Began){
-ray = tk2dCamera.Instance.camera.ScreenPointToRay((Vector3)(Input.GetTouch(0).position));
+ray = tk2dCamera.Instance.camera.ScreenPointToRay(Input.GetTouch(0).position);
 hit = new RaycastHit ();
 if(GetComponent<Collider>() && GetComponent<Collider>().Raycast(ray, out hit, 1000.0f))
 OnMouseDownHandler();
 }
 if(Input.GetTouch(0).phase == TouchPhase.Ended){
-ray = tk2dCamera.Instance.camera.ScreenPointToRay((Vector3)(Input.GetTouch(0).position));
+ray = tk2dCamera.Instance.camera.ScreenPointToRay(Input.GetTouch(0).position);
 if(GetComponent<Collider>() && GetComponent<Collider>().Raycast(ray, out hit, 1000.0f))
 OnMouseUpHandler();
 }
