@@ -49,8 +49,7 @@ public class Knob : MonoBehaviour {
                 RaycastHit hit = new RaycastHit();
                 if (this.collider)
                 {
-                    bool red = this.collider.Raycast(ray,out hit, 1000.0f); 
-                    if (red)
+                    if (this.collider.Raycast(ray,out hit, 1000.0f))
                     {
                         mouseDownPos = ray.origin;
                         isMouseDown = true;

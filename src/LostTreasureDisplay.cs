@@ -29,11 +29,9 @@ public class LostTreasureDisplay : MonoBehaviour {
         int count = GameManager.GetInstance().stolenTreasures;
         for (int i = 0; i < treasures.Length; i++) {
             if (count <= i) {
-                float alpha = 1.0f;
-                color = treasures[i].color; color.a = alpha; treasures[i].color = color;
+                color = treasures[i].color; color.a = 1.0f; treasures[i].color = color;
             } else {
-                float alpha = 0;
-                color = treasures[i].color; color.a = alpha; treasures[i].color = color;
+                color = treasures[i].color; color.a = 0; treasures[i].color = color;
             }
         }
 

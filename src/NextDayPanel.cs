@@ -85,8 +85,7 @@ public class NextDayPanel : PanelsBase {
 
 
         for (int i = 0; i < items.Length; i++) {
-            int pos = 100;
-            Vector3 lp = items[i].localPosition; lp.z = pos; items[i].localPosition = lp;
+            Vector3 lp = items[i].localPosition; lp.z = 100; items[i].localPosition = lp;
         }
 
 
@@ -136,9 +135,8 @@ public class NextDayPanel : PanelsBase {
 
             counterValue = 0;
 
-            int zDiff = -2;
             Vector3 vHolder = items[i].localPosition;
-            vHolder.z = zDiff;
+            vHolder.z = -2;
             items[i].localPosition = vHolder;
 
             Tweener itemTween = null;
@@ -155,9 +153,8 @@ public class NextDayPanel : PanelsBase {
 	                cStars.parent = labels[i].transform;
 	                fallingStars = (ParticleSystem)cStars.GetComponent(typeof(ParticleSystem));
 	                fallingStars.Play();
-	                int zMod = -30;
 	                Vector3 zHolder = cStars.localPosition;
-	                zHolder.z = zMod;
+	                zHolder.z = -30;
 	                cStars.localPosition = zHolder;
 	            }
 

@@ -159,8 +159,7 @@ public class PanelManager : MonoBehaviour {
         float z = -260f - windowStack.Count * 20;
         newPanel.transform.position = new Vector3() {x = newPanel.transform.position.x, y = newPanel.transform.position.y, z = z};
         newPanel.transform.localPosition = ((PanelsBase)newPanel.GetComponent(typeof(PanelsBase))).hiddenDestPos;
-        StackItem newItem = new StackItem(panelID, newPanel.transform);
-        return newItem;
+        return new StackItem(panelID, newPanel.transform);
     }
     public virtual void SetPanelZposInTheStack(string panelID, object zPos) {
         Transform panel = GetPanelFromTheStack(panelID);

@@ -117,9 +117,8 @@ public class PointingHand : MonoBehaviour {
 
     public virtual void StartPointing()
     {
-        float temp = 1.0f;
         Color tempColor = handSprite.color;
-        tempColor.a = temp;
+        tempColor.a = 1.0f;
         handSprite.color = tempColor;
         pointingTween = Holoville.HOTween.HOTween.To(this.hand, .5f, new Holoville.HOTween.TweenParms().Prop("localPosition",new Vector3(0f, 0f, 0f) ).Ease(Holoville.HOTween.EaseType.EaseInOutQuad).UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate).AutoKill(false).Loops(-1, Holoville.HOTween.LoopType.Yoyo));
         this.isPointing = true;
@@ -128,9 +127,8 @@ public class PointingHand : MonoBehaviour {
     
     public virtual void StopPointing()
     {
-        float temp = 0;
         Color tempColor = handSprite.color;
-        tempColor.a = temp;
+        tempColor.a = 0;
         handSprite.color = tempColor;
         this.isPointing = false;
         if(pointingTween != null) pointingTween.Kill();
@@ -157,17 +155,15 @@ public class PointingHand : MonoBehaviour {
             if(this.pointingTime > this.timeToHide)
             {
                 this.timeToHide = this.pointingTime + this.hiddenDuration + this.shownDuration;
-                float tempA = 0;
                 Color tempC = handSprite.color;
-                tempC.a = tempA;
+                tempC.a = 0;
                 handSprite.color = tempC;
             }
             if(this.pointingTime > this.timeToShow)
             {
                 this.timeToShow = this.pointingTime + this.hiddenDuration + this.shownDuration;
-                float tempA = 1.0f;
                 Color tempC = handSprite.color;
-                tempC.a = tempA;
+                tempC.a = 1.0f;
                 handSprite.color = tempC;
             }
         }

@@ -156,8 +156,7 @@ public class Radio : MonoBehaviour {
     
     public virtual Vector3 GetPosition()
     {
-        Vector3 position = this.transform.position;
-        return position;
+        return this.transform.position;
     }
     
     public virtual Transform GetTransform()

@@ -112,8 +112,7 @@ public class TouchManager :
 
 	public virtual Touch GetTouchForFingerId(int fingerId)
 	{
-		Touch touch = default(Touch);
-		return !this.touchLookup.ContainsKey(fingerId) ? touch : this.touchLookup[fingerId].theTouch;
+		return !this.touchLookup.ContainsKey(fingerId) ? default(Touch) : this.touchLookup[fingerId].theTouch;
 	}
 
 	public virtual void Update()
