@@ -33,14 +33,12 @@ public class Skull :
 	public Skull() :
 		base()
 	{
-		return;
 	}
 
 	public virtual void Awake()
 	{
 		this.GetClosestPig();
 		this.birthTime = Time.fixedTime;
-		return;
 	}
 
 	public virtual void FixedUpdate()
@@ -102,7 +100,6 @@ public class Skull :
 				}
 			}
 		}
-		return;
 	}
 
 	public virtual bool GetClosestPig()

@@ -25,7 +25,6 @@ public class TouchManager :
 		this.touchLookup = new Dictionary<int, TouchTracker>();
 		this.colliderLookup = new Dictionary<string, ButtonCollider>();
 		this.globalFingerId = -1;
-		return;
 	}
 
 	public static TouchManager GetInstance()
@@ -37,7 +36,6 @@ public class TouchManager :
 	{
 		UnityEngine.Object.DontDestroyOnLoad(this);
 		TouchManager.Instance = this;
-		return;
 	}
 
 	public virtual int StartTrackingWithCollider(Collider coll)
@@ -98,7 +96,6 @@ public class TouchManager :
 		{
 			this.touchLookup.Remove(fingerId);
 		}
-		return;
 	}
 
 	public virtual void SetCallbackForTracker(int fingerId, ICallable cbFn)
@@ -107,7 +104,6 @@ public class TouchManager :
 		{
 			this.touchLookup[fingerId].SetCallback(cbFn);
 		}
-		return;
 	}
 
 	public virtual Touch GetTouchForFingerId(int fingerId)
@@ -191,7 +187,6 @@ public class TouchManager :
 				}
 			}
 		}
-		return;
 	}
 
 	public virtual bool RegisterCollider(string name, Collider collider, ICallable callbackFn)
@@ -211,6 +206,5 @@ public class TouchManager :
 		{
 			this.colliderLookup.Remove(name);
 		}
-		return;
 	}
 }
