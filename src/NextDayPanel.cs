@@ -94,8 +94,8 @@ public class NextDayPanel : PanelsBase {
         if (day < 41) {
             GameManager gm = GameManager.GetInstance();
             if (gm != null) {
-                string endCondition = "day_" + day;
-                FlurryAndroid.logEvent(endCondition, new System.Collections.Generic.Dictionary<string, string>()
+                string eventName = "day_" + day;
+                FlurryAndroid.logEvent(eventName, new System.Collections.Generic.Dictionary<string, string>()
                 {
                     { "Megmaradt_tuzero", gm.GetFirepower().ToString() },
                     { "Napi coinok", dailyCoins.ToString() },

@@ -156,9 +156,9 @@ public class Pig : MonoBehaviour
 		{
 			return;
 		}
-		String type = ((UnityEngine.Random.value >= 0.5f) ? "shocked6" : "shocked5");
+		String clipName = ((UnityEngine.Random.value >= 0.5f) ? "shocked6" : "shocked5");
 		pigAnimBase.Stop();
-		pigAnimBase.Play(type);
+		pigAnimBase.Play(clipName);
 	}
 
 	public virtual void PlayIdle(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, Int32 frameNum)
