@@ -47,11 +47,11 @@ public class NextDayPanel : PanelsBase {
         cStars = null;
 
         dailyCoins = 0;
-        ButtonMenuNextDay btdsn = (ButtonMenuNextDay)homeButton.GetComponent(typeof(ButtonMenuNextDay));
-        if (btdsn != null) btdsn.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
+        ButtonMenuNextDay menuButton = (ButtonMenuNextDay)homeButton.GetComponent(typeof(ButtonMenuNextDay));
+        if (menuButton != null) menuButton.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
 
-        ButtonNext bn = (ButtonNext)nextButton.GetComponent(typeof(ButtonNext));
-        if (bn != null) bn.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
+        ButtonNext nextDayButton = (ButtonNext)nextButton.GetComponent(typeof(ButtonNext));
+        if (nextDayButton != null) nextDayButton.SetCallback(new CallableAdapter(args => GiveTheDailyCoins()));
 
         _timeAtCurrentFrame = Time.realtimeSinceStartup;
         _timeAtLastFrame = _timeAtCurrentFrame;
@@ -85,8 +85,7 @@ public class NextDayPanel : PanelsBase {
 
 
         for (int i = 0; i < items.Length; i++) {
-            int pos = 100;
-            Vector3 lp = items[i].localPosition; lp.z = pos; items[i].localPosition = lp;
+            Vector3 lp = items[i].localPosition; lp.z = 100; items[i].localPosition = lp;
         }
 
 
@@ -95,8 +94,8 @@ public class NextDayPanel : PanelsBase {
         if (day < 41) {
             GameManager gm = GameManager.GetInstance();
             if (gm != null) {
-                string endCondition = "day_" + day;
-                FlurryAndroid.logEvent(endCondition, new System.Collections.Generic.Dictionary<string, string>()
+                string eventName = "day_" + day;
+                FlurryAndroid.logEvent(eventName, new System.Collections.Generic.Dictionary<string, string>()
                 {
                     { "Megmaradt_tuzero", gm.GetFirepower().ToString() },
                     { "Napi coinok", dailyCoins.ToString() },
@@ -136,9 +135,8 @@ public class NextDayPanel : PanelsBase {
 
             counterValue = 0;
 
-            int zDiff = -2;
             Vector3 vHolder = items[i].localPosition;
-            vHolder.z = zDiff;
+            vHolder.z = -2;
             items[i].localPosition = vHolder;
 
             Tweener itemTween = null;
@@ -155,9 +153,8 @@ public class NextDayPanel : PanelsBase {
 	                cStars.parent = labels[i].transform;
 	                fallingStars = (ParticleSystem)cStars.GetComponent(typeof(ParticleSystem));
 	                fallingStars.Play();
-	                int zMod = -30;
 	                Vector3 zHolder = cStars.localPosition;
-	                zHolder.z = zMod;
+	                zHolder.z = -30;
 	                cStars.localPosition = zHolder;
 	            }
 
