@@ -1,5 +1,5 @@
 // Stands in for the Swarm service (sign-in, leaderboards, achievements), written from the game's calls (GameManager,
-// Spawn, FinalBoss, Achievement, ButtonGC, ButtonGCLDBRD, VeteranPanelInvalid). Nothing remote: showLogin signs in the
+// Spawn, FinalBoss, Achievement, ButtonGC, ButtonGCLDBRD, InvalidUserPanel). Nothing remote: showLogin signs in the
 // user named by the environment variable SWARM_USER, or cancels where it is unset; ranks come from this run's
 // scores; the screens print a line. A test's reset (EngineHost.Resetting) clears all of it.
 using System;

@@ -2,26 +2,20 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [System.Serializable]
-public class ButtonBuyCoinsNew : BasicButton
+public class ButtonBuyCoins : BasicButton
 {
 	public int amount;
 	public string storeItemId;
 	public Transform amountLabel;
 	
-	public ButtonBuyCoinsNew()
-	{
-		this.storeItemId = "coin_pack_a";
-	}
-	
 	public override void Awake()
 	{
 		base.Awake();
+		
 		tk2dTextMesh amountLabelMesh = (tk2dTextMesh)amountLabel.GetComponent(typeof(tk2dTextMesh));
 		
 		amountLabelMesh.text = amount.ToString("N0");
 		amountLabelMesh.Commit();
-		
-		base.SetCallback(new DelegateCallable((args) => Monetization.GetInstance().BuyCoins((string)args[0])));
 		
 	}
 	
@@ -36,11 +30,22 @@ public class ButtonBuyCoinsNew : BasicButton
 		coinEventParams.Add("Coin pack", storeItemId);
 		coinEventParams.Add("Nap: ",(GameManager.GetInstance().dayCount+1).ToString());
 		FlurryAndroid.logEvent("coin_click", coinEventParams, false);
+				
+		// INDIVIDUAL COINS FEEDBACK
+		string coinsEventId;
+		
+		coinsEventId = "coin_click" + storeItemId.Substring(storeItemId.Length - 2);
+		
+		Dictionary<string,string> indivCoinEventParams = new Dictionary<string,string>();
+		
+		indivCoinEventParams.Add("Nap: ",(GameManager.GetInstance().dayCount+1).ToString());
+		indivCoinEventParams.Add("Coins: ",GameManager.GetInstance().amountOfCoins.ToString());
+		
+		FlurryAndroid.logEvent(coinsEventId, indivCoinEventParams, false);
 		
 		// ACTUAL PURCHASE
 		
-		if(callbackFn != null)
-			callbackFn.Call(new object[]{storeItemId});
+		Monetization.GetInstance().BuyCoins(storeItemId);
 		
 	}
 	

@@ -2,20 +2,26 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [System.Serializable]
-public class ButtonBuyCoins : BasicButton
+public class ButtonBuyCoinsNew : BasicButton
 {
 	public int amount;
 	public string storeItemId;
 	public Transform amountLabel;
 	
+	public ButtonBuyCoinsNew()
+	{
+		this.storeItemId = "coin_pack_a";
+	}
+	
 	public override void Awake()
 	{
 		base.Awake();
-		
 		tk2dTextMesh amountLabelMesh = (tk2dTextMesh)amountLabel.GetComponent(typeof(tk2dTextMesh));
 		
 		amountLabelMesh.text = amount.ToString("N0");
 		amountLabelMesh.Commit();
+		
+		base.SetCallback(new DelegateCallable((args) => Monetization.GetInstance().BuyCoins((string)args[0])));
 		
 	}
 	
@@ -30,22 +36,11 @@ public class ButtonBuyCoins : BasicButton
 		coinEventParams.Add("Coin pack", storeItemId);
 		coinEventParams.Add("Nap: ",(GameManager.GetInstance().dayCount+1).ToString());
 		FlurryAndroid.logEvent("coin_click", coinEventParams, false);
-				
-		// INDIVIDUAL COINS FEEDBACK
-		string coinsEventId;
-		
-		coinsEventId = "coin_click" + storeItemId.Substring(storeItemId.Length - 2);
-		
-		Dictionary<string,string> indivCoinEventParams = new Dictionary<string,string>();
-		
-		indivCoinEventParams.Add("Nap: ",(GameManager.GetInstance().dayCount+1).ToString());
-		indivCoinEventParams.Add("Coins: ",GameManager.GetInstance().amountOfCoins.ToString());
-		
-		FlurryAndroid.logEvent(coinsEventId, indivCoinEventParams, false);
 		
 		// ACTUAL PURCHASE
 		
-		Monetization.GetInstance().BuyCoins(storeItemId);
+		if(callbackFn != null)
+			callbackFn.Call(new object[]{storeItemId});
 		
 	}
 	
