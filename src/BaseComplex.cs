@@ -32,16 +32,16 @@ public class BaseComplex : MonoBehaviour {
         Vector3 originalB_Position = bodyB.position;
         bodyB.position = originalA_Position;
 
-        ConfigurableJoint x = bodyA.gameObject.AddComponent<ConfigurableJoint>();
-        x.connectedBody = bodyB.gameObject.rigidbody;
+        ConfigurableJoint joint = bodyA.gameObject.AddComponent<ConfigurableJoint>();
+        joint.connectedBody = bodyB.gameObject.rigidbody;
 
-        x.xMotion = ConfigurableJointMotion.Limited;
-        x.yMotion = ConfigurableJointMotion.Limited;
-        x.zMotion = ConfigurableJointMotion.Limited;
-        float sL = Vector3.Distance(originalA_Position, originalB_Position);
-        SoftJointLimit x2 = x.linearLimit;
-        x2.limit = sL;
-        x.linearLimit = x2;
+        joint.xMotion = ConfigurableJointMotion.Limited;
+        joint.yMotion = ConfigurableJointMotion.Limited;
+        joint.zMotion = ConfigurableJointMotion.Limited;
+        float distance = Vector3.Distance(originalA_Position, originalB_Position);
+        SoftJointLimit linearLimit = joint.linearLimit;
+        linearLimit.limit = distance;
+        joint.linearLimit = linearLimit;
 
         bodyB.position = originalB_Position;
     }

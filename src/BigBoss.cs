@@ -41,20 +41,20 @@ public class BigBoss : BaseComplex {
         Physics.IgnoreCollision(Ship.collider, BigBalloon3.collider);
         Physics.IgnoreCollision(Ship.collider, BigBalloon4.collider);
         GameObject[] allShields = GameObject.FindGameObjectsWithTag("shield");
-        foreach (GameObject i in allShields) {
-            Physics.IgnoreCollision(i.collider, BigBalloon2.collider);
-            Physics.IgnoreCollision(i.collider, BigBalloon4.collider);
+        foreach (GameObject shield in allShields) {
+            Physics.IgnoreCollision(shield.collider, BigBalloon2.collider);
+            Physics.IgnoreCollision(shield.collider, BigBalloon4.collider);
         }
     }
 
     public virtual void FixedUpdate() {
         if (Ship.localPosition.y > 2000) {
             GameManager.GetInstance().StealAllTreasures();
-            GameObject pTransform = this.gameObject;
-            while (pTransform.transform.parent)
-                pTransform = pTransform.transform.parent.gameObject;
+            GameObject root = this.gameObject;
+            while (root.transform.parent)
+                root = root.transform.parent.gameObject;
 
-            Destroy(pTransform);
+            Destroy(root);
         }
     }
 

@@ -30,17 +30,17 @@ public class BigBoss2Ball : BaseComplex {
         Physics.IgnoreCollision(Ship.collider, BigBalloon1.collider);
         Physics.IgnoreCollision(Ship.collider, BigBalloon2.collider);
         GameObject[] allShields = GameObject.FindGameObjectsWithTag("shield");
-        foreach (GameObject i in allShields) Physics.IgnoreCollision(i.collider, BigBalloon2.collider);
+        foreach (GameObject shield in allShields) Physics.IgnoreCollision(shield.collider, BigBalloon2.collider);
     }
 
     public virtual void FixedUpdate() {
         if (Ship.localPosition.y > 2000) {
             GameManager.GetInstance().StealAllTreasures();
-            GameObject pTransform = this.gameObject;
-            while (pTransform.transform.parent)
-                pTransform = pTransform.transform.parent.gameObject;
+            GameObject root = this.gameObject;
+            while (root.transform.parent)
+                root = root.transform.parent.gameObject;
 
-            Destroy(pTransform);
+            Destroy(root);
         }
     }
 

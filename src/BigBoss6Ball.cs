@@ -67,11 +67,11 @@ public class BigBoss6Ball : BaseComplex {
 
 		GameManager.GetInstance().StealAllTreasures();
 
-		var obj = gameObject;
-		while(obj.transform.parent)
-			obj = obj.transform.parent.gameObject;
+		var root = gameObject;
+		while(root.transform.parent)
+			root = root.transform.parent.gameObject;
 
-		Destroy(obj);
+		Destroy(root);
 	}
 	
 	public override Transform CreatePassenger(float posX, float posY) {
