@@ -52,7 +52,7 @@ public class BigBoss2Ball : BaseComplex {
         posY -= 45;
         for (int i = 0; i < baseX; i++) {
             for (int j = 0; j < baseY; j++) {
-                Transform t = (Transform)Instantiate(pig, new Vector3(posX + (j * 170) - ((baseX - i) *(85)), posY + (i * 100), 0), Quaternion.identity);
+                Instantiate(pig, new Vector3(posX + (j * 170) - ((baseX - i) *(85)), posY + (i * 100), 0), Quaternion.identity);
             }
             baseY--;
         }

@@ -102,7 +102,7 @@ public class BigBoss8Ball : BaseComplex {
 		
 		for(cntHeight = 0; cntHeight < height; cntHeight++) {
 			for(cntWidth = 0; cntWidth < maxWidth; cntWidth++) {
-				var obj = Instantiate(pig, new Vector3(posX + cntWidth*170 - (height-cntHeight)*85, posY+cntHeight*100, 0),Quaternion.identity);
+				Instantiate(pig, new Vector3(posX + cntWidth*170 - (height-cntHeight)*85, posY+cntHeight*100, 0),Quaternion.identity);
 			}
 			maxWidth--;
 		}

@@ -23,7 +23,7 @@ public class Boss : BaseComplex {
 		JoinBodies(jBalloon3, jShip3);
 		JoinBodies(jBalloon4, jShip4);
 		
-		Transform treasure = CreatePassenger(Ship.position.x, Ship.position.y + 100);
+		CreatePassenger(Ship.position.x, Ship.position.y + 100);
 		
 		Physics.IgnoreCollision(jBalloon1.collider, Balloon1.collider);
 		Physics.IgnoreCollision(jBalloon2.collider, Balloon2.collider);
