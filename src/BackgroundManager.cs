@@ -87,7 +87,7 @@ public class BackgroundManager : MonoBehaviour
 				GameAudioManager.GetInstance().RemoveSource(currentAmbientId, 1f);
 			}
 			currentAmbientId = ambientIds[bgNumber - 1];
-			GameAudioManager.GetInstance().PlaySound((String)ambientIds[bgNumber - 1], true);
+			GameAudioManager.GetInstance().PlaySound(ambientIds[bgNumber - 1], true);
 		}
 		Spawn.GetInstance().ResetDay();
 		((BackgroundBase)bgPrefab.GetComponent(typeof(BackgroundBase))).ResetColors();
@@ -132,13 +132,13 @@ public class BackgroundManager : MonoBehaviour
 		Time.timeScale = 0;
 		if (myHelpPanels.ContainsKey(dCount.ToString()))
 		{
-			for (Int32 i = 0; i < ((Array)myHelpPanels[dCount.ToString()].dailyHelp).Length; i++)
+			for (Int32 i = 0; i < myHelpPanels[dCount.ToString()].dailyHelp.Length; i++)
 			{
-				if (GameManager.GetInstance().GetHelpPanelStatus((String)myHelpPanels[dCount.ToString()].dailyHelp[i]) == 0)
+				if (GameManager.GetInstance().GetHelpPanelStatus(myHelpPanels[dCount.ToString()].dailyHelp[i]) == 0)
 				{
 					GameManager.GetInstance().State = GameManager.GameState.PAUSED;
-					PanelManager.GetInstance().ShowPanel((String)myHelpPanels[dCount.ToString()].dailyHelp[i]);
-					GameManager.GetInstance().SetHelpPanelStatus((String)myHelpPanels[dCount.ToString()].dailyHelp[i], 1);
+					PanelManager.GetInstance().ShowPanel(myHelpPanels[dCount.ToString()].dailyHelp[i]);
+					GameManager.GetInstance().SetHelpPanelStatus(myHelpPanels[dCount.ToString()].dailyHelp[i], 1);
 					while (PanelManager.GetInstance().HasActivePanels())
 					{
 						yield return null;
