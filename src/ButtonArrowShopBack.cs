@@ -14,16 +14,14 @@ PanelManager.GetInstance().RemovePanel();
 }
 public virtual void DisableButton (){
 buttonEnabled = false;
-Color  color = ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color;
-float back;
-color.a = (back = 0.4f);
-Color sp; ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color = (sp = color);
+Color  color = ((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).color;
+color.a = 0.4f;
+((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).color = color;
 }
 public virtual void EnableButton (){
 buttonEnabled = true;
-Color  color = ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color;
-float back;
-color.a = (back = 1.0f);
-Color tksp; ((tk2dBaseSprite)((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite)))).color = (tksp = color);
+Color  color = ((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).color;
+color.a = 1.0f;
+((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).color = color;
 }
 }
