@@ -103,17 +103,15 @@ public class BackgroundManager : MonoBehaviour
 					((Fluffy)daughterGO.GetComponent(typeof(Fluffy))).SetFlies(8);
 				}
 				daughterGO.renderer.enabled = true;
-				Int32 newZPos = -160;
 				Vector3 laPos = flyOMeterGO.transform.localPosition;
-				laPos.z = newZPos;
+				laPos.z = -160;
 				flyOMeterGO.transform.localPosition = laPos;
 			}
 			else
 			{
 				daughterGO.renderer.enabled = false;
-				Int32 newZPos = 600;
 				Vector3 laPos = flyOMeterGO.transform.localPosition;
-				laPos.z = newZPos;
+				laPos.z = 600;
 				flyOMeterGO.transform.localPosition = laPos;
 			}
 		}
