@@ -142,7 +142,7 @@ public class GameAudioManager : MonoBehaviour
 				}
 				return;
 			}
-			Clip laClip = AudioClips[(Int32)myClips[clipId]];
+			Clip laClip = AudioClips[myClips[clipId]];
 			GameObject laSource = new GameObject("CLIP: " + clipId);
 			laSource.tag = "audioclip";
 			DontDestroyOnLoad(laSource);
@@ -188,7 +188,7 @@ public class GameAudioManager : MonoBehaviour
 		if (myMusicSources.ContainsKey(laClip))
 		{
 			clipToRemove = laClip;
-			fadeOutClip = HOTween.To((UnityEngine.Object)(AudioSource)myMusicSources[laClip].GetComponent(typeof(AudioSource)), fadeOutTime, new TweenParms().Prop("volume", 0).OnComplete(delegate()
+			fadeOutClip = HOTween.To((AudioSource)myMusicSources[laClip].GetComponent(typeof(AudioSource)), fadeOutTime, new TweenParms().Prop("volume", 0).OnComplete(delegate()
 				{
 					Destroy(myMusicSources[laClip]);
 					myMusicSources.Remove(laClip);
