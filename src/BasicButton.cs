@@ -83,8 +83,8 @@ public class BasicButton : MonoBehaviour {
             baseSprite.spriteId = this.normalId;
         if (this.collider)
         {
-            bool red = this.collider.Raycast(ray,out hit, 1000.0f);
-            if (red && buttonEnabled && GameManager.GetInstance().State != GameManager.GameState.TRANSITION)
+            bool isHit = this.collider.Raycast(ray,out hit, 1000.0f);
+            if (isHit && buttonEnabled && GameManager.GetInstance().State != GameManager.GameState.TRANSITION)
             {
                 this.ButtonClickSound();
                 OnButtonPress();

@@ -93,8 +93,8 @@ public class GenericRadioButton : MonoBehaviour {
                 RaycastHit hit = new RaycastHit();
                 if (this.collider)
                 {
-                    bool red = this.collider.Raycast(ray,out hit, 1000.0f); 
-                    if (red)
+                    bool isHit = this.collider.Raycast(ray,out hit, 1000.0f); 
+                    if (isHit)
                     {
                        OnMouseDownHandler();  
                     }
