@@ -115,7 +115,6 @@ public class GenericRadioButton : MonoBehaviour {
     
     public virtual Vector3 GetPosition()
     {
-        Vector3 position = this.transform.position;
-        return position;
+        return this.transform.position;
     }
 }
