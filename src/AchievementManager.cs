@@ -309,8 +309,7 @@ public class AchievementManager : MonoBehaviour
 
     public virtual void IncreaseTotalMinutes()
     {
-        int num = 15;
-        AddProgressToAchievement("playfor20m", (float)num / 60f);
+        AddProgressToAchievement("playfor20m", 15f / 60f);
     }
 
     public virtual void DoubleCombo()
