@@ -36,12 +36,12 @@ public class Achievement
 
     public virtual float GetCurrentProgressInPercent()
     {
-        float number = (this.currentProgress / this.targetProgress * 100f);
-        if (!(number <= 100))
+        float percent = (this.currentProgress / this.targetProgress * 100f);
+        if (!(percent <= 100))
         {
-            number = 100;
+            percent = 100;
         }
-        return number;
+        return percent;
     }
 
     public virtual bool IsReached()

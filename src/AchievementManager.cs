@@ -273,9 +273,9 @@ public class AchievementManager : MonoBehaviour
         SetAchievementToValue("escape5", stolenTreasureInRow);
     }
 
-    public virtual void AchievedScore(int sc)
+    public virtual void AchievedScore(int score)
     {
-        SetAchievementToValue("score10k", sc);
+        SetAchievementToValue("score10k", score);
     }
 
     public virtual void Days(int day)
