@@ -47,13 +47,13 @@ public class Addon : MonoBehaviour
         transform.position = new Vector3(transform.position.x, transform.position.y, -160f);
         Addons addons = transform.parent.GetComponent(typeof(Addons)) as Addons;
         addons.ReleaseAddon();
-        GameObject gameObject = (!isMagic ? GameObject.Find("ArrowButtonContainer") : GameObject.Find("Gun"));
-        if (gameObject != null)
+        GameObject destination = (!isMagic ? GameObject.Find("ArrowButtonContainer") : GameObject.Find("Gun"));
+        if (destination != null)
         {
             Vector3 position;
             if (isMagic)
             {
-                position = gameObject.transform.position;
+                position = destination.transform.position;
                 if (addonType == 1 && GameManager.GetInstance().stolenTreasures > 0)
                 {
                     GameManager.GetInstance().RemoveOnePig(false);
@@ -67,14 +67,14 @@ public class Addon : MonoBehaviour
                             {
                                 if (child != null) Destroy(child.gameObject);
                             }
-                            tk2dSprite t = this.transform.GetComponent(typeof(tk2dSprite)) as tk2dSprite;
-                            t.spriteId = targetTreasure.spriteId;
+                            tk2dSprite sprite = this.transform.GetComponent(typeof(tk2dSprite)) as tk2dSprite;
+                            sprite.spriteId = targetTreasure.spriteId;
                             position = targetTreasure.transform.position;
                         }
                     }
                 }
             }
-            else position = (gameObject.GetComponent(typeof(RadioGroup)) as RadioGroup).Buttons[(int)arrowType].GetPosition();
+            else position = (destination.GetComponent(typeof(RadioGroup)) as RadioGroup).Buttons[(int)arrowType].GetPosition();
             position.z = -285f;
             float distance = Vector3.Distance(transform.position, position);
             float time = distance / 1600f;
