@@ -114,13 +114,13 @@ public class Addons : BaseComplex {
             if (ra > 50 && ra <= 84)  { spriteId = silverId; amount = Spawn.GetInstance().GetDailyAmounts(1); }
             if (ra > 84)            { spriteId = goldId; amount = Spawn.GetInstance().GetDailyAmounts(2); }
 
-            int aType = (int)Spawn.GetInstance().GetAddonType();
+            ArrowTypes aType = Spawn.GetInstance().GetAddonType();
             switch(aType) {
-                case 0 : addonId = GameManager.GetInstance().arrowUpgradeStatus[0] == 0 ? normalId : normalUpgrId; arrowType = ArrowTypes.normal; break;
-                case 1 : addonId = GameManager.GetInstance().arrowUpgradeStatus[1] == 0 ? multiId : multiUpgrId; arrowType = ArrowTypes.multi; break;
-                case 2 : addonId = GameManager.GetInstance().arrowUpgradeStatus[2] == 0 ? fireId : fireUpgrId; arrowType = ArrowTypes.fire; break;
-                case 3 : addonId = GameManager.GetInstance().arrowUpgradeStatus[3] == 0 ? metalId : metalUpgrId; arrowType = ArrowTypes.metal; break;
-                case 4 : addonId = GameManager.GetInstance().arrowUpgradeStatus[4] == 0 ? heavyId : heavyUpgrId; arrowType = ArrowTypes.heavy; break;
+                case ArrowTypes.normal : addonId = GameManager.GetInstance().arrowUpgradeStatus[0] == 0 ? normalId : normalUpgrId; arrowType = ArrowTypes.normal; break;
+                case ArrowTypes.multi : addonId = GameManager.GetInstance().arrowUpgradeStatus[1] == 0 ? multiId : multiUpgrId; arrowType = ArrowTypes.multi; break;
+                case ArrowTypes.fire : addonId = GameManager.GetInstance().arrowUpgradeStatus[2] == 0 ? fireId : fireUpgrId; arrowType = ArrowTypes.fire; break;
+                case ArrowTypes.metal : addonId = GameManager.GetInstance().arrowUpgradeStatus[3] == 0 ? metalId : metalUpgrId; arrowType = ArrowTypes.metal; break;
+                case ArrowTypes.heavy : addonId = GameManager.GetInstance().arrowUpgradeStatus[4] == 0 ? heavyId : heavyUpgrId; arrowType = ArrowTypes.heavy; break;
             }
         }
 
