@@ -4,7 +4,7 @@ public class ButtonInvalidUser : BasicButton
 {
 public override void OnButtonPress (){
 buttonEnabled = false;
-if(!( callbackFn == null))
+if(callbackFn != null)
 callbackFn.Call(new object[0]);
 }
 }

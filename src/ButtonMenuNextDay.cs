@@ -14,7 +14,7 @@ PanelManager.GetInstance().ShowConfirmPanel("ConfirmPanel",Localization.ins.GetL
 while(PanelManager.GetInstance().GetConfirmStatus() == -1){yield return null;
 };
 if(PanelManager.GetInstance().GetConfirmStatus() == 1){
-if(!( callbackFn == null))
+if(callbackFn != null)
 callbackFn.Call(new object[0]);
 string  placementNumber = (GameManager.GetInstance().dayCount >= 12) ? "13-40" : (GameManager.GetInstance().dayCount + 1).ToString();
 string  placement = "level" + placementNumber + "_finish_screen";

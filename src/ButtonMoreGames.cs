@@ -9,7 +9,7 @@ if(GameManager.GetInstance().State == GameManager.GameState.MENU)
 labelStr = "Menu";
 else{
 string  panelID = PanelManager.GetInstance().GetTopmostWindowId();
-if(!( panelID == null))
+if(panelID != null)
 if(panelID == "PausePanel"){
 labelStr = "Pause";
 }else if(panelID == "ArrowShopPanel"){
@@ -20,7 +20,7 @@ labelStr = "Coin shop";
 labelStr = "Achievements";
 }
 }
-if(!( labelStr == null)){
+if(labelStr != null){
 Dictionary<string,string>  analyticsParams = new Dictionary<string,string> ();
 analyticsParams.Add("hely",labelStr);
 FlurryAndroid.logEvent("moregames_click",analyticsParams,false);

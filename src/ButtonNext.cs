@@ -5,7 +5,7 @@ public class ButtonNext : BasicButton
 public override void OnButtonPress (){
 if(!PanelManager.GetInstance().IsConfirmPanelActive()){
 buttonEnabled = false;
-if(!( callbackFn == null)){
+if(callbackFn != null){
 callbackFn.Call(new object[0]);
 }
 GameManager.GetInstance().dailyRestarts = 0;
