@@ -69,7 +69,7 @@ public class Achievement
             }
         }
 
-        return (nextLevel != string.Empty ? true : false);
+        return nextLevel != string.Empty;
     }
 
     public virtual void Reset()
@@ -99,7 +99,7 @@ public class Achievement
             }
         }
 
-        return (nextLevel != string.Empty ? true : false);
+        return nextLevel != string.Empty;
     }
 
     public virtual void SetProgress(float progress)
