@@ -9,8 +9,7 @@ GameObject  fluffy = GameObject.Find("Cheerleader");
 if(fluffy != null){
 GameObject[]  flies = GameObject.FindGameObjectsWithTag("fly");
 if(flies.Length > 0){
-int  i = 0;
-for(i = 0; i < flies.Length; i++)
+for(int i = 0; i < flies.Length; i++)
 Destroy(flies[i]);
 }
 ((Fluffy)(fluffy.GetComponent(typeof(Fluffy)))).SetFlies(8);
@@ -18,8 +17,7 @@ GameManager.GetInstance().SetFliesAfterPracticing(8);
 ((Fluffy)(fluffy.GetComponent(typeof(Fluffy)))).KillAnim();
 }
 if(Spawn.GetInstance().currentPlayState == PlayState.PRACTICE_GUN){
-AchievementManager  achievementManager = null;
-achievementManager = AchievementManager.GetInstance();
+AchievementManager  achievementManager = AchievementManager.GetInstance();
 if(achievementManager != null){
 achievementManager.practiceEndTime = Time.realtimeSinceStartup;
 achievementManager.ReportPracticePoppedBalloons();
