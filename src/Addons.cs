@@ -79,25 +79,25 @@ public class Addons : BaseComplex {
 
         if (magic) {
             arrowType = ArrowTypes.normal;
-            int mId = (int)(Mathf.Round(Random.value * 100) % Spawn.GetInstance().GetMagicAddonsLength());
-            MagicAddon m = Spawn.GetInstance().GetMagicAdddonType(mId);
+            int magicIndex = (int)(Mathf.Round(Random.value * 100) % Spawn.GetInstance().GetMagicAddonsLength());
+            MagicAddon magicType = Spawn.GetInstance().GetMagicAdddonType(magicIndex);
             // if the player has no treasures to steal , dont throw the steal addon
-            if (m == MagicAddon.LIFE && GameManager.GetInstance().stolenTreasures == 0)
-                m = MagicAddon.LASERGUIDE;
+            if (magicType == MagicAddon.LIFE && GameManager.GetInstance().stolenTreasures == 0)
+                magicType = MagicAddon.LASERGUIDE;
 
             spriteId = magicId;
             isMagic = true;
-            if (m == MagicAddon.LASERGUIDE) {
+            if (magicType == MagicAddon.LASERGUIDE) {
                 addonType = 0;
                 amount = 1;
                 addonId = laserId;
             }
-            if (m == MagicAddon.LIFE) {
+            if (magicType == MagicAddon.LIFE) {
                 addonType = 1;
                 amount = 1;
                 addonId = lifeId;
             }
-            if (m == MagicAddon.COIN) {
+            if (magicType == MagicAddon.COIN) {
                 addonType = 2;
                 addonId = coinsId;
                 amount = 3000;
@@ -108,11 +108,11 @@ public class Addons : BaseComplex {
             // 50% bronze
             // 34% silver
             // 16% gold
-            int ra = (int)Mathf.Round(Random.value * 100);
+            int roll = (int)Mathf.Round(Random.value * 100);
             spriteId = -1;
-            if (ra <= 50)           { spriteId = bronzeId; amount = Spawn.GetInstance().GetDailyAmounts(0); }
-            if (ra > 50 && ra <= 84)  { spriteId = silverId; amount = Spawn.GetInstance().GetDailyAmounts(1); }
-            if (ra > 84)            { spriteId = goldId; amount = Spawn.GetInstance().GetDailyAmounts(2); }
+            if (roll <= 50)           { spriteId = bronzeId; amount = Spawn.GetInstance().GetDailyAmounts(0); }
+            if (roll > 50 && roll <= 84)  { spriteId = silverId; amount = Spawn.GetInstance().GetDailyAmounts(1); }
+            if (roll > 84)            { spriteId = goldId; amount = Spawn.GetInstance().GetDailyAmounts(2); }
 
             ArrowTypes aType = Spawn.GetInstance().GetAddonType();
             switch(aType) {
