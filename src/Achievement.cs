@@ -36,12 +36,12 @@ public class Achievement
 
     public virtual float GetCurrentProgressInPercent()
     {
-        float number = (this.currentProgress / this.targetProgress * 100f);
-        if (!(number <= 100))
+        float percent = (this.currentProgress / this.targetProgress * 100f);
+        if (!(percent <= 100))
         {
-            number = 100;
+            percent = 100;
         }
-        return number;
+        return percent;
     }
 
     public virtual bool IsReached()
@@ -69,7 +69,7 @@ public class Achievement
             }
         }
 
-        return (nextLevel != string.Empty ? true : false);
+        return nextLevel != string.Empty;
     }
 
     public virtual void Reset()
@@ -99,7 +99,7 @@ public class Achievement
             }
         }
 
-        return (nextLevel != string.Empty ? true : false);
+        return nextLevel != string.Empty;
     }
 
     public virtual void SetProgress(float progress)

@@ -273,9 +273,9 @@ public class AchievementManager : MonoBehaviour
         SetAchievementToValue("escape5", stolenTreasureInRow);
     }
 
-    public virtual void AchievedScore(int sc)
+    public virtual void AchievedScore(int score)
     {
-        SetAchievementToValue("score10k", sc);
+        SetAchievementToValue("score10k", score);
     }
 
     public virtual void Days(int day)
@@ -309,8 +309,7 @@ public class AchievementManager : MonoBehaviour
 
     public virtual void IncreaseTotalMinutes()
     {
-        int num = 15;
-        AddProgressToAchievement("playfor20m", (float)num / 60f);
+        AddProgressToAchievement("playfor20m", 15f / 60f);
     }
 
     public virtual void DoubleCombo()

@@ -79,25 +79,25 @@ public class Addons : BaseComplex {
 
         if (magic) {
             arrowType = ArrowTypes.normal;
-            int mId = (int)(Mathf.Round(Random.value * 100) % Spawn.GetInstance().GetMagicAddonsLength());
-            MagicAddon m = Spawn.GetInstance().GetMagicAdddonType(mId);
+            int magicIndex = (int)(Mathf.Round(Random.value * 100) % Spawn.GetInstance().GetMagicAddonsLength());
+            MagicAddon magicType = Spawn.GetInstance().GetMagicAdddonType(magicIndex);
             // if the player has no treasures to steal , dont throw the steal addon
-            if (m == MagicAddon.LIFE && GameManager.GetInstance().stolenTreasures == 0)
-                m = MagicAddon.LASERGUIDE;
+            if (magicType == MagicAddon.LIFE && GameManager.GetInstance().stolenTreasures == 0)
+                magicType = MagicAddon.LASERGUIDE;
 
             spriteId = magicId;
             isMagic = true;
-            if (m == MagicAddon.LASERGUIDE) {
+            if (magicType == MagicAddon.LASERGUIDE) {
                 addonType = 0;
                 amount = 1;
                 addonId = laserId;
             }
-            if (m == MagicAddon.LIFE) {
+            if (magicType == MagicAddon.LIFE) {
                 addonType = 1;
                 amount = 1;
                 addonId = lifeId;
             }
-            if (m == MagicAddon.COIN) {
+            if (magicType == MagicAddon.COIN) {
                 addonType = 2;
                 addonId = coinsId;
                 amount = 3000;
@@ -108,19 +108,19 @@ public class Addons : BaseComplex {
             // 50% bronze
             // 34% silver
             // 16% gold
-            int ra = (int)Mathf.Round(Random.value * 100);
+            int roll = (int)Mathf.Round(Random.value * 100);
             spriteId = -1;
-            if (ra <= 50)           { spriteId = bronzeId; amount = Spawn.GetInstance().GetDailyAmounts(0); }
-            if (ra > 50 && ra <= 84)  { spriteId = silverId; amount = Spawn.GetInstance().GetDailyAmounts(1); }
-            if (ra > 84)            { spriteId = goldId; amount = Spawn.GetInstance().GetDailyAmounts(2); }
+            if (roll <= 50)           { spriteId = bronzeId; amount = Spawn.GetInstance().GetDailyAmounts(0); }
+            if (roll > 50 && roll <= 84)  { spriteId = silverId; amount = Spawn.GetInstance().GetDailyAmounts(1); }
+            if (roll > 84)            { spriteId = goldId; amount = Spawn.GetInstance().GetDailyAmounts(2); }
 
-            int aType = (int)Spawn.GetInstance().GetAddonType();
+            ArrowTypes aType = Spawn.GetInstance().GetAddonType();
             switch(aType) {
-                case 0 : addonId = GameManager.GetInstance().arrowUpgradeStatus[0] == 0 ? normalId : normalUpgrId; arrowType = ArrowTypes.normal; break;
-                case 1 : addonId = GameManager.GetInstance().arrowUpgradeStatus[1] == 0 ? multiId : multiUpgrId; arrowType = ArrowTypes.multi; break;
-                case 2 : addonId = GameManager.GetInstance().arrowUpgradeStatus[2] == 0 ? fireId : fireUpgrId; arrowType = ArrowTypes.fire; break;
-                case 3 : addonId = GameManager.GetInstance().arrowUpgradeStatus[3] == 0 ? metalId : metalUpgrId; arrowType = ArrowTypes.metal; break;
-                case 4 : addonId = GameManager.GetInstance().arrowUpgradeStatus[4] == 0 ? heavyId : heavyUpgrId; arrowType = ArrowTypes.heavy; break;
+                case ArrowTypes.normal : addonId = GameManager.GetInstance().arrowUpgradeStatus[0] == 0 ? normalId : normalUpgrId; arrowType = ArrowTypes.normal; break;
+                case ArrowTypes.multi : addonId = GameManager.GetInstance().arrowUpgradeStatus[1] == 0 ? multiId : multiUpgrId; arrowType = ArrowTypes.multi; break;
+                case ArrowTypes.fire : addonId = GameManager.GetInstance().arrowUpgradeStatus[2] == 0 ? fireId : fireUpgrId; arrowType = ArrowTypes.fire; break;
+                case ArrowTypes.metal : addonId = GameManager.GetInstance().arrowUpgradeStatus[3] == 0 ? metalId : metalUpgrId; arrowType = ArrowTypes.metal; break;
+                case ArrowTypes.heavy : addonId = GameManager.GetInstance().arrowUpgradeStatus[4] == 0 ? heavyId : heavyUpgrId; arrowType = ArrowTypes.heavy; break;
             }
         }
 

@@ -87,7 +87,7 @@ public class BackgroundManager : MonoBehaviour
 				GameAudioManager.GetInstance().RemoveSource(currentAmbientId, 1f);
 			}
 			currentAmbientId = ambientIds[bgNumber - 1];
-			GameAudioManager.GetInstance().PlaySound((String)ambientIds[bgNumber - 1], true);
+			GameAudioManager.GetInstance().PlaySound(ambientIds[bgNumber - 1], true);
 		}
 		Spawn.GetInstance().ResetDay();
 		((BackgroundBase)bgPrefab.GetComponent(typeof(BackgroundBase))).ResetColors();
@@ -103,17 +103,15 @@ public class BackgroundManager : MonoBehaviour
 					((Fluffy)daughterGO.GetComponent(typeof(Fluffy))).SetFlies(8);
 				}
 				daughterGO.renderer.enabled = true;
-				Int32 newZPos = -160;
 				Vector3 laPos = flyOMeterGO.transform.localPosition;
-				laPos.z = newZPos;
+				laPos.z = -160;
 				flyOMeterGO.transform.localPosition = laPos;
 			}
 			else
 			{
 				daughterGO.renderer.enabled = false;
-				Int32 newZPos = 600;
 				Vector3 laPos = flyOMeterGO.transform.localPosition;
-				laPos.z = newZPos;
+				laPos.z = 600;
 				flyOMeterGO.transform.localPosition = laPos;
 			}
 		}
@@ -132,13 +130,13 @@ public class BackgroundManager : MonoBehaviour
 		Time.timeScale = 0;
 		if (myHelpPanels.ContainsKey(dCount.ToString()))
 		{
-			for (Int32 i = 0; i < ((Array)myHelpPanels[dCount.ToString()].dailyHelp).Length; i++)
+			for (Int32 i = 0; i < myHelpPanels[dCount.ToString()].dailyHelp.Length; i++)
 			{
-				if (GameManager.GetInstance().GetHelpPanelStatus((String)myHelpPanels[dCount.ToString()].dailyHelp[i]) == 0)
+				if (GameManager.GetInstance().GetHelpPanelStatus(myHelpPanels[dCount.ToString()].dailyHelp[i]) == 0)
 				{
 					GameManager.GetInstance().State = GameManager.GameState.PAUSED;
-					PanelManager.GetInstance().ShowPanel((String)myHelpPanels[dCount.ToString()].dailyHelp[i]);
-					GameManager.GetInstance().SetHelpPanelStatus((String)myHelpPanels[dCount.ToString()].dailyHelp[i], 1);
+					PanelManager.GetInstance().ShowPanel(myHelpPanels[dCount.ToString()].dailyHelp[i]);
+					GameManager.GetInstance().SetHelpPanelStatus(myHelpPanels[dCount.ToString()].dailyHelp[i], 1);
 					while (PanelManager.GetInstance().HasActivePanels())
 					{
 						yield return null;

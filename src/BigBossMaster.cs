@@ -86,11 +86,11 @@ public class BigBossMaster : BaseComplex {
 
 		GameManager.GetInstance().StealAllTreasures();
 
-		var obj = gameObject;
-		while(obj.transform.parent)
-			obj = obj.transform.parent.gameObject;
+		var root = gameObject;
+		while(root.transform.parent)
+			root = root.transform.parent.gameObject;
 
-		Destroy(obj);
+		Destroy(root);
 	}
 	
 	public override Transform CreatePassenger(float posX, float posY) {
@@ -104,7 +104,7 @@ public class BigBossMaster : BaseComplex {
 		
 		for(cntHeight = 0; cntHeight < height; cntHeight++) {
 			for(cntWidth = 0; cntWidth < maxWidth; cntWidth++) {
-				var obj = Instantiate(pig, new Vector3(posX + cntWidth*170 - (height-cntHeight)*85, posY+cntHeight*100, 0),Quaternion.identity);
+				Instantiate(pig, new Vector3(posX + cntWidth*170 - (height-cntHeight)*85, posY+cntHeight*100, 0),Quaternion.identity);
 			}
 			maxWidth--;
 		}
