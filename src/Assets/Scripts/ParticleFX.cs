@@ -47,7 +47,7 @@ public class ParticleFX : UnityEngine.MonoBehaviour {
         ((UnityEngine.ParticleSystem)((effect).GetComponent(typeof(UnityEngine.ParticleSystem)))).Play();
       }
       else {
-        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Can´t instantiate the particle system ´", ((object)(this.myParticleEffects[id]))), "´."));
+        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Can´t instantiate the particle system ´", this.myParticleEffects[id]), "´."));
       }
       
     }
