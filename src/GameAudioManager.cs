@@ -79,7 +79,7 @@ public class GameAudioManager : MonoBehaviour
 		{
 			foreach (String key in myMusicSources.Keys)
 			{
-				Single newVol = new Single();
+				Single newVol = 0;
 				AudioGroup clipType = ((ClipType)myMusicSources[key].GetComponent(typeof(ClipType))).type;
 				if (clipType == AudioGroup.SFX)
 				{
