@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -52,5 +54,17 @@ public class BootTests
         Application.Quit();
         Run.Boot(prefs: Run.Prefs);
         Assert.Equal(5123, GameManager.GetInstance().GetCoins());
+    }
+
+    [Fact]
+    public void AWaitOrDragWithAWordForANumberShowsTheCommandsAndTheRunGoesOn()
+    {
+        Run.Boot();
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try { Assert.True(Player.Run("wait soon") && Player.Run("drag GunHandle left 0")); }
+        finally { Console.SetOut(console); }
+        Assert.Equal(2, output.ToString().Split("? commands:").Length - 1);
     }
 }
