@@ -53,7 +53,7 @@ public class Achievement
     {
         if (currentProgress < targetProgress)
         {
-            currentProgress += amount;
+            currentProgress = Math.Min(currentProgress + amount, targetProgress);
             PlayerPrefs.SetFloat(id, currentProgress);
 
             if (currentProgress >= targetProgress && !reached)
@@ -83,7 +83,7 @@ public class Achievement
     {
         if (amount > currentProgress)
         {
-            currentProgress = amount;
+            currentProgress = Math.Min(amount, targetProgress);
             PlayerPrefs.SetFloat(id, currentProgress);
 
             if (currentProgress >= targetProgress && !reached)

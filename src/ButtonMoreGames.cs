@@ -12,7 +12,7 @@ string  panelID = PanelManager.GetInstance().GetTopmostWindowId();
 if(panelID != null)
 if(panelID == "PausePanel"){
 labelStr = "Pause";
-}else if(panelID == "ArrowShopPanel"){
+}else if(panelID == "NewShopPanel"){
 labelStr = "Arrow shop";
 }else if(panelID == "CoinShopPanel"){
 labelStr = "Coin shop";

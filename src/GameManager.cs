@@ -913,7 +913,7 @@ public partial class GameManager : MonoBehaviour
         bossEscaped = st;
     }
 
-    public void FixedUpdate()
+    public void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape) && State == GameState.MENU && !PanelManager.GetInstance().HasActivePanels())
         {

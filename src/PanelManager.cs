@@ -53,7 +53,9 @@ public class PanelManager : MonoBehaviour {
         ShowConfirmPanel(panelID, string.Empty, 0);
     }
     public virtual void ShowConfirmPanelWithMask(string panelID) {
-        maskNeeded = true;
+        if (!confirmPanelActive) {
+            maskNeeded = true;
+        }
         ShowConfirmPanel(panelID, string.Empty, 0);
     }
     public virtual void ShowConfirmPanel(string panelID, string message) {

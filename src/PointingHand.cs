@@ -123,6 +123,8 @@ public class PointingHand : MonoBehaviour {
         pointingTween = Holoville.HOTween.HOTween.To(this.hand, .5f, new Holoville.HOTween.TweenParms().Prop("localPosition",new Vector3(0f, 0f, 0f) ).Ease(Holoville.HOTween.EaseType.EaseInOutQuad).UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate).AutoKill(false).Loops(-1, Holoville.HOTween.LoopType.Yoyo));
         this.isPointing = true;
         this.pointingTime = 0;        
+        this.timeToHide = this.shownDuration;
+        this.timeToShow = this.shownDuration + this.hiddenDuration;
     }
     
     public virtual void StopPointing()

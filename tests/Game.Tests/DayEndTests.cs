@@ -126,6 +126,7 @@ public class DayEndTests
         Player.Wait(50);
         Assert.NotNull(GameObject.Find("GameOverPanel(Clone)"));
         Assert.Equal("2,500", Text("CoinLabel"));
+        Assert.Equal("All treasures are stolen!\r\nTry it again,\r\nyou can do it better!", ((GameOverPanel)UnityEngine.Object.FindObjectOfType(typeof(GameOverPanel))).label.text);
         Assert.Equal(7500, gm.amountOfCoins);
 
         Player.Tap("ButtonRestartGameOver");
@@ -179,6 +180,7 @@ public class DayEndTests
         Assert.Equal(GameManager.GameState.PLAYING, gm.State);
         Assert.Null(GameObject.Find("PausePanel(Clone)"));
 
+        Time.fixedDeltaTime = 0.1f; // a phone that draws more frames than it steps its physics
         Player.Key(KeyCode.Escape);
         Player.Wait(1);
         Assert.Equal("Leave for the main menu?", Question());

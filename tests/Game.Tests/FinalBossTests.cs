@@ -67,7 +67,7 @@ public class FinalBossTests
         Player.Wait(10);
         Assert.Null(GameObject.FindGameObjectWithTag("finalboss"));
         Assert.Null(GameObject.Find("CLIP: ROTOR_LOOP"));
-        Assert.NotNull(Object.FindObjectOfType(typeof(GameOverPanel)));
+        Assert.Equal("Don't let the ship to escape!", ((GameOverPanel)Object.FindObjectOfType(typeof(GameOverPanel))).label.text);
         Run.Clean();
     }
 

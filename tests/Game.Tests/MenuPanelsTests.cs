@@ -76,6 +76,7 @@ public class MenuPanelsTests
         Player.Wait(1);
         Assert.Null(GameObject.Find("CreditsPanel(Clone)"));
         Assert.False(EngineHost.QuitRequested);
+        Time.fixedDeltaTime = 0.1f; // a phone that draws more frames than it steps its physics
         Player.Key(KeyCode.Escape);
         Assert.True(EngineHost.QuitRequested);
         Run.Clean();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -117,12 +118,17 @@ public class PlayTests
         Assert.Equal(PlayState.PRACTICE_FLUFFY, Spawn.GetInstance().currentPlayState);
         Assert.Equal("42", Text("FlyOMeter"));
         GameObject fly = Tagged("fly").First();
+        float y = fly.transform.position.y;
+        Player.Wait(0.02f);
+        Assert.Equal(fly.GetComponent<Fly>().baseVerticalSpeed * 0.02f, fly.transform.position.y - y, 2); // its drift sideways leaves its climb alone
         ShootUntil(() => !fly.GetComponent<Fly>().StillAlive(), 15, () => fly);
         Player.Wait(2);
         Assert.Equal("43", Text("FlyOMeter"));
         GameObject[] balloons = Tagged("balloon").Where(b => b.transform.position.y < 1100).ToArray();
         Assert.True(Player.Tap("Cheerleader"));
-        Player.Wait(3);
+        HashSet<GameObject> fireballs = new HashSet<GameObject>();
+        for (int i = 0; i < 150; i++) { Player.Wait(0.02f); fireballs.UnionWith(EngineHost.SceneObjects.Where(g => g.name == "Arrow_fireball(Clone)")); }
+        Assert.Equal(Run.Find<Fluffy>("Cheerleader").nuberOfFireballs, fireballs.Count);
         Assert.Equal("33", Text("FlyOMeter"));
         Assert.Contains(balloons, b => b == null);
         Assert.All(Tagged("complexroot"), c => Assert.Equal(c.transform.Cast<Transform>().Count(t => t.tag == "balloon"), c.GetComponent<BaseComplex>().balloonCount));
@@ -186,5 +192,16 @@ public class PlayTests
         Application.Quit();
         Run.Boot(prefs: Run.Prefs);
         Assert.True(AchievementManager.GetInstance().GetAchievements().First(a => a.id == "shoot5").IsReached());
+    }
+
+    [Fact]
+    public void AScorePastAnAchievementsGoalIsKeptAsTheGoalAfterARestart()
+    {
+        Play(0, () => PlayerPrefs.SetInt("lastScore", 9990));
+        ShootUntil(() => GameObject.Find("AchievementBadge(Clone)") != null);
+        Assert.Equal("Ten grand", Text("AchievementBadge(Clone)"));
+        Application.Quit();
+        Run.Boot(prefs: Run.Prefs);
+        Assert.Equal(10000, AchievementManager.GetInstance().GetAchievements().First(a => a.id == "score10k").GetCurrentProgress());
     }
 }

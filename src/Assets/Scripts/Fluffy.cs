@@ -122,7 +122,7 @@ public class Fluffy : MonoBehaviour
 		{
 			ShootFireball(startRotation+fireballsFired*rotationStep,firBallStartPos.position);		// Fire a fireball using the stepping rotation and the offset stuff
 			fireballsFired++;
-			if(fireballsFired>nuberOfFireballs)
+			if(fireballsFired>=nuberOfFireballs)
 			{
 				isFiring=false;																	// Nothing no more
 				fireProcessStarted=false;

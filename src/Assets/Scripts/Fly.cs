@@ -69,7 +69,7 @@ public class Fly : MonoBehaviour
 		{
 			// Move the transform using the above Horizontal (calculated in fixed update) and a vertical speed
 			Vector3 pos=transform.position;
-			pos.y=transform.position.y + (baseVerticalSpeed + currentXSpeed)*Time.deltaTime;
+			pos.y=transform.position.y + baseVerticalSpeed*Time.deltaTime;
 			transform.position=pos;
 			pos=transform.position;
 			pos.x = transform.position.x + currentXSpeed*Time.deltaTime;

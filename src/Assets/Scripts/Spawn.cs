@@ -141,13 +141,15 @@ public class Spawn : MonoBehaviour {
 			GameManager.GetInstance().ResumeGame();
 	}
 	
+	public virtual void Update() {
+		if (Manager.State == GameManager.GameState.PLAYING && Input.GetKeyDown(KeyCode.Escape)) {
+			StartCoroutine(ActionWithConfirm());
+		}
+	}
+	
 	public virtual void FixedUpdate() {
 		if (Manager.State != GameManager.GameState.PLAYING)
 			return;
-		
-		if (Input.GetKeyDown(KeyCode.Escape)) {
-			StartCoroutine(ActionWithConfirm());
-		}
 		
 		elapsedTime += Time.deltaTime;
 			

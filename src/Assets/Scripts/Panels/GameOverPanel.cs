@@ -37,6 +37,8 @@ public class GameOverPanel	:	PanelsBase	{
 			_text = "Don't let the ship to escape!";
 		else
 			_text = "All treasures are stolen!\r\nTry it again,\r\nyou can do it better!";
+		label.text = _text;
+		label.Commit();
 
 		
 		Dictionary<string, string> _dict = new Dictionary<string, string>();
