@@ -17,9 +17,9 @@ public static class Player
         switch (w[0])
         {
             case "tap" when w.Length == 2: Report(Tap(w[1]), w[1]); break;
-            case "drag" when w.Length == 4 && IsNum(w[2]) && IsNum(w[3]): Report(Drag(w[1], Num(w[2]), Num(w[3])), w[1]); break;
+            case "drag" when w.Length == 4 && Num(w[2]) is float dx && Num(w[3]) is float dy: Report(Drag(w[1], dx, dy), w[1]); break;
             case "key" when w.Length == 2 && w[1] == "escape": Key(KeyCode.Escape); break;
-            case "wait" when w.Length == 2 && IsNum(w[1]): Wait(Num(w[1])); break;
+            case "wait" when w.Length == 2 && Num(w[1]) is float seconds: Wait(seconds); break;
             case "look": Console.Write(Look()); break;
             case "quit": return false;
             default: Console.WriteLine("? commands: tap NAME | drag NAME DX DY | key escape | wait SECONDS | look | quit"); break;
@@ -27,8 +27,7 @@ public static class Player
         return !EngineHost.QuitRequested;
     }
 
-    static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-    static bool IsNum(string s) { return float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _); }
+    static float? Num(string s) { return float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float n) ? n : null; }
     static void Report(bool found, string name) { if (!found) Console.WriteLine("no object called " + name + " on the screen"); }
     static bool Off(Vector2 p) { return p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height; }
 
