@@ -58,7 +58,6 @@ public class Achievement
 
             if (currentProgress >= targetProgress && !reached)
             {
-                currentProgress = targetProgress;
                 reached = true;
 
                 AlertDisplay.GetInstance().DisplayAchievementBadge(name);
@@ -88,7 +87,6 @@ public class Achievement
 
             if (currentProgress >= targetProgress && !reached)
             {
-                currentProgress = targetProgress;
                 reached = true;
 
                 AlertDisplay.GetInstance().DisplayAchievementBadge(name);
